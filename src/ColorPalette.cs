@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ColorPalette : MonoBehaviour {
+    public Color[] keyColors;
+    public Color[] accents;
+}

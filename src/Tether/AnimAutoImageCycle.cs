@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Tether
+{
+/// <summary>
+/// Shows exactly one child object at a time, chosen from the current animation time.
+/// </summary>
+public class AnimAutoImageCycle : AnimAutoBase {
+    public float imageCyclePeriod = 1.6f;
+    public float scaleInTime = 0.3f;
+    public GameObject[] images;
+    GameObject activeImage;
+
+    protected override void init() {
+        base.init();
+
+        activeImage = null;
+        foreach (var img in images) {
+            img.Deactivate();
+        }
+    }
+
+    void Update() {
+        if (playing) {
+            updateLocalTime();
+            updateAnim();
+        }
+    }
+
+    void updateAnim() {
+        var timeNow = getOffsetTime();
+        // Time is multiplied by images.Length squared, so the index advances images.Length times
+        // per second and wraps around. An empty array would cause a modulo by zero.
+        int imageIndex = (int)Mathf.FloorToInt((timeNow * images.Length * images.Length)) % images.Length;
+        var newImage = images[imageIndex];
+        if (newImage != activeImage) {
+            if (activeImage != null) {
+                activeImage.Deactivate();
+            }
+            activeImage = newImage;
+            activeImage.Activate();
+        }
+    }
+}
+}
