@@ -99,10 +99,10 @@ public static class Formatter {
 		return String.Format("{0:n0}",val).PadLeft(zeros,'0');
 	}
 
-	public static string commaSep(int val){
+	public static string commaSep(this int val){
 		return String.Format("{0:n0}",val);
 	}
-	public static string commaSep(float val, int places) {
+	public static string commaSep(float val, int places = 0) {
 		switch (places){
 		case 0:
 			return String.Format("{0:n0}",val);

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine's Vector4: four floats (src keeps four tuning numbers in one).
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Vector4
+    {
+        public float x, y, z, w;
+        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
+    }
+}
