@@ -55,7 +55,7 @@ public class AlertDialog : MonoBehaviour
 
 	}
 
-	public void show(bool animated)
+	public void show(bool animated = true)
 	{
 		gameObject.SetActive(true);
 		

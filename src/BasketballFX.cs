@@ -58,7 +58,7 @@ public class BasketballFX : MonoBehaviour {
         // the array returns null.
         int index = Mathf.Max(0, tier - 1);
         switch (type) {
-            case BonusTrigger.BonusType.Bonus: {
+            case BonusTrigger.BonusType.Constant: {
                 if (index < 0 || index >= collectBonusConstant.Length) {
                     return null;
                 }
@@ -124,7 +124,7 @@ public class BasketballFX : MonoBehaviour {
         tier = Mathf.Clamp(tier - 1, 0, 2);
         GameObject fxObj;
         switch (type) {
-            case BonusTrigger.BonusType.Bonus: {
+            case BonusTrigger.BonusType.Constant: {
                 if (tier == 1) {
                     fxObj = prefabPool.getInstance(bonusPrefab2); 
                 } else {

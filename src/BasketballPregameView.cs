@@ -163,7 +163,7 @@ public class BasketballPregameView : MonoBehaviour {
                 aimDots[i].transform.localPosition = Vector3.up * stepSize * (i+1);
             } 
         },
-        ()=>{
+        onDone: ()=>{
             // The dots are hidden only when this fold finishes, not when the hand arrives.
             aimDotParent.gameObject.Deactivate();
         } ) );

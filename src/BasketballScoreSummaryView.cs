@@ -211,12 +211,12 @@ public class BasketballScoreSummaryView : MonoBehaviour {
 		yield return new WaitForSeconds(delay);												AudioModel.TriggerImpact(AudioModel.Impact.Light, 0f);
 
 		StartCoroutine(Anims.fadeIn(ballLabel, animSpeed));
-		StartCoroutine(Anims.fadeIn(ballValue, animSpeed, delay: animSpeed * 0.333f));
+		StartCoroutine(Anims.fadeIn(ballValue, animSpeed, animDelay: animSpeed * 0.333f));
 		yield return new WaitForSeconds(animSpeed * 1.5f);									AudioModel.TriggerImpact(AudioModel.Impact.Light, 0f);
 		audioModel.Play(audioModel.finalScoreRow);
 
 		StartCoroutine(Anims.fadeIn(finalLabel, animSpeed));
-		StartCoroutine(Anims.fadeIn(finalValue, animSpeed, delay: animSpeed * 0.333f));
+		StartCoroutine(Anims.fadeIn(finalValue, animSpeed, animDelay: animSpeed * 0.333f));
 		yield return new WaitForSeconds(animSpeed * 1.5f);
 
 		if (newToday) {																	AudioModel.TriggerImpact(AudioModel.Impact.Light, 0f);
@@ -225,7 +225,7 @@ public class BasketballScoreSummaryView : MonoBehaviour {
 			dayScoreLabel.color				= Colors.yellowLt(0f);
 			dayScoreValue.color				= Colors.yellowLt(0f);
 			dayScoreNew.color				= Colors.yellowLt(0f);
-			StartCoroutine(Anims.fadeIn(dayScoreNew, animSpeed, delay: animSpeed * 0.666f));
+			StartCoroutine(Anims.fadeIn(dayScoreNew, animSpeed, animDelay: animSpeed * 0.666f));
 			audioModel.Play(audioModel.highScoreRowNew);
 		} else {
 			dayScoreLabel.color				= Colors.grayVeryLight(0f);
@@ -235,14 +235,14 @@ public class BasketballScoreSummaryView : MonoBehaviour {
 		}
 
 		StartCoroutine(Anims.fadeIn(dayScoreLabel, animSpeed));
-		StartCoroutine(Anims.fadeIn(dayScoreValue, animSpeed, delay: animSpeed * 0.333f));
+		StartCoroutine(Anims.fadeIn(dayScoreValue, animSpeed, animDelay: animSpeed * 0.333f));
 		yield return new WaitForSeconds(animSpeed * 1.5f);
 
 		if (newHigh) {																	AudioModel.TriggerImpact(AudioModel.Impact.Light, 0f);
 			highScoreLabel.color			= Colors.yellowLt(0f);
 			highScoreValue.color			= Colors.yellowLt(0f);
 			highScoreNew.color				= Colors.yellowLt(0f);
-			StartCoroutine(Anims.fadeIn(highScoreNew, animSpeed, delay: animSpeed * 0.666f));
+			StartCoroutine(Anims.fadeIn(highScoreNew, animSpeed, animDelay: animSpeed * 0.666f));
 			audioModel.Play(audioModel.highScoreRowNew);
 		} else {
 			highScoreLabel.color			= Colors.grayVeryLight(0f);
@@ -252,7 +252,7 @@ public class BasketballScoreSummaryView : MonoBehaviour {
 		}
 
 		StartCoroutine(Anims.fadeIn(highScoreLabel, animSpeed));
-		StartCoroutine(Anims.fadeIn(highScoreValue, animSpeed, delay: animSpeed * 0.333f));
+		StartCoroutine(Anims.fadeIn(highScoreValue, animSpeed, animDelay: animSpeed * 0.333f));
 		yield return new WaitForSeconds(animSpeed * 1.5f);
 	}
 	private IEnumerator showStats() {
@@ -322,7 +322,7 @@ public class BasketballScoreSummaryView : MonoBehaviour {
 		stopFuses();
 		if (animated) {
 			StartCoroutine(Anims.fadeOut(background, animSpeed));
-			StartCoroutine(Anims.scale(popupWindow.transform, 1f, 0.3f, animSpeed * 1.1f, delay: 0f, easeMode: Anims.Modes.EaseIn, onDone: ()=> {
+			StartCoroutine(Anims.scale(popupWindow.transform, 1f, 0.3f, animSpeed * 1.1f, animDelay: 0f, mode: Anims.Modes.EaseIn, onDone: ()=> {
 				// The object is deactivated only after the shrink finishes, so the animation can
 				// play out.
 				gameObject.SetActive(false);

@@ -56,7 +56,7 @@ public class FootballField : MonoBehaviour
                 if (animateGain) {
                     lineToGain.color = Colors.alpha(lineToGain.color, alp);
                 }
-            }, () => {
+            }, onDone: () => {
                 lineOfScrimmage.transform.position = scrimPos;
                 lineToGain.transform.position = gainPos;
                 float fadeInTime = .5f;

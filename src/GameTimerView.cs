@@ -428,7 +428,7 @@ public class GameTimerView : MonoBehaviour {
     //-------------------------------------------------------------------------
     // Stages
     //-------------------------------------------------------------------------
-    public void setStage(int newStage, bool animated, Vector3 atPos, float delay=0.0f)
+    public void setStage(int newStage, bool animated = false, Vector3 atPos = default(Vector3), float delay=0.0f)
     {
         int stageDelta = newStage - stagesDone;
         stagesDone = newStage;
@@ -520,7 +520,7 @@ public class GameTimerView : MonoBehaviour {
     //-------------------------------------------------------------------------
     // Score
     //-------------------------------------------------------------------------
-    public float setScore(float newScore, bool animated, ScoreDeltaStyle style = ScoreDeltaStyle.Default)
+    public float setScore(float newScore, bool animated = false, ScoreDeltaStyle style = ScoreDeltaStyle.Default)
     {
         return setScore(newScore, animated, Vector3.zero, style);
     }

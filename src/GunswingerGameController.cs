@@ -465,10 +465,10 @@ public class GunswingerGameController : TimedGameController, IGameControllerDele
 			Mathf.RoundToInt(game.score), Mathf.RoundToInt(game.scoreFromTime), game.stage,
 			recordHiScore(), topScoreToday);
 
-		Analytics.track("game Done", new object[]{
+		Analytics.track("game Done",
 			"multiplayer", (game.multiplayer ? 1 : 0),
 			"score", Mathf.RoundToInt(game.score)
-		});
+		);
 	}
 
 	public void saveGame()

@@ -53,7 +53,7 @@ public class LoadingScreenView : MonoBehaviour
 		}
 	}
 
-	public static float Hide(bool animated)
+	public static float Hide(bool animated = true)
 	{
 		if (Instance != null)
 		{

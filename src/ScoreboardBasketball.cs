@@ -49,7 +49,7 @@ public class ScoreboardBasketball : MonoBehaviour {
 	/// instantiation cost.
 	/// </summary>
 	void Awake() {
-		prefabPool = new PrefabPool();
+		prefabPool = new PrefabPool(transform);
 		prefabPool.warmup(spriteEffectPrefab, 2);
 		prefabPool.warmup(scoreDeltaPrefab, 2);
 		prefabPool.warmup(scoreBonusPrefab, 2);

@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public interface IShakeDelegate {
-	void shakeActivated();
-}
-
 /// <summary>
 /// Signals shakeShakeDelegate when the smoothed frame-to-frame change in acceleration exceeds
 /// shakeThreshold.

@@ -6,7 +6,7 @@ namespace Tether
 /// Base class for looping animations driven by a TimeModel channel. Subclasses read progress
 /// through getOffsetTime or updateVector.
 /// </summary>
-public class AnimAutoBase : MonoBehaviour {
+public class AnimAutoBase : MonoBehaviour, ISpeedControl {
     public TimeModel.Channel timeChannel = TimeModel.Channel.Level;
     [Header("Time Controls")]
     public float animPeriod = 1f;

@@ -1,0 +1,2 @@
+// Anims is Tether.Anim under the name most scripts use.
+global using Anims = Tether.Anim;
