@@ -31,6 +31,7 @@ namespace Play
 
             Commands.Start(config, skillz);
             SceneManager.LoadScene(scene ?? AppModel.HomeScene);
+            EngineHost.Step();
             Console.WriteLine("scene " + EngineHost.ActiveScene);
 
             string line;

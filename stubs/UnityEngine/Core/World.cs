@@ -246,6 +246,7 @@ namespace UnityEngine
             behaviours.Clear();
             Coroutine.all.Clear();
             pendingDestroy.Clear();
+            foreach (var a in assets) a.Value.destroyed = true; // a fresh world: what still holds an old asset sees it gone
             assets.Clear();
             testScenes.Clear();
             pendingScene = null;

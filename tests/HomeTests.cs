@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Cfg = AppModel.GameConfig;
+
+/// <summary>
+/// The home screen and the way into the games (issue 5), driven through play's builder as the program
+/// does; then the shell rules the jobs rest on.
+/// </summary>
+public class HomeTests : EngineTest
+{
+    /// <summary>Starts the program for a game whose scene is a blank test scene, on the home screen.</summary>
+    private static void Home(Cfg config, bool skillz = false)
+    {
+        Play.Commands.Start(config, skillz);
+        EngineHost.RegisterScene(AppModel.GameScene(config), () => { });
+        SceneManager.LoadScene(AppModel.HomeScene);
+        EngineHost.Step();
+    }
+
+    private static T Find<T>() where T : Component
+    {
+        return EngineHost.SceneObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+    }
+
+    private static void AssertColor(float r, float g, float b, float a, Color c)
+    {
+        Assert.Equal(new[] { r, g, b, a }, new[] { c.r, c.g, c.b, c.a }, (x, y) => Math.Abs(x - y) < 1e-5f);
+    }
+
+    // ---- jobs ----
+
+    [Theory]
+    [InlineData(Cfg.CubeCube, "Panel CC", "Multiplayer Panel", "colorCC")]
+    [InlineData(Cfg.Word, "Panel Word", "Word Play Panel", "colorWord")]
+    public void HomeShowsTheGamesPanelsAndColours(Cfg config, string gamePanel, string playPanel, string colors)
+    {
+        Home(config);
+        string[] titles = Play.Commands.Screen().Split('\n').Where(l => l.Contains("text Title: ")).Select(l => l.Split(": ")[1].Trim()).ToArray();
+        Assert.Equal(new[] { gamePanel, playPanel }, titles);
+        HomeScreenController home = Find<HomeScreenController>();
+        Assert.Equal(typeof(HomeScreenController).GetField(colors + "Camera").GetValue(home), Camera.main.backgroundColor);
+        Assert.Equal(typeof(HomeScreenController).GetField(colors + "BG").GetValue(home), home.bgImage.color);
+        Assert.NotEqual(0f, Camera.main.backgroundColor.a);
+
+        Play.Commands.Click("Options");
+        EngineHost.Run(1f);
+        Assert.Contains("text Options Header: Options", Play.Commands.Screen());
+        Play.Commands.Click("Close Options");
+        EngineHost.Run(1f);
+        Assert.DoesNotContain("Options Header", Play.Commands.Screen());
+    }
+
+    [Fact]
+    public void PlayGameCoversTheScreenThenLoadsTheGame()
+    {
+        Home(Cfg.Golf);
+        Play.Commands.Click("Play");
+        TransitionView cover = TransitionView.Instance;
+        Assert.True(cover.gameObject.activeSelf);
+        Assert.Equal(1f, cover.canvasGroup.alpha);
+        EngineHost.Run(0.2f);
+        Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);
+        Assert.InRange(cover.transform.localPosition.x, 1f, Screen.width - 1f);   // sliding in
+        EngineHost.Run(0.3f);
+        Assert.Equal("Golf", EngineHost.ActiveScene);
+    }
+
+    [Fact]
+    public void TournamentRulesReachTheGameAndItsScoreIsReported()
+    {
+        Home(Cfg.CubeCube, skillz: true);
+        Play.Commands.Run("match Rounds=3 Mode=fast", TextWriter.Null);
+        Play.Commands.Click("Multiplayer");
+        EngineHost.Run(0.2f);
+        Assert.Equal("CubeCube", EngineHost.ActiveScene);
+        Assert.NotNull(TetherSkillzDelegateCommon.lastMatchInfo);
+        Assert.Equal(new Dictionary<string, string> { { "Rounds", "3" }, { "Mode", "fast" } }, MultiplayerModel.GetMatchRules());
+
+        new GameSession { score = 42 }.finishGame();
+        Assert.Equal(42f, SkillzSandbox.LastReportedScore);
+        Assert.Null(TetherSkillzDelegateCommon.lastMatchInfo);
+        Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);   // the delegate outlived the game scene
+        new GameSession { score = 7 }.finishGame();                // no match: nothing reported
+        Assert.Equal(42f, SkillzSandbox.LastReportedScore);
+    }
+
+    [Fact]
+    public void AudioSettingsSurviveAReload()
+    {
+        Home(Cfg.CubeCube);
+        Play.Commands.Click("Audio");
+        EngineHost.Run(0.5f);
+        Play.Commands.Tap(new Vector2(390, 1110));                                 // a quarter along the sound slider
+        Play.Commands.Drag(new Vector2(300, 960), new Vector2(690, 960), 0.3f);   // three quarters along the music slider
+        Play.Commands.Click("Music");
+        Play.Commands.Click("Haptic");
+        Assert.Equal(0.25f, AudioModel.audioVolume, 4);
+        Assert.Equal(new[] { "AudioVolume = 25", "MusicEnabled = 0", "MusicVolume = 75", "Setting-haptic = 0" },
+            EngineHost.Prefs.Select(p => p.Key + " = " + p.Value));
+
+        AudioModel.audioVolume = AudioModel.musicVolume = 1f;   // forgotten, as by a new start
+        AudioModel.musicEnabled = AudioModel.hapticEnabled = true;
+        SceneManager.LoadScene(AppModel.HomeScene);
+        EngineHost.Step();
+        AudioPanel panel = Find<AudioPanel>();
+        Assert.Equal((0.25f, 0.75f, false, false), (AudioModel.audioVolume, AudioModel.musicVolume, AudioModel.musicEnabled, AudioModel.hapticEnabled));
+        Assert.Equal((0.25f, 0.75f), (panel.audioSlider.value, panel.musicSlider.value));
+        Assert.False(panel.musicOnImage.enabled);
+        Play.Commands.Click("Audio");
+        Assert.Contains("text Haptic Label: Haptic feedback OFF", Play.Commands.Screen());
+    }
+
+    [Fact]
+    public void DecorationsRunCleanlyAndGolfDecoysGoBackToThePool()
+    {
+        TextWriter stderr = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            foreach (Cfg config in new[] { Cfg.ThreeSQ, Cfg.Bubble })
+            {
+                Home(config);
+                EngineHost.Run(15f);
+            }
+        }
+        finally { Console.SetError(stderr); }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(3, EngineHost.SceneObjects.Count(g => g.name == "Golf Ball(Clone)"));
+    }
+
+    [Fact]
+    public void BuildSettingsNameTheGameItsVersionAndSkillz()
+    {
+        Play.Commands.Start(Cfg.Golf);
+        Assert.Equal((Cfg.Golf, true), (AppModel.ActiveConfig, AppModel.SkillzEnabled));
+        TetherBuildConfig build = TetherBuildConfig.Instance;
+        Assert.Equal(new Vector3Int(1, 8, 38), build.getVersion(Cfg.Golf));
+        Assert.Equal(new Vector3Int(1, 1, 36), build.getVersion(Cfg.Basketball));
+        build.setVersion(Cfg.CubeArena, new Vector3Int(2, 0, 0));
+        Assert.Equal(Vector3Int.zero, build.getVersion(Cfg.CubeArena));
+        build.splashConfigGolf = ScriptableObject.CreateInstance<SplashScreenConfig>();
+        Assert.Same(build.splashConfigGolf, build.getSplashScreenConfig(Cfg.Golf));
+        Assert.Null(build.getSplashScreenConfig(Cfg.TwoSQ));
+
+        Play.Commands.Start(Cfg.Basketball, false);   // a new start reads its own asset
+        Assert.Equal((Cfg.Basketball, false), (AppModel.ActiveConfig, AppModel.SkillzEnabled));
+    }
+
+    // ---- rules ----
+
+    [Fact]
+    public void BlockerCallsBackOnceItCovers()
+    {
+        Home(Cfg.CubeCube);   // Skillz off: the blocker goes up and nothing is launched
+        Play.Commands.Click("Multiplayer");
+        EngineHost.Run(0.5f);
+        Assert.True(TransitionView.Instance.gameObject.activeSelf);
+        Assert.Equal(0, SkillzSandbox.MatchesPlayed);
+
+        int calls = 0;
+        TransitionView.ShowBlocker(Colors.white(), () => calls++);
+        Assert.Equal(0, calls);
+        EngineHost.Run(0.15f);
+        Assert.Equal(1, calls);
+        TransitionView.ShowBlocker(Colors.white(), () => calls++, false);
+        Assert.Equal(2, calls);
+    }
+
+    [Fact]
+    public void AmbienceSwitchesLoopsBySkyTime()
+    {
+        Home(Cfg.Golf);
+        HomeAudioModel audio = Find<HomeAudioModel>();
+        Func<float, (bool, bool)> at = t =>
+        {
+            GradientSky.instance.timeOfDay = t;
+            EngineHost.Step();
+            return (audio.timeOfDay.isPlaying, audio.timeOfDayNight.isPlaying);
+        };
+        Assert.Equal((false, false), at(0.05f));
+        Assert.Equal((true, false), at(0.3f));    // day
+        Assert.Equal((false, false), at(0.65f));  // dusk
+        Assert.Equal((false, true), at(0.8f));    // night
+        Assert.Equal((false, false), at(0.05f));  // back to morning
+        Assert.Equal((true, false), at(0.3f));
+    }
+
+    [Fact]
+    public void OfflineRandomStaysInRangeAndSeededSequencesRepeat()
+    {
+        Play.Commands.Start(Cfg.CubeCube, false);
+        for (int i = 0; i < 200; i++)
+        {
+            Assert.InRange(MultiplayerModel.Random.Range(3, 7), 3, 6);
+            Assert.InRange(MultiplayerModel.Random.Range(-1f, 1f), -1f, 1f);
+            Assert.Equal(1f, MultiplayerModel.Random.OnUnitSphere().magnitude, 4);
+        }
+        Func<float[]> seeded = () =>
+        {
+            MultiplayerModel.Random.SetSeed(9);
+            return new[] { MultiplayerModel.Random.SeededValue(), MultiplayerModel.Random.SeededRange(0f, 10f), MultiplayerModel.Random.SeededRange(0, 100) };
+        };
+        Assert.Equal(seeded(), seeded());
+    }
+
+    [Fact]
+    public void MatchRandomRepeatsForTheSameSeed()
+    {
+        Play.Commands.Start(Cfg.CubeCube, true);
+        Func<int, float[]> match = seed =>
+        {
+            SkillzSandbox.SetNextMatch(null, seed);
+            SkillzCrossPlatform.LaunchSkillz(null);
+            float[] values = { MultiplayerModel.Random.Value(), MultiplayerModel.Random.Range(0f, 5f), MultiplayerModel.Random.Range(0, 1000) };
+            MultiplayerModel.AbortMatch();
+            return values;
+        };
+        Assert.Equal(match(7), match(7));
+        Assert.NotEqual(match(7), match(8));
+    }
+
+    [Fact]
+    public void SessionResetsAndTakesOnlyTheServerFieldsGiven()
+    {
+        GameSession session = new GameSession { score = 12, entryId = "e0" };
+        session.resetScore();
+        GameSession.ActiveGame = session;
+        AppModel.Instance.loadFromJson((Dictionary<string, object>)MiniJSON.Json.Deserialize("{\"game\":\"g7\",\"player\":\"p3\"}"));
+        AppModel.Instance.loadFromJson(null);
+        GameSession.ActiveGame = null;
+        Assert.Equal((0f, "g7", "p3", "e0", 300f), (session.score, session.gameId, session.playerId, session.entryId, session.roundTime));
+    }
+
+    [Fact]
+    public void ButtonColoursAreShadesOfTheNormalColour()
+    {
+        Button button = new GameObject("button").AddComponent<Button>();
+        button.setColors(Colors.blue(0.5f));
+        AssertColor(0.36f, 0.56f, 0.92f, 0.5f, button.colors.highlightedColor);
+        AssertColor(0.16f, 0.36f, 0.72f, 0.5f, button.colors.pressedColor);
+        AssertColor(0.12f, 0.27f, 0.54f, 0.5f, button.colors.disabledColor);
+        AssertColor(0.2f, 0.45f, 0.9f, 0.25f, Colors.alpha(Colors.blue(), 0.25f));
+    }
+
+    private class SpeedProbe : Tether.AnimAutoBase
+    {
+        public float Speed { get { return controlSpeed; } }
+    }
+
+    [Theory]
+    [InlineData(0.25f, 1.1f)]
+    [InlineData(0.5f, 1.2f)]
+    [InlineData(0.75f, 1.35f)]
+    public void ObstacleDifficultySpeedsUpItsAnimations(float difficulty, float speed)
+    {
+        GameObject obstacle = new GameObject("obstacle");
+        obstacle.SetActive(false);   // kept out of ObstacleParent.ActiveItems
+        GameObject anim = new GameObject("anim");
+        anim.transform.SetParent(obstacle.transform);
+        SpeedProbe probe = anim.AddComponent<SpeedProbe>();
+        obstacle.AddComponent<ObstacleParent>().setDifficulty(difficulty);
+        Assert.Equal(speed, probe.Speed, 4);
+    }
+}
