@@ -250,6 +250,7 @@ public class GunswingerGameController : TimedGameController, IGameControllerDele
 		game.computeStageSeeds();
 
 		terrainSpawner.init();
+		HeroSpawner.instance.init();
 		setupTerrain();
 
 		Vector3 terrainMin, terrainMax;

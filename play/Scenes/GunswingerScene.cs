@@ -1,0 +1,134 @@
+// The Gunswinger scene: the game camera following the hero, the terrain and hero spawners with their
+// prefabs, sky and clouds, the HUD, the audio panel, the pause and end dialogs, the summary and the
+// transition cover, wired to GunswingerGameController.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+    public static class GunswingerScene
+    {
+        public static readonly string SceneName = "Gunswinger";
+
+        public static void Build()
+        {
+            Camera camera = Kit.Camera(new Vector3(0, 0, -60));
+            Kit.Add<HeroCamera>(camera.gameObject);
+            Kit.Add<TimeModelUpdater>("Time Model");
+            Kit.Add<GradientSky>("Sky");
+            CloudSpawner clouds = Kit.Add<CloudSpawner>("Clouds");
+            clouds.gameCamera = camera;
+
+            // the spawners wake before the controller, which uses their pools in its Awake
+            GunswingerTerrainSpawner terrain = Kit.Add<GunswingerTerrainSpawner>("Terrain");
+            terrain.gameCamera = camera;
+            terrain.grassPrefab = TerrainPrefab(terrain.spawnSize);
+            HeroSpawner heroes = Kit.Add<HeroSpawner>("Heroes");
+            heroes.heroPrefab = HeroPrefab();
+            GunswingerAudioModel audio = Kit.Audio<GunswingerAudioModel>();
+
+            GunswingerGameController controller = Kit.Add<GunswingerGameController>("Game");
+            controller.audioModel = audio;
+            controller.gameCamera = camera;
+            controller.terrainSpawner = terrain;
+            controller.timeScalePaused = 1f;
+            controller.transitionColor = Color.black;
+
+            RectTransform canvas = Kit.Canvas();
+            RectTransform hud = Kit.Stretch("HUD", canvas);
+            GameTimerView timer = Kit.Widget<GameTimerView>("Timer View", hud, new Vector2(0, 860), new Vector2(1000, 120));
+            timer.timer = Kit.Text("Clock", timer.transform, "", new Vector2(-300, 0));
+            timer.score = Kit.Text("Score", timer.transform, "", new Vector2(300, 0));
+            timer.scoreAddPrefab = Kit.Prefab("Score Add");
+            timer.scoreAddPrefab.AddComponent<RectTransform>();
+            Kit.Add<Text>(timer.scoreAddPrefab);
+            controller.timerView = timer;
+            Kit.Button("Pause", hud, () => controller.requestPauseGame(), new Vector2(-400, 740), new Vector2(200, 100));
+            Kit.Button("End", hud, controller.requestEndGame, new Vector2(400, 740), new Vector2(200, 100));
+
+            AudioPanel audioPanel = Kit.Widget<AudioPanel>("Audio Panel", canvas, Vector2.zero, new Vector2(800, 600));
+            audioPanel.panelWindow = Kit.Image("Window", audioPanel.transform, Vector2.zero, new Vector2(800, 600)).gameObject;
+            audioPanel.panelToggleBtn = Kit.Button("Sound", hud, audioPanel.show, new Vector2(0, 740), new Vector2(200, 100));
+            audioPanel.audioSlider = Kit.Slider("Sound Volume", audioPanel.transform, new Vector2(0, 100));
+            audioPanel.musicSlider = Kit.Slider("Music Volume", audioPanel.transform, new Vector2(0, -100));
+            audioPanel.audioSliderFill = Kit.Image("Sound Fill", audioPanel.audioSlider.transform);
+            audioPanel.audioSliderBG = Kit.Image("Sound Track", audioPanel.audioSlider.transform);
+            audioPanel.musicSliderFill = Kit.Image("Music Fill", audioPanel.musicSlider.transform);
+            audioPanel.musicSliderBG = Kit.Image("Music Track", audioPanel.musicSlider.transform);
+            audioPanel.audioOnImage = Kit.Image("Sound On", audioPanel.transform, new Vector2(-350, 100));
+            audioPanel.audioOffImage = Kit.Image("Sound Off", audioPanel.transform, new Vector2(-350, 100));
+            audioPanel.musicOnImage = Kit.Image("Music On", audioPanel.transform, new Vector2(-350, -100));
+            audioPanel.musicOffImage = Kit.Image("Music Off", audioPanel.transform, new Vector2(-350, -100));
+            controller.audioPanel = audioPanel;
+
+            PauseAlertDialog endDialog = Dialog("End Dialog", canvas, "End the game?");
+            Kit.Button("Keep Playing", endDialog.dialogTransform, controller.cancelEndGame, new Vector2(0, 0));
+            Kit.Button("End Game", endDialog.dialogTransform, () => controller.confirmEndGame(2), new Vector2(0, -150));
+            controller.endGameDialog = endDialog;
+            PauseAlertDialog pauseDialog = Dialog("Pause Dialog", canvas, "Game Paused");
+            Kit.Button("Resume", pauseDialog.dialogTransform, controller.requestUnpauseGame, new Vector2(0, 0));
+            controller.pauseGameDialog = pauseDialog;
+
+            ScoreSummaryView summary = Kit.Add<ScoreSummaryView>(Kit.Stretch("Summary", canvas).gameObject);
+            summary.windowTitle = Kit.Text("Title", summary.transform, "", new Vector2(0, 600));
+            summary.finalValue = Kit.Text("Final Score", summary.transform, "", new Vector2(0, 450));
+            summary.bonusValue = Kit.Text("Time Bonus", summary.transform, "", new Vector2(0, 350));
+            summary.stageValue = Kit.Text("Stage", summary.transform, "", new Vector2(0, 250));
+            summary.dayScoreLabel = Kit.Text("Today Label", summary.transform, "Today's Best", new Vector2(-200, 100));
+            summary.dayScoreValue = Kit.Text("Today Best", summary.transform, "", new Vector2(200, 100));
+            summary.dayScoreNew = Kit.Text("Today New", summary.transform, "New!", new Vector2(450, 100));
+            summary.highScoreLabel = Kit.Text("Best Label", summary.transform, "Best Ever", new Vector2(-200, 0));
+            summary.highScoreValue = Kit.Text("Best Ever", summary.transform, "", new Vector2(200, 0));
+            summary.highScoreNew = Kit.Text("Best New", summary.transform, "New!", new Vector2(450, 0));
+            summary.submitBtn = Kit.Button("Submit", summary.transform, summary.saveGame, new Vector2(0, -200));
+            summary.restartBtn = Kit.Button("Play Again", summary.transform, summary.newGame, new Vector2(0, -350));
+            summary.quitBtn = Kit.Button("Quit", summary.transform, summary.exitGame, new Vector2(0, -500));
+            summary.gameObject.SetActive(false);
+            controller.scoreSummaryView = summary;
+
+            TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", canvas).gameObject);
+            transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
+            transition.images = new[] { Kit.FullImage("Cover", transition.transform) };
+        }
+
+        /// <summary>
+        /// One piece of ground, a unit mesh scaled to the spawn size (the spawner shapes its mesh and
+        /// collider path), with the hero's spawn point.
+        /// </summary>
+        static GameObject TerrainPrefab(float size)
+        {
+            GameObject piece = Kit.Prefab("Grass");
+            piece.transform.localScale = new Vector3(size, size, 1);
+            Kit.Obj("Hero Spawn Point", piece.transform);
+            Kit.Add<HeroSpawnPoint>(piece.transform.GetChild(0).gameObject);
+            Kit.Add<MeshFilter>(piece);
+            Kit.Add<MeshRenderer>(piece);
+            Kit.Add<GunswingerTerrain>(piece).polyCollider = Kit.Add<PolygonCollider2D>(piece);
+            return piece;
+        }
+
+        static GameObject HeroPrefab()
+        {
+            GameObject hero = Kit.Prefab("Hero");
+            Hero h = Kit.Add<Hero>(hero);
+            h.mRB = Kit.Add<Rigidbody2D>(hero);
+            h.capsuleCollider = Kit.Add<CapsuleCollider2D>(hero);
+            h.capsuleCollider.size = new Vector2(2, 4);
+            h.moverAir = Kit.Add<HeroMoverAir>(hero);
+            h.moverGround = Kit.Add<HeroMoverGround>(hero);
+            h.moverSwing = Kit.Add<HeroMoverSwing>(hero);
+            return hero;
+        }
+
+        /// <summary>An inactive dialog: a CanvasGroup on its root and a titled window.</summary>
+        static PauseAlertDialog Dialog(string name, Transform canvas, string title)
+        {
+            PauseAlertDialog dialog = Kit.Add<PauseAlertDialog>(Kit.Stretch(name, canvas).gameObject);
+            dialog.canvasGroup = Kit.Add<CanvasGroup>(dialog.gameObject);
+            dialog.dialogTransform = Kit.Image("Window", dialog.transform, Vector2.zero, new Vector2(800, 600)).transform;
+            dialog.title = Kit.Text("Title", dialog.dialogTransform, title, new Vector2(0, 250));
+            dialog.gameObject.SetActive(false);
+            return dialog;
+        }
+    }
+}
