@@ -32,10 +32,15 @@ public class ScoreboardFootball : MonoBehaviour
 		prefabPool = new PrefabPool(fxParent);
 	}
 
+	/// <summary>
+	/// The controller's only reset call for a new game: the clock and the score go back to 0.
+	/// </summary>
 	public void resetClock()
 	{
 		lastTime = -1;
 		setTime(0f, 0f);
+		displayScore = 0f;
+		scoreValue.text = Formatter.commaSep(0f, 0);
 	}
 
 	public void setState(string state)

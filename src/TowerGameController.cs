@@ -158,8 +158,7 @@ public class TowerGameController : MonoBehaviour, IDragDropGameController
 
     public bool startDrag(GameObject obj, Vector3 dragPos, Vector2 dragPos2D)
     {
-
-        return true;
+        return canDrag();
     }
 
     public bool updateDrag(GameObject obj, Vector3 dragPos, Vector2 dragPos2D)
