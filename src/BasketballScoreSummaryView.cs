@@ -283,9 +283,9 @@ public class BasketballScoreSummaryView : MonoBehaviour {
 		setTitle(reason);
 
 		setLabels(finalScore, highScore, topScoreToday, remainScore);
-		// A daily best must be strictly beaten, but tying the all-time high still counts as new;
-		// e.g. final 500 against day 500 and high 500 gives newToday false and newHigh true.
-		StartCoroutine(showSequence(finalScore > topScoreToday, finalScore >= highScore));
+		// Both bests arrive already raised to this score when it beat them, so reaching either one
+		// counts as new; e.g. final 500 against day 500 and high 500 gives both true.
+		StartCoroutine(showSequence(finalScore >= topScoreToday, finalScore >= highScore));
 	}
 
 	public IEnumerator showWindow() {
