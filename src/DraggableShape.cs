@@ -411,6 +411,7 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
         DeviceMonitor.highFPS();
         dragging = false;
         dropping = false;
+        allowRaycasts(true);
         dropTarget = gameGrid.getWorldPos(gridPos);
 
         if (animated)

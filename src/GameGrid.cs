@@ -215,11 +215,6 @@ public class GameGrid : MonoBehaviour
         cubes[at] = null;
 
         Graphic g = cube.GetComponent<Graphic>();
-        if (g == null)
-        {
-            ShapeSpawnerView.instance.releaseImageObject(cube);
-            return;
-        }
         g.color = flash;
         StartCoroutine(Anims.fadeOut(g, 0.3f, 0f, Anims.Modes.EaseIn, () => {
             ShapeSpawnerView.instance.releaseImageObject(cube);

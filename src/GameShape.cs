@@ -76,16 +76,8 @@ public class GameShape : MonoBehaviour
     {
         cell.transform.SetParent(parent, false);
         cell.transform.localPosition = localPos;
-        RectTransform rt = cell.transform as RectTransform;
-        if (rt != null)
-        {
-            rt.sizeDelta = size;
-        }
-        Graphic g = cell.GetComponent<Graphic>();
-        if (g != null)
-        {
-            g.color = tint;
-        }
+        ((RectTransform)cell.transform).sizeDelta = size;
+        cell.GetComponent<Graphic>().color = tint;
     }
 
     public bool hasCell(int row, int col)
@@ -107,11 +99,7 @@ public class GameShape : MonoBehaviour
 
         // The shape's own rect is its top-left cell; DraggableShape's pickup helper anchors count
         // in it.
-        RectTransform rt = transform as RectTransform;
-        if (rt != null)
-        {
-            rt.sizeDelta = cellSize;
-        }
+        ((RectTransform)transform).sizeDelta = cellSize;
 
         Vector2 pitch = cellSize + spacing;
         for (int r = 0; r < height; r++)
@@ -137,11 +125,7 @@ public class GameShape : MonoBehaviour
         color = newColor;
         foreach (GameObject cell in cellObjects)
         {
-            Graphic g = cell.GetComponent<Graphic>();
-            if (g != null)
-            {
-                g.color = color;
-            }
+            cell.GetComponent<Graphic>().color = color;
         }
     }
 

@@ -22,12 +22,6 @@ public class GolfBallDecoy : MonoBehaviour
 		// The pooled object is the one with the Rigidbody2D (the shooter's prefab root); it keeps
 		// its velocity while inactive, so the next launch must start from rest.
 		Rigidbody2D rb = GetComponentInParent<Rigidbody2D>();
-		if (rb == null)
-		{
-			gameObject.Deactivate();
-			return;
-		}
-
 		rb.velocity = Vector2.zero;
 		rb.angularVelocity = 0f;
 		rb.gameObject.Deactivate();

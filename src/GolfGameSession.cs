@@ -31,8 +31,6 @@ public class GolfGameSession : GameSession
     /// </summary>
     public float difficulty = 0.5f;
     public float scoreFromTime;         // how much time score was added this round
-    public int strokeMax = strokeMaxDefault;    // match rules that the controller does not read
-    public int ballMax = ballMaxDefault;
 
     public List<int> stageSeeds;        // one terrain seed per hole
     public int stageSeedDefault;        // seed for terrain pieces outside the holes
@@ -54,8 +52,6 @@ public class GolfGameSession : GameSession
     private const float scorePtsGameDoneDefault = 500;
     private const float scorePtsTimeDefault = 1;
     private const int stageMaxDefault = 5;
-    private const int strokeMaxDefault = 10;
-    private const int ballMaxDefault = 3;
     private const float difficultyDefault = 0.5f;
 
     /// <summary>
@@ -72,15 +68,13 @@ public class GolfGameSession : GameSession
         scorePtsGameDone = scorePtsGameDoneDefault;
         scorePtsTime = scorePtsTimeDefault;
         stageMax = stageMaxDefault;
-        strokeMax = strokeMaxDefault;
-        ballMax = ballMaxDefault;
         difficulty = difficultyDefault;
     }
 
     /// <summary>
     /// A match's rules, in the order the controller reads them. Negative values (missing rules)
-    /// fall back to the defaults; so do a round time, hole count, stroke or ball limit of zero.
-    /// CourseDifficulty, when given, wins over skillz_difficulty.
+    /// fall back to the defaults; so do a round time or hole count of zero. The stroke and ball
+    /// limits are not used. CourseDifficulty, when given, wins over skillz_difficulty.
     /// </summary>
     public void addParams(
         float paramRoundTime,
@@ -116,8 +110,6 @@ public class GolfGameSession : GameSession
         }
 
         stageMax = paramStageMax > 0 ? paramStageMax : stageMaxDefault;
-        strokeMax = paramStrokeMax > 0 ? paramStrokeMax : strokeMaxDefault;
-        ballMax = paramBallMax > 0 ? paramBallMax : ballMaxDefault;
 
         int level = paramDifficultyOverride >= 0 ? paramDifficultyOverride : paramSkillzDifficulty;
         difficulty = level >= 0 ? Mathf.Clamp01(level / 10f) : difficultyDefault;

@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The cup of a hole, and the tee of the next hole: once the hole is done a tee rises out of the
-/// cup, lifting a sunk ball to ballSpawnTransform. Its hole trigger (a GolfTrigger child) is off
-/// while the tee fills the cup.
+/// cup, lifting a sunk ball to ballSpawnTransform; its peg's collider then closes the cup.
 /// </summary>
 public class GolfHoleTee : MonoBehaviour
 {
@@ -13,12 +12,10 @@ public class GolfHoleTee : MonoBehaviour
 	public float teeAnimTime = 0.5f;
 
 	private Vector3 teeDownPos;
-	private GolfTrigger holeTrigger;
 
 	void Awake()
 	{
 		teeDownPos = tee.localPosition;
-		holeTrigger = GetComponentInChildren<GolfTrigger>();
 	}
 
 	public void raiseTee(bool animated)
@@ -32,25 +29,15 @@ public class GolfHoleTee : MonoBehaviour
 		{
 			tee.localPosition = teeUpPos;
 		}
-
-		if (holeTrigger != null)
-		{
-			holeTrigger.enabled = false;
-		}
 	}
 
 	/// <summary>
-	/// Back in the cup with the hole open, at once: how a pooled terrain piece starts.
+	/// Back in the cup, at once: how a pooled terrain piece starts.
 	/// </summary>
 	public void lowerTee()
 	{
 		StopAllCoroutines();
 		tee.localPosition = teeDownPos;
-
-		if (holeTrigger != null)
-		{
-			holeTrigger.enabled = true;
-		}
 	}
 
 	/// <summary>

@@ -139,11 +139,12 @@ public class GolfTerrainSpawner : MonoBehaviour
 		});
 		groundHeights[stageIndex] = new Vector2(Mathf.Min(0, Mathf.Min(hillY, greenY)), Mathf.Max(0, Mathf.Max(hillY, greenY)));
 
-		// a pooled piece may come back with its flag down and its tee up
+		// a pooled piece may come back with its flag down, its distance shown and its tee up
 		Vector3 holePos = new Vector3(holeX, greenY, 0);
 		GolfHole hole = piece.GetComponentInChildren<GolfHole>();
 		hole.transform.localPosition = holePos;
 		hole.raiseFlag(false);
+		hole.hideDistance(false);
 
 		GolfHoleTee holeTee = piece.GetComponentInChildren<GolfHoleTee>();
 		holeTee.transform.localPosition = holePos;

@@ -100,7 +100,7 @@ public class FootballTests : EngineTest
         Load();
         EngineHost.Run(6f);   // the left receiver's out route has ended at the sideline
         Throw(new Vector3(x, 0f, z));
-        while (game.activeBall.state == Football.State.Flying)
+        for (int i = 0; i < 600 && game.activeBall.state == Football.State.Flying; i++)
             EngineHost.Step();
         EngineHost.Step();
         Assert.Equal(after, game.state);

@@ -241,6 +241,8 @@ namespace UnityEngine
 
         internal static void clear()
         {
+            foreach (var go in scene().Where(g => g.transform.parent == null).ToArray())
+                if (!go.destroyed) destroyNow(go);   // as an unload: OnDisable and OnDestroy, so statics they keep let go
             foreach (var go in objects.ToArray()) markDestroyed(go);
             objects.Clear();
             behaviours.Clear();
