@@ -206,7 +206,7 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 		// The delay lets the times-up effect play; confirmEndGame ignores a repeat call if the
 		// game already ended.
 		StartCoroutine(Anims.delay(gameEndDelay, () => {
-			confirmEndGame(3);
+			confirmEndGame(0);
 		}));
 	}
 

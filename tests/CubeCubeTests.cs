@@ -184,6 +184,7 @@ public class CubeCubeTests : EngineTest
         Assert.Contains("text Times Up(Clone): Time's Up", Play.Commands.Screen());
         EngineHost.Run(1.5f);
         Assert.Equal("10", Text("Final Score"));
+        Assert.Equal("Time's Up", Game.scoreSummaryView.windowTitle.text);
         Assert.Equal(10, PlayerPrefs.GetInt("HIGHSCORE_cubecube"));
         Assert.Equal(10, PlayerPrefs.GetInt("CUBECUBE_TopScoreToday"));
         Assert.DoesNotContain("button Submit", Play.Commands.Screen());
