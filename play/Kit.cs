@@ -155,6 +155,70 @@ namespace Play
             return Widget<Slider>(name, parent, pos, new Vector2(600, 60));
         }
 
+        /// <summary>
+        /// The audio panel: sound and music sliders with their fills and tracks and on/off images. With
+        /// a hud, it gets a window and a Sound button on the hud that shows it.
+        /// </summary>
+        public static AudioPanel AudioPanel(Transform canvas, Transform hud = null)
+        {
+            AudioPanel panel = Widget<AudioPanel>("Audio Panel", canvas, Vector2.zero, new Vector2(800, 600));
+            if (hud != null)
+            {
+                panel.panelWindow = Image("Window", panel.transform, Vector2.zero, new Vector2(800, 600)).gameObject;
+                panel.panelToggleBtn = Button("Sound", hud, panel.show, new Vector2(0, 740), new Vector2(200, 100));
+            }
+            panel.audioSlider = Slider("Sound Volume", panel.transform, new Vector2(0, 100));
+            panel.musicSlider = Slider("Music Volume", panel.transform, new Vector2(0, -100));
+            panel.audioSliderFill = Image("Sound Fill", panel.audioSlider.transform);
+            panel.audioSliderBG = Image("Sound Track", panel.audioSlider.transform);
+            panel.musicSliderFill = Image("Music Fill", panel.musicSlider.transform);
+            panel.musicSliderBG = Image("Music Track", panel.musicSlider.transform);
+            panel.audioOnImage = Image("Sound On", panel.transform, new Vector2(-350, 100));
+            panel.audioOffImage = Image("Sound Off", panel.transform, new Vector2(-350, 100));
+            panel.musicOnImage = Image("Music On", panel.transform, new Vector2(-350, -100));
+            panel.musicOffImage = Image("Music Off", panel.transform, new Vector2(-350, -100));
+            return panel;
+        }
+
+        /// <summary>An inactive dialog: a CanvasGroup on its root and a titled window.</summary>
+        public static T Dialog<T>(string name, Transform canvas, string title) where T : AlertDialog
+        {
+            T dialog = Add<T>(Stretch(name, canvas).gameObject);
+            dialog.canvasGroup = Add<CanvasGroup>(dialog.gameObject);
+            dialog.dialogTransform = Image("Window", dialog.transform, Vector2.zero, new Vector2(800, 600)).transform;
+            Text label = Text("Title", dialog.dialogTransform, title, new Vector2(0, 250));
+            if (dialog is PauseAlertDialog pause)
+                pause.title = label;
+            dialog.gameObject.SetActive(false);
+            return dialog;
+        }
+
+        /// <summary>
+        /// The score summary, hidden until the round ends: title, final score, time bonus, the stage
+        /// count (named stageLabel), today's and the all-time best with their "New!" marks, and the
+        /// Submit, Play Again and Quit buttons.
+        /// </summary>
+        public static ScoreSummaryView Summary(Transform canvas, string stageLabel)
+        {
+            ScoreSummaryView summary = Add<ScoreSummaryView>(Stretch("Summary", canvas).gameObject);
+            Transform t = summary.transform;
+            summary.windowTitle = Text("Title", t, "", new Vector2(0, 600));
+            summary.finalValue = Text("Final Score", t, "", new Vector2(0, 450));
+            summary.bonusValue = Text("Time Bonus", t, "", new Vector2(0, 350));
+            summary.stageValue = Text(stageLabel, t, "", new Vector2(0, 250));
+            summary.dayScoreLabel = Text("Today Label", t, "Today's Best", new Vector2(-200, 100));
+            summary.dayScoreValue = Text("Today Best", t, "", new Vector2(200, 100));
+            summary.dayScoreNew = Text("Today New", t, "New!", new Vector2(450, 100));
+            summary.highScoreLabel = Text("Best Label", t, "Best Ever", new Vector2(-200, 0));
+            summary.highScoreValue = Text("Best Ever", t, "", new Vector2(200, 0));
+            summary.highScoreNew = Text("Best New", t, "New!", new Vector2(450, 0));
+            summary.submitBtn = Button("Submit", t, summary.saveGame, new Vector2(0, -200));
+            summary.restartBtn = Button("Play Again", t, summary.newGame, new Vector2(0, -350));
+            summary.quitBtn = Button("Quit", t, summary.exitGame, new Vector2(0, -500));
+            summary.gameObject.SetActive(false);
+            return summary;
+        }
+
         public static AudioSource Sound(string name, Transform parent)
         {
             return Add<AudioSource>(name, parent);

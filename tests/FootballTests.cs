@@ -139,18 +139,14 @@ public class FootballTests : EngineTest
         Load(true);
         SkillzCrossPlatform.LaunchSkillz(null);
         Catch(13.4f);
-        Play.Commands.Click("Save");
-        EngineHost.Run(0.5f);
-        Assert.Equal(12f, SkillzSandbox.LastReportedScore);
+        SaveReports(12f);
     }
 
     [Fact]
     public void ExitLoadsTheHomeScene()
     {
         Load();
-        Play.Commands.Click("Exit");
-        EngineHost.Run(1f);
-        Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);
+        ExitLoadsHome();
     }
 
     // ---- rules ----

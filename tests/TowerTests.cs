@@ -61,17 +61,13 @@ public class TowerTests : EngineTest
         Load(true);
         SkillzCrossPlatform.LaunchSkillz(null);
         game.game.score = 12.5f;
-        Play.Commands.Click("Save");
-        EngineHost.Run(0.5f);
-        Assert.Equal(12f, SkillzSandbox.LastReportedScore);
+        SaveReports(12f);
     }
 
     [Fact]
     public void ExitLoadsTheHomeScene()
     {
         Load();
-        Play.Commands.Click("Exit");
-        EngineHost.Run(1f);
-        Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);
+        ExitLoadsHome();
     }
 }

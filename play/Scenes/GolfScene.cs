@@ -100,44 +100,18 @@ namespace Play
             difficulty.tiers = Enumerable.Range(1, 10).Select(i => new GolfDifficultyView.DifficultyTier { tierRankNumber = i.ToString() }).ToArray();
             controller.difficultyView = difficulty;
 
-            AudioPanel audioPanel = Kit.Widget<AudioPanel>("Audio Panel", canvas, Vector2.zero, new Vector2(800, 600));
-            audioPanel.audioSlider = Kit.Slider("Sound Volume", audioPanel.transform, new Vector2(0, 100));
-            audioPanel.musicSlider = Kit.Slider("Music Volume", audioPanel.transform, new Vector2(0, -100));
-            audioPanel.audioSliderFill = Kit.Image("Sound Fill", audioPanel.audioSlider.transform);
-            audioPanel.audioSliderBG = Kit.Image("Sound Track", audioPanel.audioSlider.transform);
-            audioPanel.musicSliderFill = Kit.Image("Music Fill", audioPanel.musicSlider.transform);
-            audioPanel.musicSliderBG = Kit.Image("Music Track", audioPanel.musicSlider.transform);
-            audioPanel.audioOnImage = Kit.Image("Sound On", audioPanel.transform, new Vector2(-350, 100));
-            audioPanel.audioOffImage = Kit.Image("Sound Off", audioPanel.transform, new Vector2(-350, 100));
-            audioPanel.musicOnImage = Kit.Image("Music On", audioPanel.transform, new Vector2(-350, -100));
-            audioPanel.musicOffImage = Kit.Image("Music Off", audioPanel.transform, new Vector2(-350, -100));
-            controller.audioPanel = audioPanel;
+            controller.audioPanel = Kit.AudioPanel(canvas);
 
-            GolfPauseAlertDialog endDialog = Dialog<GolfPauseAlertDialog>("End Dialog", canvas, "End the round?");
+            GolfPauseAlertDialog endDialog = Kit.Dialog<GolfPauseAlertDialog>("End Dialog", canvas, "End the round?");
             endDialog.skipOption = Kit.Button("Skip Hole", endDialog.dialogTransform, controller.confirmSkipHole, new Vector2(0, 150)).gameObject;
             Kit.Button("Keep Playing", endDialog.dialogTransform, controller.cancelEndGame, new Vector2(0, 0));
             Kit.Button("End Round", endDialog.dialogTransform, () => controller.confirmEndGame(2), new Vector2(0, -150));
             controller.endGameDialog = endDialog;
-            PauseAlertDialog pauseDialog = Dialog<PauseAlertDialog>("Pause Dialog", canvas, "Game Paused");
+            PauseAlertDialog pauseDialog = Kit.Dialog<PauseAlertDialog>("Pause Dialog", canvas, "Game Paused");
             Kit.Button("Resume", pauseDialog.dialogTransform, controller.requestUnpauseGame, new Vector2(0, 0));
             controller.pauseGameDialog = pauseDialog;
 
-            ScoreSummaryView summary = Kit.Add<ScoreSummaryView>(Kit.Stretch("Summary", canvas).gameObject);
-            summary.windowTitle = Kit.Text("Title", summary.transform, "", new Vector2(0, 600));
-            summary.finalValue = Kit.Text("Final Score", summary.transform, "", new Vector2(0, 450));
-            summary.bonusValue = Kit.Text("Time Bonus", summary.transform, "", new Vector2(0, 350));
-            summary.stageValue = Kit.Text("Holes", summary.transform, "", new Vector2(0, 250));
-            summary.dayScoreLabel = Kit.Text("Today Label", summary.transform, "Today's Best", new Vector2(-200, 100));
-            summary.dayScoreValue = Kit.Text("Today Best", summary.transform, "", new Vector2(200, 100));
-            summary.dayScoreNew = Kit.Text("Today New", summary.transform, "New!", new Vector2(450, 100));
-            summary.highScoreLabel = Kit.Text("Best Label", summary.transform, "Best Ever", new Vector2(-200, 0));
-            summary.highScoreValue = Kit.Text("Best Ever", summary.transform, "", new Vector2(200, 0));
-            summary.highScoreNew = Kit.Text("Best New", summary.transform, "New!", new Vector2(450, 0));
-            summary.submitBtn = Kit.Button("Submit", summary.transform, summary.saveGame, new Vector2(0, -200));
-            summary.restartBtn = Kit.Button("Play Again", summary.transform, summary.newGame, new Vector2(0, -350));
-            summary.quitBtn = Kit.Button("Quit", summary.transform, summary.exitGame, new Vector2(0, -500));
-            summary.gameObject.SetActive(false);
-            controller.scoreSummaryView = summary;
+            controller.scoreSummaryView = Kit.Summary(canvas, "Holes");
 
             TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", canvas).gameObject);
             transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
@@ -188,17 +162,6 @@ namespace Play
             prefab.AddComponent<RectTransform>();
             Kit.Add<Text>(prefab).text = text;
             return prefab;
-        }
-
-        /// <summary>An inactive dialog: a CanvasGroup on its root and a titled window.</summary>
-        static T Dialog<T>(string name, Transform canvas, string title) where T : AlertDialog
-        {
-            T dialog = Kit.Add<T>(Kit.Stretch(name, canvas).gameObject);
-            Kit.Add<CanvasGroup>(dialog.gameObject);
-            dialog.dialogTransform = Kit.Image("Window", dialog.transform, Vector2.zero, new Vector2(800, 600)).transform;
-            Kit.Text("Title", dialog.dialogTransform, title, new Vector2(0, 250));
-            dialog.gameObject.SetActive(false);
-            return dialog;
         }
     }
 }
