@@ -87,7 +87,7 @@ public class ServicesTests : EngineTest
             {
                 StreamReader reader = new StreamReader(stream, Encoding.ASCII);
                 requestLine = reader.ReadLine();
-                while (reader.ReadLine() != "") { }   // headers; the form is empty
+                while (!string.IsNullOrEmpty(reader.ReadLine())) { }   // headers; the form is empty
                 stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: "
                     + json.Length + "\r\nConnection: close\r\n\r\n" + json));
             }
