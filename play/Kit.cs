@@ -150,6 +150,15 @@ namespace Play
             return button;
         }
 
+        /// <summary>The screen cover that TransitionView slides in before a scene load.</summary>
+        public static TransitionView Transition(Transform canvas)
+        {
+            TransitionView transition = Add<TransitionView>(Stretch("Transition", canvas).gameObject);
+            transition.canvasGroup = Add<CanvasGroup>(transition.gameObject);
+            transition.images = new[] { FullImage("Cover", transition.transform) };
+            return transition;
+        }
+
         public static Slider Slider(string name, Transform parent, Vector2 pos = default(Vector2))
         {
             return Widget<Slider>(name, parent, pos, new Vector2(600, 60));

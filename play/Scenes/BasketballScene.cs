@@ -78,9 +78,7 @@ namespace Play
             Kit.Button("End Game", controller.endGameDialog.dialogTransform, () => controller.confirmEndGame((int)GameSession.EndGameReason.Manual), new Vector2(0, -400));
             controller.scoreSummaryView = Summary(canvas);
 
-            TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", canvas).gameObject);
-            transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
-            transition.images = new[] { Kit.FullImage("Cover", transition.transform) };
+            Kit.Transition(canvas);
         }
 
         /// <summary>

@@ -141,9 +141,7 @@ namespace Play
             LoadingScreenView loading = Kit.Add<LoadingScreenView>(Kit.Stretch("Loading", canvas).gameObject);
             loading.canvasGroup = Kit.Add<CanvasGroup>(loading.gameObject);
 
-            TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", canvas).gameObject);
-            transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
-            transition.images = new[] { Kit.FullImage("Cover", transition.transform) };
+            Kit.Transition(canvas);
 
             CubeCubeGameController controller = Kit.Add<CubeCubeGameController>(game.gameObject);
             controller.timerView = timerView;

@@ -113,9 +113,7 @@ namespace Play
 
             controller.scoreSummaryView = Kit.Summary(canvas, "Holes");
 
-            TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", canvas).gameObject);
-            transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
-            transition.images = new[] { Kit.FullImage("Cover", transition.transform) };
+            Kit.Transition(canvas);
         }
 
         /// <summary>

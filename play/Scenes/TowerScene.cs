@@ -25,9 +25,7 @@ namespace Play
             Kit.Button("Save", hud, game.saveGame, new Vector2(-250f, -860f));
             Kit.Button("Exit", hud, game.exitGame, new Vector2(250f, -860f));
 
-            TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", hud).gameObject);
-            transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
-            transition.images = new[] { Kit.FullImage("Cover", transition.transform) };
+            Kit.Transition(hud);
         }
     }
 }
