@@ -128,7 +128,11 @@ namespace Play
             EngineHost.Step();
         }
 
-        /// <summary>Presses the Button on the named active object, as a tap on it would.</summary>
+        /// <summary>
+        /// A tap at the centre of the Button on the named active object, through the same routing as
+        /// tap: whatever lies on top there takes it. A button off the screen or with nothing to hit is
+        /// not tapped.
+        /// </summary>
         public static string Click(string name)
         {
             Button button = Hierarchy().Where(g => g.activeInHierarchy && g.name == name)
@@ -137,9 +141,15 @@ namespace Play
                 return "no active button " + name;
             if (!button.interactable)
                 return "button " + name + " is not interactable";
-            button.onClick.Invoke();
-            EngineHost.Step();
-            return "clicked " + name;
+            Vector3[] corners = new Vector3[4];
+            ((RectTransform)button.transform).GetWorldCorners(corners);
+            Vector2 centre = (corners[0] + corners[2]) / 2f;
+            GameObject top = EngineHost.UIAt(centre);
+            if (top == null || centre.x < 0 || centre.y < 0 || centre.x > UnityEngine.Screen.width || centre.y > UnityEngine.Screen.height)
+                return "button " + name + " is out of reach";
+            string taken = top.GetComponentInParent<Button>() == button ? null : top.name;
+            Tap(centre);
+            return taken == null ? "clicked " + name : "tapped " + name + " under " + taken + ", which took the tap";
         }
 
         /// <summary>The scene's objects in hierarchy order: roots in creation order, children depth first.</summary>
@@ -158,7 +168,10 @@ namespace Play
                     yield return g;
         }
 
-        /// <summary>The scene name, every active Text and every active Button, in hierarchy order.</summary>
+        /// <summary>
+        /// The scene name, every active Text a user can see (not faded to alpha 0 by its colour or a
+        /// CanvasGroup above it) and every active Button, in hierarchy order.
+        /// </summary>
         public static string Screen()
         {
             StringWriter output = new StringWriter();
@@ -166,13 +179,23 @@ namespace Play
             foreach (GameObject g in Hierarchy().Where(g => g.activeInHierarchy))
             {
                 Text text = g.GetComponent<Text>();
-                if (text != null && text.enabled)
+                if (text != null && text.enabled && Visible(text))
                     output.WriteLine("  text " + g.name + ": " + (text.text ?? "").Replace("\n", "\\n"));
                 Button button = g.GetComponent<Button>();
                 if (button != null && button.enabled)
                     output.WriteLine("  button " + g.name + (button.interactable ? "" : " (disabled)"));
             }
             return output.ToString();
+        }
+
+        static bool Visible(Graphic graphic)
+        {
+            if (graphic.color.a <= 0f)
+                return false;
+            for (Transform t = graphic.transform; t != null; t = t.parent)
+                if (t.GetComponents<CanvasGroup>().Any(group => group.enabled && group.alpha <= 0f))
+                    return false;
+            return true;
         }
     }
 }

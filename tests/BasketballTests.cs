@@ -124,7 +124,7 @@ public class BasketballTests : EngineTest
         Drag(Down);
         EngineHost.Run(0.5f);
         Assert.Contains("OUT OF BALLS!", Screen());
-        EngineHost.Run(2f);
+        EngineHost.Run(10f);   // the summary's rows fade in one by one
         Assert.Contains("text Summary Title: Out of Balls", Screen());
         Assert.Contains("text Ball Bonus: 0", Screen());
         Click("Exit");
@@ -137,7 +137,7 @@ public class BasketballTests : EngineTest
     {
         Load();
         Drag(Swish);
-        EngineHost.Run(123f);   // the clock, then the end delay
+        EngineHost.Run(130f);   // the clock, the end delay, then the summary's rows fade in
         string screen = Screen();
         Assert.Contains("text Clock: 0:00", screen);
         Assert.Contains("text Summary Title: Time's Up", screen);
@@ -183,9 +183,8 @@ public class BasketballTests : EngineTest
         Assert.Equal(newBest, PlayerPrefs.GetInt("HIGHSCORE_Basketball_v2"));
         Assert.Equal(newToday, PlayerPrefs.GetInt("TopScoreToday_Basketball"));
         Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("TopScoreTodayDay_Basketball"));
-        BasketballScoreSummaryView summary = game.scoreSummaryView;   // "New!" lights up on a new best
-        Assert.Equal(newBest == 20 ? 1f : 0f, summary.highScoreNew.color.a, 3);
-        Assert.Equal(newToday == 20 ? 1f : 0f, summary.dayScoreNew.color.a, 3);
+        Assert.Equal(newBest == 20, Screen().Contains("text High Score New: New!"));   // "New!" shows on a new best only
+        Assert.Equal(newToday == 20, Screen().Contains("text Today Best New: New!"));
     }
 
     [Fact]

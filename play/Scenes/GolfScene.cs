@@ -16,7 +16,9 @@ namespace Play
             Kit.Add<GolfCamera>(camera.gameObject);
             Camera uiCamera = Kit.Camera(new Vector3(540, 960, -100), true, 960);
             uiCamera.gameObject.tag = "Untagged";
-            Kit.Add<ColorController>(Kit.Obj("Colors")).theme = Kit.Add<ColorTheme>(Kit.Obj("Theme"));
+            ColorTheme theme = Kit.Add<ColorController>(Kit.Obj("Colors")).theme = Kit.Add<ColorTheme>(Kit.Obj("Theme"));
+            theme.textPrimary = Colors.white();                  // the timer's texts; clear by default
+            theme.backgroundGradient1 = Colors.green().darker(2);   // the cover on the way home
             Kit.Add<GradientSky>("Sky");
             BackgroundLayerSelector layers = Kit.Add<BackgroundLayerSelector>("Background");
             layers.activeSets = new[] { new BackgroundLayerSelector.GameObjectSet { items = new[] { Kit.Obj("Hills", layers.transform) } } };

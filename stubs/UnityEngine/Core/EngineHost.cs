@@ -99,6 +99,8 @@ namespace UnityEngine
         public static void TouchMove(Vector2 p) { touchPos = p; Input.events.Enqueue((Input.Kind.Move, p)); }
         public static void TouchUp() { Input.events.Enqueue((Input.Kind.Up, touchPos)); }
         public static void PressKey(KeyCode k) { Input.pendingKeys.Add(k); }
+        /// <summary>The topmost UI object that a touch at p would hit (null if none).</summary>
+        public static GameObject UIAt(Vector2 p) { return EventSystems.InputModule.raycast(p); }
 
         public static void RegisterScene(string name, Action build)
         {

@@ -130,7 +130,7 @@ namespace UnityEngine.EventSystems
         // ---- raycast ----
 
         // The topmost Graphic under the point: highest root Canvas sortingOrder, then last in hierarchy order.
-        private static GameObject raycast(Vector2 pos)
+        internal static GameObject raycast(Vector2 pos)
         {
             Graphic best = null;
             int bestOrder = int.MinValue;
