@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The sky's time of day. A timed round runs it from morning (0) at the start to night (1) when
-/// the clock runs out; the home screen's ambience reads it.
+/// the clock runs out; on the home screen it runs by itself, and the ambience reads it.
 /// </summary>
 public class GradientSky : MonoBehaviour
 {
@@ -13,9 +13,23 @@ public class GradientSky : MonoBehaviour
     /// </summary>
     public float timeOfDay;
 
+    /// <summary>
+    /// Seconds for the time to run by itself from 0 to 1 and wrap back to morning, as on the home
+    /// screen; 0 leaves it to setTime.
+    /// </summary>
+    public float dayLength;
+
     void Awake()
     {
         instance = this;
+    }
+
+    void Update()
+    {
+        if (dayLength > 0f)
+        {
+            timeOfDay = Mathf.Repeat(timeOfDay + Time.deltaTime / dayLength, 1f);
+        }
     }
 
     /// <summary>

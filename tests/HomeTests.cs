@@ -23,9 +23,9 @@ public class HomeTests : EngineTest
         EngineHost.Step();
     }
 
-    private static T Find<T>() where T : Component
+    private static T Find<T>(Type type = null) where T : Component
     {
-        return EngineHost.SceneObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+        return EngineHost.SceneObjects.Select(g => (T)g.GetComponent(type ?? typeof(T))).FirstOrDefault(c => c != null);
     }
 
     private static void AssertColor(float r, float g, float b, float a, Color c)
@@ -56,10 +56,26 @@ public class HomeTests : EngineTest
         Assert.DoesNotContain("Options Header", Play.Commands.Screen());
     }
 
+    [Theory]
+    [InlineData(Cfg.Basketball, typeof(BasketballHomeShooter), typeof(GolfHomeShooter))]
+    [InlineData(Cfg.Golf, typeof(GolfHomeShooter), typeof(BasketballHomeShooter))]
+    public void BasketballAndGolfGetTheLeanHomeWithTheirShooterInView(Cfg config, Type shooter, Type other)
+    {
+        Home(config);
+        EngineHost.Run(4f);
+        Assert.Equal(new[] { "Title: Multiplayer Panel", "Play", "Multiplayer", "Audio" },
+            Play.Commands.Screen().Split('\n').Skip(1).Where(l => l != "").Select(l => l.Split(' ', 4)[3]));
+        Assert.Null(Find<HomeScreenController>());
+        Transform balls = ((Component)Find<Component>(shooter)).transform;
+        Assert.Null(Find<Component>(other));
+        Assert.Contains(balls.GetComponentsInChildren<Rigidbody2D>(), ball =>
+            new Rect(0, 0, Screen.width, Screen.height).Contains(Camera.main.WorldToScreenPoint(ball.transform.position)));
+    }
+
     [Fact]
     public void PlayGameCoversTheScreenThenLoadsTheGame()
     {
-        Home(Cfg.Golf);
+        Home(Cfg.Golf, skillz: true);
         Play.Commands.Click("Play");
         TransitionView cover = TransitionView.Instance;
         Assert.True(cover.gameObject.activeSelf);
@@ -67,18 +83,22 @@ public class HomeTests : EngineTest
         EngineHost.Run(0.2f);
         Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);
         Assert.InRange(cover.transform.localPosition.x, 1f, Screen.width - 1f);   // sliding in
+        Assert.Equal("tapped Multiplayer under Cover, which took the tap", Play.Commands.Click("Multiplayer"));
         EngineHost.Run(0.3f);
         Assert.Equal("Golf", EngineHost.ActiveScene);
+        Assert.Equal(0, SkillzSandbox.MatchesPlayed);
     }
 
-    [Fact]
-    public void TournamentRulesReachTheGameAndItsScoreIsReported()
+    [Theory]
+    [InlineData(Cfg.CubeCube)]
+    [InlineData(Cfg.Basketball)]
+    public void TournamentRulesReachTheGameAndItsScoreIsReported(Cfg config)
     {
-        Home(Cfg.CubeCube, skillz: true);
+        Home(config, skillz: true);
         Play.Commands.Run("match Rounds=3 Mode=fast", TextWriter.Null);
         Play.Commands.Click("Multiplayer");
         EngineHost.Run(0.2f);
-        Assert.Equal("CubeCube", EngineHost.ActiveScene);
+        Assert.Equal(AppModel.GameScene(config), EngineHost.ActiveScene);
         Assert.NotNull(TetherSkillzDelegateCommon.lastMatchInfo);
         Assert.Equal(new Dictionary<string, string> { { "Rounds", "3" }, { "Mode", "fast" } }, MultiplayerModel.GetMatchRules());
 
@@ -100,6 +120,7 @@ public class HomeTests : EngineTest
         Play.Commands.Drag(new Vector2(300, 960), new Vector2(690, 960), 0.3f);   // three quarters along the music slider
         Play.Commands.Click("Music");
         Play.Commands.Click("Haptic");
+        Assert.Null(iOSHapticController.instance.lastImpact);   // turned off: no impact
         Assert.Equal(0.25f, AudioModel.audioVolume, 4);
         Assert.Equal(new[] { "AudioVolume = 25", "MusicEnabled = 0", "MusicVolume = 75", "Setting-haptic = 0" },
             EngineHost.Prefs.Select(p => p.Key + " = " + p.Value));
@@ -113,7 +134,10 @@ public class HomeTests : EngineTest
         Assert.Equal((0.25f, 0.75f), (panel.audioSlider.value, panel.musicSlider.value));
         Assert.False(panel.musicOnImage.enabled);
         Play.Commands.Click("Audio");
+        EngineHost.Run(0.5f);
         Assert.Contains("text Haptic Label: Haptic feedback OFF", Play.Commands.Screen());
+        Play.Commands.Click("Haptic");
+        Assert.Equal("Light", iOSHapticController.instance.lastImpact);
     }
 
     [Fact]
@@ -124,7 +148,7 @@ public class HomeTests : EngineTest
         Console.SetError(log);
         try
         {
-            foreach (Cfg config in new[] { Cfg.ThreeSQ, Cfg.Bubble })
+            foreach (Cfg config in new[] { Cfg.ThreeSQ, Cfg.Bubble, Cfg.Basketball, Cfg.Golf })
             {
                 Home(config);
                 EngineHost.Run(15f);
@@ -155,14 +179,19 @@ public class HomeTests : EngineTest
 
     // ---- rules ----
 
-    [Fact]
-    public void BlockerCallsBackOnceItCovers()
+    [Theory]
+    [InlineData(Cfg.CubeCube)]
+    [InlineData(Cfg.Golf)]
+    public void BlockerCallsBackOnceItCoversAndTakesTheTouches(Cfg config)
     {
-        Home(Cfg.CubeCube);   // Skillz off: the blocker goes up and nothing is launched
+        Home(config);   // Skillz off: the blocker goes up and nothing is launched
         Play.Commands.Click("Multiplayer");
         EngineHost.Run(0.5f);
         Assert.True(TransitionView.Instance.gameObject.activeSelf);
         Assert.Equal(0, SkillzSandbox.MatchesPlayed);
+        Play.Commands.Tap(new Vector2(540, 960));   // on Play
+        EngineHost.Run(1f);
+        Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);
 
         int calls = 0;
         TransitionView.ShowBlocker(Colors.white(), () => calls++);
@@ -171,6 +200,20 @@ public class HomeTests : EngineTest
         Assert.Equal(1, calls);
         TransitionView.ShowBlocker(Colors.white(), () => calls++, false);
         Assert.Equal(2, calls);
+    }
+
+    [Fact]
+    public void TheSkysDayPassesAndWrapsOnTheHomeScreen()
+    {
+        Home(Cfg.CubeCube);
+        HomeAudioModel audio = Find<HomeAudioModel>();
+        var heard = new List<(bool, bool)>();
+        foreach (float seconds in new[] { 10f, 30f, 18f, EngineHost.FrameTime, 4f, 8f })   // day, dusk, night (and still the next frame), morning, day again
+        {
+            EngineHost.Run(seconds);
+            heard.Add((audio.timeOfDay.isPlaying, audio.timeOfDayNight.isPlaying));
+        }
+        Assert.Equal(new[] { (true, false), (false, false), (false, true), (false, true), (false, false), (true, false) }, heard);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // The home scene: the active game's panel and colours, the play and tournament buttons, the options
-// sheet, the audio settings panel, the screen cover and loading overlay, the Skillz receiver, and the
-// decorations of the games' home screens.
+// sheet, the audio settings panel, the screen cover and loading overlay, and the Skillz receiver; for
+// Basketball and Golf, the lean home with that game's shooter.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -13,13 +13,17 @@ namespace Play
 
         public static void Build()
         {
+            if (AppModel.ActiveConfig == AppModel.GameConfig.Basketball || AppModel.ActiveConfig == AppModel.GameConfig.Golf)
+            {
+                BuildLean();
+                return;
+            }
+
             // An orthographic camera framing the canvas: world units are screen pixels.
             Kit.Camera(new Vector3(540, 960, -100), true, 960);
             HomeScreenController home = Kit.Add<HomeScreenController>("Home Screen");
             HomeAudioModel audio = home.audioModel = Kit.Audio<HomeAudioModel>();
-            Kit.Add<DeviceMonitor>("Device Monitor");
-            Kit.Add<TimeModelUpdater>("Time Model");
-            Kit.Add<TetherSkillzDelegateCommon>("Skillz Delegate");
+            Services();
 
             RectTransform canvas = Kit.Canvas();
             home.bgImage = Kit.FullImage("Background", canvas);
@@ -36,16 +40,11 @@ namespace Play
             Cubes(home.panel2SQ.transform, false);
             Bubbles(home.panelBubble.transform, audio);
 
-            home.soloPanel = Panel("Solo Panel", canvas, 250);
-            home.multiplayerPanel = Panel("Multiplayer Panel", canvas, 250);
+            PlayPanels(canvas, home.PlayGame, home.PlayMultiplayer, out home.soloPanel, out home.multiplayerPanel);
             home.wordPanel = Panel("Word Play Panel", canvas, 250);
             home.wordPanel.SetActive(false);        // likewise for Word
-            foreach (GameObject panel in new[] { home.soloPanel, home.multiplayerPanel, home.wordPanel })
-            {
-                Kit.Button("Play", panel.transform, home.PlayGame);
-                if (panel != home.soloPanel)
-                    Kit.Button("Multiplayer", panel.transform, home.PlayMultiplayer, new Vector2(0, -200));
-            }
+            Kit.Button("Play", home.wordPanel.transform, home.PlayGame);
+            Kit.Button("Multiplayer", home.wordPanel.transform, home.PlayMultiplayer, new Vector2(0, -200));
 
             Colors3(Colors.blue(), out home.colorCCCamera, out home.colorCCBG, out home.colorCCTransition);
             Colors3(Colors.orange(), out home.color3SQCamera, out home.color3SQBG, out home.color3SQTransition);
@@ -65,8 +64,56 @@ namespace Play
             Kit.Button("Close Options", sheet.dialogTransform, home.hidePanel, new Vector2(0, -100));
             sheet.gameObject.SetActive(false);
 
-            // The audio settings panel; the controller's Start hides it.
-            AudioPanel panelAudio = home.audioPanel = Kit.Add<AudioPanel>(Kit.Stretch("Audio Panel", canvas).gameObject);
+            home.audioPanel = AudioSettings(canvas, audioButton);
+            Cover(audio);
+        }
+
+        /// <summary>
+        /// The lean home of the Basketball and Golf builds: the play panels, the audio panel and that
+        /// game's shooter in view of a camera in world units.
+        /// </summary>
+        static void BuildLean()
+        {
+            bool golf = AppModel.ActiveConfig == AppModel.GameConfig.Golf;
+            Kit.Camera(new Vector3(0, 0, -10), true, 10);
+            HomeScreenSimpleController home = Kit.Add<HomeScreenSimpleController>("Home Screen");
+            HomeAudioModel audio = home.audioModel = Kit.Audio<HomeAudioModel>();
+            home.controlButtons = true;
+            home.colorTransition = (golf ? Colors.green() : Colors.orange()).darker(2);
+            Services();
+
+            RectTransform canvas = Kit.Canvas();
+            PlayPanels(canvas, home.PlayGame, home.PlayMultiplayer, out home.soloPanel, out home.multiplayerPanel);
+            home.audioPanel = AudioSettings(canvas, Kit.Button("Audio", canvas, null, new Vector2(300, -800)));
+            Cover(audio);
+            if (golf)
+                GolfShooter(new Vector3(-4, -6, 0));
+            else
+                BasketballShooter(new Vector3(-4, -5, 0));
+        }
+
+        /// <summary>The device monitor, the time model and the Skillz receiver.</summary>
+        static void Services()
+        {
+            Kit.Add<DeviceMonitor>("Device Monitor");
+            Kit.Add<TimeModelUpdater>("Time Model");
+            Kit.Add<TetherSkillzDelegateCommon>("Skillz Delegate");
+        }
+
+        /// <summary>The solo panel (Play) and the multiplayer panel (Play and Multiplayer).</summary>
+        static void PlayPanels(Transform canvas, UnityAction play, UnityAction multiplayer, out GameObject solo, out GameObject tournament)
+        {
+            solo = Panel("Solo Panel", canvas, 250);
+            Kit.Button("Play", solo.transform, play);
+            tournament = Panel("Multiplayer Panel", canvas, 250);
+            Kit.Button("Play", tournament.transform, play);
+            Kit.Button("Multiplayer", tournament.transform, multiplayer, new Vector2(0, -200));
+        }
+
+        /// <summary>The audio settings panel, shown by audioButton; the controller's Start hides it.</summary>
+        static AudioPanel AudioSettings(Transform canvas, Button audioButton)
+        {
+            AudioPanel panelAudio = Kit.Add<AudioPanel>(Kit.Stretch("Audio Panel", canvas).gameObject);
             panelAudio.panelToggleBtn = audioButton;
             audioButton.onClick.AddListener(panelAudio.show);
             Transform window = Kit.Image("Audio Window", panelAudio.transform, Vector2.zero, new Vector2(900, 1100)).transform;
@@ -86,37 +133,49 @@ namespace Play
             panelAudio.hapticOff = Kit.Image("Haptic Off", haptic.transform).gameObject;
             panelAudio.hapticLabel = Kit.Text("Haptic Label", window, "", new Vector2(0, -300));
             Kit.Button("Close Audio", window, panelAudio.hide, new Vector2(0, -450));
+            return panelAudio;
+        }
 
-            // The screen cover and the loading overlay, on a canvas above the home canvas.
+        /// <summary>
+        /// The screen cover and the loading overlay on a canvas above the home canvas, and the
+        /// ambience following the sky, whose day passes in a minute.
+        /// </summary>
+        static void Cover(HomeAudioModel audio)
+        {
             RectTransform cover = Kit.Canvas("Transition Canvas");
             cover.GetComponent<Canvas>().sortingOrder = 10;
-            TransitionView transition = Kit.Add<TransitionView>(Kit.Stretch("Transition", cover).gameObject);
-            transition.canvasGroup = Kit.Add<CanvasGroup>(transition.gameObject);
+            Kit.Transition(cover);
             LoadingScreenView loading = Kit.Add<LoadingScreenView>(Kit.Stretch("Loading", cover).gameObject);
             loading.canvasGroup = Kit.Add<CanvasGroup>(loading.gameObject);
             loading.label = Kit.Text("Loading Label", loading.transform, "Loading");
             loading.icon = Kit.Image("Loading Icon", loading.transform, new Vector2(0, -150));
 
-            // The ambience follows the sky's time of day.
             HomeTimeOfDayController timeOfDay = Kit.Add<HomeTimeOfDayController>("Time Of Day");
             timeOfDay.audioModel = audio;
             timeOfDay.skyModel = Kit.Add<GradientSky>("Sky");
+            timeOfDay.skyModel.dayLength = 60;
             timeOfDay.timeDayActive = 0.1f;
             timeOfDay.timeNightReady = 0.6f;
             timeOfDay.timeNightActive = 0.7f;
-            timeOfDay.timeDayReady = 0.95f;
+            timeOfDay.timeDayReady = 1f;   // the night ends as the sky wraps to morning
+        }
 
-            // Basketball's home: a row of balls, one shot every few seconds.
-            BasketballHomeShooter hoops = Kit.Add<BasketballHomeShooter>("Basketball Shooter", null, new Vector3(-2000, 0, 0));
+        /// <summary>Basketball's home: a row of balls, one shot every few seconds.</summary>
+        static void BasketballShooter(Vector3 position)
+        {
+            BasketballHomeShooter hoops = Kit.Add<BasketballHomeShooter>("Basketball Shooter", null, position);
             hoops.shotLine = hoops.transform;
             hoops.ballPrefab = Ball("Basketball");
             hoops.moneyballPrefab = Ball("Moneyball");
             hoops.shotMin = new Vector3(2, 8);
             hoops.shotMax = new Vector3(4, 12);
             hoops.shotSpin = new Vector2(-180, 180);
+        }
 
-            // Golf's home: decoy balls shot from a tee, back to the pool when they fall into the kill zone.
-            GolfHomeShooter golf = Kit.Add<GolfHomeShooter>("Golf Shooter", null, new Vector3(-4000, 0, 0));
+        /// <summary>Golf's home: decoy balls shot from a tee, back to the pool when they fall into the kill zone.</summary>
+        static void GolfShooter(Vector3 position)
+        {
+            GolfHomeShooter golf = Kit.Add<GolfHomeShooter>("Golf Shooter", null, position);
             golf.ballParent = golf.transform;
             golf.ballTee = Kit.Obj("Tee", golf.transform).transform;
             golf.shotDelay = new Vector2(1, 2);

@@ -1,4 +1,4 @@
-// Stand-in for the iOS haptic plugin's iOSHapticController: a lazily made instance that records the last impact asked for; no vibration.
+// Stand-in for the iOS haptic plugin's iOSHapticController: a lazily made instance that records and logs each impact asked for; no vibration.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -9,9 +9,15 @@ public class iOSHapticController
 
     public string lastImpact;   // "Light", "Medium" or "Heavy"; null before the first impact
 
-    public void TriggerImpactLight() { lastImpact = "Light"; }
-    public void TriggerImpactMedium() { lastImpact = "Medium"; }
-    public void TriggerImpactHeavy() { lastImpact = "Heavy"; }
+    public void TriggerImpactLight() { impact("Light"); }
+    public void TriggerImpactMedium() { impact("Medium"); }
+    public void TriggerImpactHeavy() { impact("Heavy"); }
+
+    void impact(string kind)
+    {
+        lastImpact = kind;
+        Debug.Log("haptic impact " + kind);
+    }
 
     [ModuleInitializer]
     internal static void Register() { EngineHost.ResetAll += () => current = null; }
