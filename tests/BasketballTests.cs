@@ -136,6 +136,7 @@ public class BasketballTests : EngineTest
     public void TimeUpAddsTheRemainingBallsSavesTheBestsAndNewGameRestarts()
     {
         Load();
+        EngineHost.Run(1f);   // the swish scores later in the round too
         Drag(Swish);
         EngineHost.Run(123f);   // the clock, then the end delay
         string screen = Screen();

@@ -108,15 +108,16 @@ namespace Play
         }
 
         /// <summary>
-        /// A hoop: a rim trigger between the two rim ends over a net trigger further down than a ball
-        /// is wide, a backboard, and a bonus 4.5 units over the rim that only a steep lob passes through.
+        /// A hoop: a rim trigger between the two rim ends over a net trigger half a ball lower, so that a
+        /// ball falling through is in both at once, a backboard, and a bonus 4.5 units over the rim that
+        /// only a steep lob passes through.
         /// </summary>
         static ObstacleParent Hoop(string name, int side, BonusTrigger.BonusType bonus, GameObject net)
         {
             GameObject root = Kit.Prefab(name);
             Transform basket = Kit.Obj("Basket", root.transform).transform;
             Trigger("Rim Trigger", basket, new Vector3(0f, 0f), new Vector2(1.6f, 0.1f)).isNet = false;
-            Trigger("Net Trigger", basket, new Vector3(0f, -1.4f), new Vector2(1f, 0.1f)).isNet = true;
+            Trigger("Net Trigger", basket, new Vector3(0f, -0.5f), new Vector2(1f, 0.1f)).isNet = true;
             for (int x = -1; x <= 1; x += 2)
             {
                 CircleCollider2D rim = Kit.Add<CircleCollider2D>(x < 0 ? "Rim Left" : "Rim Right", basket, new Vector3(1.1f * x, 0f));
