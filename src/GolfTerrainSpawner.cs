@@ -12,8 +12,8 @@ public class GolfTerrainSpawner : MonoBehaviour
 
 	/// <summary>
 	/// Unscaled root holding a PolygonCollider2D at its origin (the ground), a GolfHole and a
-	/// GolfHoleTee with the cup's GolfTriggerHole under it (both placed on the green here), a
-	/// GolfTee on the tee strip and a GolfTriggerKill.
+	/// GolfHoleTee with the cup's GolfTriggerHole under it (both placed on the green here), and a
+	/// GolfTee on the tee strip.
 	/// </summary>
 	public GameObject terrainPrefab;
 	public int poolSize = 4;

@@ -123,7 +123,8 @@ public class GolfTests : EngineTest
     [Theory]
     [InlineData("drag 540 960 1140 360", true)]     // out at the left: back to the tee
     [InlineData("drag 540 960 540 0", false)]       // straight up out of the top: back to the last spot
-    public void LeavingTheKillLimitsGivesANewBallAndTheStrokeCounts(string shot, bool toTee)
+    [InlineData("drag 540 960 660 700", true)]     // a lob off the course behind the tee: the kill zone, then the tee
+    public void LeavingTheKillLimitsOrTheCourseGivesANewBallAndTheStrokeCounts(string shot, bool toTee)
     {
         Load();
         Vector3 tee = Ball;

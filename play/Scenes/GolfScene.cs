@@ -23,6 +23,11 @@ namespace Play
             Kit.Add<CloudSpawner>("Clouds").gameCamera = camera;
             GolfTerrainSpawner terrain = Kit.Add<GolfTerrainSpawner>("Terrain");
             terrain.terrainPrefab = TerrainPrefab();
+            // off the course behind the first tee: a ball landing or rolling there falls into the kill zone
+            BoxCollider2D kill = Kit.Add<BoxCollider2D>("Kill Zone", null, new Vector3(-100, -20, 0));
+            kill.size = new Vector2(100, 60);
+            kill.isTrigger = true;
+            Kit.Add<GolfTriggerKill>(kill.gameObject);
             GolfBallSpawner balls = Kit.Add<GolfBallSpawner>("Balls");
             balls.golfBallPrefab = BallPrefab();
             GolfFX fx = Kit.Add<GolfFX>("FX");
@@ -118,8 +123,7 @@ namespace Play
 
         /// <summary>
         /// One hole's piece: the ground outline (the spawner shapes it), the hole with its flag and
-        /// distance, the cup with its tee and hole trigger, the first tee, and a kill zone deep in the
-        /// ground.
+        /// distance, the cup with its tee and hole trigger, and the first tee.
         /// </summary>
         static GameObject TerrainPrefab()
         {
@@ -137,10 +141,6 @@ namespace Play
             cup.isTrigger = true;
             Kit.Add<GolfTriggerHole>(cup.gameObject);
             Kit.Add<GolfTee>("Tee", piece.transform, new Vector3(-40, 0.6f, 0));
-            BoxCollider2D kill = Kit.Add<BoxCollider2D>("Kill Zone", piece.transform, new Vector3(0, -30, 0));
-            kill.size = new Vector2(100, 30);
-            kill.isTrigger = true;
-            Kit.Add<GolfTriggerKill>(kill.gameObject);
             return piece;
         }
 
