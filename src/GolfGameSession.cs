@@ -43,8 +43,8 @@ public class GolfGameSession : GameSession
     public float[] scorePtsStrokes = (float[])scorePtsStrokesDefault.Clone();
     private float scorePtsStageClear = scorePtsStageClearDefault;  // every hole sunk
     private float scorePtsStreak = scorePtsStreakDefault;   // times (streak - 1), from the second hole in one in a row
-    private float scorePtsGameDone = scorePtsGameDoneDefault;   // all holes played
-    private float scorePtsTime = scorePtsTimeDefault;   // per second left when all holes are played
+    private float scorePtsGameDone = scorePtsGameDoneDefault;   // at the end of the round
+    private float scorePtsTime = scorePtsTimeDefault;   // per second left at the end of the round
 
     private static readonly float[] scorePtsStrokesDefault = { 500, 300, 200, 100, 50, 25, 10 };
     private const float scorePtsStageClearDefault = 100;
@@ -189,22 +189,22 @@ public class GolfGameSession : GameSession
     }
 
     /// <summary>
-    /// The completion bonus, only once every hole has been played: a timeout or a quit earns none.
+    /// The completion bonus, paid at any end of the round.
     /// </summary>
     public float scoreGameDone()
     {
-        float bonus = stage >= stageMax ? scorePtsGameDone : 0;
+        float bonus = scorePtsGameDone;
         score += bonus;
 
         return bonus;
     }
 
     /// <summary>
-    /// Points per second left, only once every hole has been played; timeMax is not used.
+    /// Points per second left, at any end of the round; timeMax is not used.
     /// </summary>
     public float scoreBonusTime(float timeRemain, float timeMax)
     {
-        scoreFromTime = stage >= stageMax ? Mathf.Max(0, timeRemain) * scorePtsTime : 0;
+        scoreFromTime = Mathf.Max(0, timeRemain) * scorePtsTime;
         score += scoreFromTime;
 
         return scoreFromTime;

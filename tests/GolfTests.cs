@@ -208,10 +208,14 @@ public class GolfTests : EngineTest
         Settle();
         Run("click End", "click End Round", "wait 1");
         Assert.Equal("Game Over", Text("Title"));
-        Assert.Equal("600", Text("Final Score"));
-        Assert.Equal("600", Text("Best Ever"));
-        Assert.Equal(600, PlayerPrefs.GetInt("GOLF_TopScoreAllTime"));
-        Assert.Equal(600, PlayerPrefs.GetInt("GOLF_TopScoreToday"));
+        Assert.True(Session.scoreFromTime > 280f);                       // ended early: the time left still pays
+        Assert.Equal(Mathf.RoundToInt(Session.scoreFromTime).ToString(), Text("Time Bonus"));
+        Assert.Equal(600 + 500 + Session.scoreFromTime, Session.score, 3);   // and the game-done bonus
+        int final = Mathf.RoundToInt(Session.score);
+        string best = Text("Final Score");
+        Assert.Equal(best, Text("Best Ever"));
+        Assert.Equal(final, PlayerPrefs.GetInt("GOLF_TopScoreAllTime"));
+        Assert.Equal(final, PlayerPrefs.GetInt("GOLF_TopScoreToday"));
         Assert.False(Shown("Submit"));
 
         Run("click Play Again", "wait 1");
@@ -219,8 +223,7 @@ public class GolfTests : EngineTest
         Assert.Equal(0, Session.stage);
         Assert.Equal("0", Text("Score"));
         Run("click End", "click End Round", "wait 1");
-        Assert.Equal("0", Text("Final Score"));
-        Assert.Equal("600", Text("Best Ever"));
+        Assert.Equal(best, Text("Best Ever"));
         Assert.False(Shown("Best New"));
 
         Run("click Quit", "wait 1");
@@ -238,10 +241,10 @@ public class GolfTests : EngineTest
         Assert.False(Shown("Skip Hole"));                 // the last of two holes
         Run("click Keep Playing", "wait 10");
         Assert.Equal("Time's Up", Text("Title"));
-        Assert.Equal("1,007", Text("Final Score"));
+        Assert.Equal("1,507", Text("Final Score"));              // with the game-done 500
         Assert.False(Shown("Play Again"));
         Run("click Submit", "wait 1");
-        Assert.Equal(1007f, SkillzSandbox.LastReportedScore);
+        Assert.Equal(1507f, SkillzSandbox.LastReportedScore);
     }
 
     [Theory]
@@ -305,9 +308,6 @@ public class GolfTests : EngineTest
         session.addStroke(1);
         Assert.Equal(points < 0 ? 500f : points, session.scoreStageStrokes());
         Assert.Equal(points < 0 ? 100f : points, session.scoreStageDone());
-        Assert.Equal(0f, session.scoreBonusTime(30f, 300f));       // not every hole played
-        Assert.Equal(0f, session.scoreGameDone());
-        session.stage = session.stageMax;
         Assert.Equal(points < 0 ? 500f : points, session.scoreGameDone());
         Assert.Equal(points < 0 ? 30f : 30f * points, session.scoreBonusTime(30f, 300f));
     }
