@@ -149,6 +149,7 @@ public class FootballGameController : MonoBehaviour, IDragDropGameController, IF
 		setState(State.PlaySelect);
 
 		Vector3 snapPos = activeAimer.mTransform.position;
+		activeAimer.reset();
 		activeAimer.pickupBall(activeBall);
 
 		for(int i = 0; i < activeRunners.Length; ++i) {
@@ -220,7 +221,7 @@ public class FootballGameController : MonoBehaviour, IDragDropGameController, IF
 	}
 
 	public bool startDrag(GameObject obj, Vector3 dragPos, Vector2 dragPos2D) {
-		return activeAimer.dragStart(dragPos2D);
+		return canDrag() && activeAimer.dragStart(dragPos2D);
 	}
 
 	public bool updateDrag(GameObject obj, Vector3 dragPos, Vector2 dragPos2D) {

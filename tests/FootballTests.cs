@@ -112,6 +112,8 @@ public class FootballTests : EngineTest
     public void ACatchMovesTheLineAndTheNextPlayShowsTheDowns()
     {
         Load();
+        Throw(new Vector3(0f, 0f, 6f));   // before the snap: nothing is thrown
+        Assert.Equal(Football.State.Resting, game.activeBall.state);
         EngineHost.Run(6f);
         Throw(new Vector3(-26.85f, 0f, 11.8f));
         EngineHost.Run(4f);
@@ -120,6 +122,9 @@ public class FootballTests : EngineTest
         Assert.Equal(new Vector3(0f, 0f, 21f), FootballField.instance.lineToGain.transform.position);
         Assert.Contains("text Down: 1st", Screen());
         Assert.Contains("text To Go: 10", Screen());
+        EngineHost.Run(2f);   // the next snap: the QB throws again
+        Throw(new Vector3(0f, 0f, 30f));
+        Assert.Equal(Football.State.Flying, game.activeBall.state);
     }
 
     [Fact]
@@ -203,6 +208,7 @@ public class FootballTests : EngineTest
     public void TheDragSetsThePowerAndTheTarget(float dx, float dz, float power, float x, float z)
     {
         Load();
+        EngineHost.Run(3f);
         FootballQB qb = game.activeAimer;
         Vector3 from = qb.transform.position;
         Play.Commands.Drag(Camera.main.WorldToScreenPoint(from), Camera.main.WorldToScreenPoint(from + new Vector3(dx, 0f, dz)), 0.3f);
@@ -217,6 +223,7 @@ public class FootballTests : EngineTest
     public void ATapOnTheQBCancelsTheAim()
     {
         Load();
+        EngineHost.Run(3f);
         Play.Commands.Tap(Camera.main.WorldToScreenPoint(game.activeAimer.transform.position));
         EngineHost.Step();
         Assert.Equal(FootballQB.State.Ready, game.activeAimer.state);
