@@ -21,7 +21,7 @@ public class GameSession
 	public static bool appInForeground = true;
 
 	public float score;
-	public bool multiplayer;
+	public bool multiplayer = MultiplayerModel.IsMatchInProgress();
 
     public enum EndGameReason 
     {

@@ -82,11 +82,15 @@ public class HomeTests : EngineTest
         Assert.NotNull(TetherSkillzDelegateCommon.lastMatchInfo);
         Assert.Equal(new Dictionary<string, string> { { "Rounds", "3" }, { "Mode", "fast" } }, MultiplayerModel.GetMatchRules());
 
-        new GameSession { score = 42 }.finishGame();
+        GameSession round = new GameSession { score = 42 };
+        Assert.True(round.multiplayer);                            // made in a match: a multiplayer round
+        round.finishGame();
         Assert.Equal(42f, SkillzSandbox.LastReportedScore);
         Assert.Null(TetherSkillzDelegateCommon.lastMatchInfo);
         Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);   // the delegate outlived the game scene
-        new GameSession { score = 7 }.finishGame();                // no match: nothing reported
+        round = new GameSession { score = 7 };
+        Assert.False(round.multiplayer);
+        round.finishGame();                                         // no match: nothing reported
         Assert.Equal(42f, SkillzSandbox.LastReportedScore);
     }
 
