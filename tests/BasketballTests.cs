@@ -136,6 +136,7 @@ public class BasketballTests : EngineTest
     public void TimeUpAddsTheRemainingBallsSavesTheBestsAndNewGameRestarts()
     {
         Load();
+        EngineHost.Run(1f);   // the swish scores later in the round too
         Drag(Swish);
         EngineHost.Run(130f);   // the clock, the end delay, then the summary's rows fade in
         string screen = Screen();
