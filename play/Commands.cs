@@ -141,9 +141,7 @@ namespace Play
                 return "no active button " + name;
             if (!button.interactable)
                 return "button " + name + " is not interactable";
-            Vector3[] corners = new Vector3[4];
-            ((RectTransform)button.transform).GetWorldCorners(corners);
-            Vector2 centre = (corners[0] + corners[2]) / 2f;
+            Vector2 centre = button.transform.worldRect().center;
             GameObject top = EngineHost.UIAt(centre);
             if (top == null || centre.x < 0 || centre.y < 0 || centre.x > UnityEngine.Screen.width || centre.y > UnityEngine.Screen.height)
                 return "button " + name + " is out of reach";

@@ -66,7 +66,7 @@ public class HomeTests : EngineTest
         Assert.Equal(new[] { "Title: Multiplayer Panel", "Play", "Multiplayer", "Audio" },
             Play.Commands.Screen().Split('\n').Skip(1).Where(l => l != "").Select(l => l.Split(' ', 4)[3]));
         Assert.Null(Find<HomeScreenController>());
-        Transform balls = ((Component)Find<Component>(shooter)).transform;
+        Transform balls = Find<Component>(shooter).transform;
         Assert.Null(Find<Component>(other));
         Assert.Contains(balls.GetComponentsInChildren<Rigidbody2D>(), ball =>
             new Rect(0, 0, Screen.width, Screen.height).Contains(Camera.main.WorldToScreenPoint(ball.transform.position)));
