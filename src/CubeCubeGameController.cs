@@ -82,6 +82,7 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 		}
 
 		game = CubeCubeGameSession.ActiveGame;
+		game.multiplayer = MultiplayerModel.IsMatchInProgress();
 		game.setDefaultParams();
 
 		AudioModel.loadSettings();

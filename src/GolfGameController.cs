@@ -77,6 +77,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		}
 
 		game = GolfGameSession.ActiveGame;
+		game.multiplayer = MultiplayerModel.IsMatchInProgress ();
 		game.setDefaultParams ();
 		game.resetScore ();
 

@@ -55,6 +55,7 @@ public class GunswingerGameController : TimedGameController, IGameControllerDele
 
 		// determine game mode
 		game = GunswingerGameSession.ActiveGame;
+		game.multiplayer = MultiplayerModel.IsMatchInProgress();
 		game.setDefaultParams();
 
 		// Cleared here so the score label shown in prepareView starts at zero.

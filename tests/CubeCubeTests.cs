@@ -253,7 +253,11 @@ public class CubeCubeTests : EngineTest
     [Fact]
     public void MatchRulesApplyAndSaveReportsTheScore()
     {
+        CubeCubeGameSession practice = new CubeCubeGameSession { multiplayer = false };
+        GameSession.ActiveGame = practice;                      // left by a practice round, taken up again
         Load(rules: "RoundTime=20 ScorePlaceCube=5 ScoreClearRow=40 TimeoutMax=3");
+        Assert.Same(practice, Game.game);
+        Assert.True(Game.game.multiplayer);
         Assert.Equal(":20", Text("Time"));
         Assert.Equal("3", Text("Timeouts"));
         Fill(0, 0, 511);

@@ -218,7 +218,7 @@ public class GolfTests : EngineTest
         Assert.Equal(final, PlayerPrefs.GetInt("GOLF_TopScoreToday"));
         Assert.False(Shown("Submit"));
 
-        Run("click Play Again", "wait 1");
+        Run("click Play Again", "wait 2");
         Assert.False(Shown("Summary"));
         Assert.Equal(0, Session.stage);
         Assert.Equal("0", Text("Score"));
@@ -226,7 +226,8 @@ public class GolfTests : EngineTest
         Assert.Equal(best, Text("Best Ever"));
         Assert.False(Shown("Best New"));
 
-        Run("click Quit", "wait 1");
+        Assert.Equal("clicked Quit", Commands.Click("Quit"));   // the score pop-ups over it let the tap through
+        Run("wait 1");
         Assert.Equal(AppModel.HomeScene, EngineHost.ActiveScene);
     }
 

@@ -229,7 +229,9 @@ namespace Play
         {
             GameObject badge = Kit.Prefab(text);
             badge.AddComponent<RectTransform>();
-            Kit.Add<Text>(badge).text = text;
+            Text label = Kit.Add<Text>(badge);
+            label.text = text;
+            label.raycastTarget = false;
             return badge;
         }
 
@@ -238,7 +240,9 @@ namespace Play
         {
             GameObject banner = Kit.Prefab(name);
             banner.AddComponent<RectTransform>();
-            Kit.Add<AnimSequenceLetters>(banner).elems = new[] { Kit.Text(name + " Text", banner.transform, text) };
+            Text label = Kit.Text(name + " Text", banner.transform, text);
+            label.raycastTarget = false;
+            Kit.Add<AnimSequenceLetters>(banner).elems = new[] { label };
             return banner;
         }
 
@@ -249,6 +253,7 @@ namespace Play
             popup.AddComponent<RectTransform>();
             Text label = Kit.Text(name + " Text", popup.transform);
             Image icon = Kit.Image(name + " Icon", popup.transform);
+            label.raycastTarget = icon.raycastTarget = false;
             ScoreAnim3D anim = Kit.Add<ScoreAnim3D>(popup);
             anim.label = label;
             anim.icon = icon;

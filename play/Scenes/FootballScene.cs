@@ -134,6 +134,7 @@ namespace Play
         {
             GameObject prefab = Kit.Prefab(name);
             Text label = Kit.Text(name, prefab.transform);
+            label.raycastTarget = false;
             Kit.Add<ScoreAnim3D>(prefab).label = label;
             return prefab;
         }

@@ -155,12 +155,14 @@ namespace Play
             return ball;
         }
 
-        /// <summary>A prefab with a Text on its root (and a RectTransform for the HUD pop-ups).</summary>
+        /// <summary>A prefab with a Text on its root (and a RectTransform for the HUD pop-ups) that lets touches through.</summary>
         static GameObject TextPrefab(string name, string text)
         {
             GameObject prefab = Kit.Prefab(name);
             prefab.AddComponent<RectTransform>();
-            Kit.Add<Text>(prefab).text = text;
+            Text label = Kit.Add<Text>(prefab);
+            label.text = text;
+            label.raycastTarget = false;
             return prefab;
         }
     }

@@ -41,7 +41,7 @@ namespace Play
             timer.score = Kit.Text("Score", timer.transform, "", new Vector2(300, 0));
             timer.scoreAddPrefab = Kit.Prefab("Score Add");
             timer.scoreAddPrefab.AddComponent<RectTransform>();
-            Kit.Add<Text>(timer.scoreAddPrefab);
+            Kit.Add<Text>(timer.scoreAddPrefab).raycastTarget = false;
             controller.timerView = timer;
             Kit.Button("Pause", hud, () => controller.requestPauseGame(), new Vector2(-400, 740), new Vector2(200, 100));
             Kit.Button("End", hud, controller.requestEndGame, new Vector2(400, 740), new Vector2(200, 100));
