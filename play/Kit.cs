@@ -78,6 +78,17 @@ namespace Play
             return EngineHost.NewPrefab(name);
         }
 
+        /// <summary>A pop-up caption prefab: a Text on its root (with a RectTransform for the HUD) that lets touches through.</summary>
+        public static GameObject TextPrefab(string name, string text = "")
+        {
+            GameObject prefab = Prefab(name);
+            prefab.AddComponent<RectTransform>();
+            Text label = Add<Text>(prefab);
+            label.text = text;
+            label.raycastTarget = false;
+            return prefab;
+        }
+
         public static Camera Camera(Vector3 position, bool orthographic = false, float size = 5f)
         {
             Camera camera = Add<Camera>("Main Camera", null, position);

@@ -227,12 +227,7 @@ namespace Play
         /// <summary>A quarter badge: spawnQuarterTimer slides it in under the clock and fades it out.</summary>
         static GameObject Badge(string text)
         {
-            GameObject badge = Kit.Prefab(text);
-            badge.AddComponent<RectTransform>();
-            Text label = Kit.Add<Text>(badge);
-            label.text = text;
-            label.raycastTarget = false;
-            return badge;
+            return Kit.TextPrefab(text, text);
         }
 
         /// <summary>An end banner: its letters slide in and out, then it deactivates itself.</summary>

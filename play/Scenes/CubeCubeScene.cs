@@ -33,7 +33,7 @@ namespace Play
             timerView.stageBG = Kit.Image("Timeouts BG", timerView.transform, new Vector2(0f, 40f), new Vector2(100f, 80f));
             timerView.stageLabel = Kit.Text("Timeouts", timerView.transform, "", new Vector2(0f, 40f));
             timerView.score = Kit.Text("Score", timerView.transform, "", new Vector2(170f, 40f));
-            timerView.scoreAddPrefab = TextPrefab("Score Add", "");
+            timerView.scoreAddPrefab = Kit.TextPrefab("Score Add");
             timerView.bonusAddPrefab = Kit.Prefab("Bonus Add");
             timerView.bonusAddPrefab.AddComponent<RectTransform>();
             Kit.Image("Icon", timerView.bonusAddPrefab.transform).raycastTarget = false;
@@ -163,21 +163,10 @@ namespace Play
             Kit.Button("Cancel", endDialog.dialogTransform, controller.cancelEndGame, new Vector2(200f, -200f));
         }
 
-        // A pop-up caption; like the other pop-ups it lets touches through to the game.
-        static GameObject TextPrefab(string name, string text)
-        {
-            GameObject prefab = Kit.Prefab(name);
-            prefab.AddComponent<RectTransform>();
-            Text label = Kit.Add<Text>(prefab);
-            label.text = text;
-            label.raycastTarget = false;
-            return prefab;
-        }
-
         // A caption that slides across and hides itself (the times-up and out-of-moves banners).
         static GameObject Banner(string name, string text)
         {
-            GameObject prefab = TextPrefab(name, text);
+            GameObject prefab = Kit.TextPrefab(name, text);
             SlideAcross slide = Kit.Add<SlideAcross>(prefab);
             slide.playOnStart = true;
             slide.animDelay = 1f;

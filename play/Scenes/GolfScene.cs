@@ -50,10 +50,10 @@ namespace Play
             GolfTimerView timer = Kit.Widget<GolfTimerView>("Timer View", hud, new Vector2(0, 860), new Vector2(1000, 120));
             timer.timer = Kit.Text("Clock", timer.transform, "", new Vector2(-300, 0));
             timer.score = Kit.Text("Score", timer.transform, "", new Vector2(300, 0));
-            timer.scoreAddPrefab = TextPrefab("Score Add", "");
-            timer.bonusAddPrefab = TextPrefab("Bonus Add", "");
+            timer.scoreAddPrefab = Kit.TextPrefab("Score Add");
+            timer.bonusAddPrefab = Kit.TextPrefab("Bonus Add");
             Kit.Image("Icon", timer.bonusAddPrefab.transform);
-            timer.timesUpPrefab = TextPrefab("Times Up", "Time's Up!");
+            timer.timesUpPrefab = Kit.TextPrefab("Times Up", "Time's Up!");
             timer.fxParent = Kit.Stretch("Banners", canvas);
             timer.comboSprites = timer.streakSprites = new[] { Kit.Sprite };
             timer.camera3D = camera;
@@ -153,17 +153,6 @@ namespace Play
             Kit.Add<CircleCollider2D>(ball).sharedMaterial = new PhysicsMaterial2D { bounciness = 0.3f };
             Kit.Add<GolfBall>(ball).ballSprite = Kit.Add<SpriteRenderer>(ball);
             return ball;
-        }
-
-        /// <summary>A prefab with a Text on its root (and a RectTransform for the HUD pop-ups) that lets touches through.</summary>
-        static GameObject TextPrefab(string name, string text)
-        {
-            GameObject prefab = Kit.Prefab(name);
-            prefab.AddComponent<RectTransform>();
-            Text label = Kit.Add<Text>(prefab);
-            label.text = text;
-            label.raycastTarget = false;
-            return prefab;
         }
     }
 }

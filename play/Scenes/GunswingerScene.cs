@@ -39,9 +39,7 @@ namespace Play
             GameTimerView timer = Kit.Widget<GameTimerView>("Timer View", hud, new Vector2(0, 860), new Vector2(1000, 120));
             timer.timer = Kit.Text("Clock", timer.transform, "", new Vector2(-300, 0));
             timer.score = Kit.Text("Score", timer.transform, "", new Vector2(300, 0));
-            timer.scoreAddPrefab = Kit.Prefab("Score Add");
-            timer.scoreAddPrefab.AddComponent<RectTransform>();
-            Kit.Add<Text>(timer.scoreAddPrefab).raycastTarget = false;
+            timer.scoreAddPrefab = Kit.TextPrefab("Score Add");
             controller.timerView = timer;
             Kit.Button("Pause", hud, () => controller.requestPauseGame(), new Vector2(-400, 740), new Vector2(200, 100));
             Kit.Button("End", hud, controller.requestEndGame, new Vector2(400, 740), new Vector2(200, 100));
