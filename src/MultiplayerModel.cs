@@ -75,7 +75,7 @@ public class MultiplayerModel
                 const float R2 = 1f;
 
                 var theta = Value() * 2f * Mathf.PI;
-                var r = R2;
+                var r = Mathf.Sqrt(Value() * R2);
 
                 return new Vector2
                 {
