@@ -73,7 +73,6 @@ public class NetworkModel
         {
             serverDev = true;
         }
-        serverDev = true;
 
 		// Keeps the host in step with the flag that chooses the scheme.
 		selectServer(serverDev);

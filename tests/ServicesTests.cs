@@ -94,6 +94,7 @@ public class ServicesTests : EngineTest
         });
         GameSession saved = GameSession.ActiveGame;
         GameSession.ActiveGame = new GameSession { entryId = "e1" };
+        NetworkModel.Instance.toggleServerMode();   // to the development server, which speaks plain http
         try
         {
             Dictionary<string, object> reply = null;
@@ -105,6 +106,7 @@ public class ServicesTests : EngineTest
         }
         finally
         {
+            NetworkModel.Instance.toggleServerMode();
             server.Stop();
             GameSession.ActiveGame = saved;
         }
@@ -219,5 +221,26 @@ public class ServicesTests : EngineTest
         Assert.NotEqual(before, movers[0].transform.position);
         Assert.Contains("text Average FPS: 120\n", Play.Commands.Screen());
         Assert.Contains("text FPS: 120\n", Play.Commands.Screen());
+    }
+
+    [Fact]
+    public void AReleaseBuildPostsToTheProductionServerOverHttps()
+    {
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        string requestLine = null;
+        Task.Run(() =>
+        {
+            using (TcpClient client = server.AcceptTcpClient())
+                requestLine = new StreamReader(client.GetStream(), Encoding.ASCII).ReadLine();
+        });
+        UnityWebRequest failed = null;
+        try
+        {
+            Run(((IPEndPoint)server.LocalEndpoint).Port, () => failed != null,
+                Easy("Post", "login", new WWWForm(), null, (Action<UnityWebRequest>)(r => failed = r)));
+        }
+        finally { server.Stop(); }
+        Assert.Equal("CONNECT api.gameserver.example:443 HTTP/1.1", requestLine);   // the stand-in is no debug build: a TLS tunnel through the proxy
     }
 }
