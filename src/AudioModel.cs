@@ -426,8 +426,9 @@ public class AudioModel : MonoBehaviour {
 	public bool PauseMusic(bool animated = false) {
 		if(activeMusic != null) {
 			if(animated) {
-				StartCoroutine(Anims.fadeOut(activeMusic, musicFadeOut, 0f, Anims.Modes.EaseIn, ()=>{
-					activeMusic.Pause();
+				AudioSource src = activeMusic;
+				StartCoroutine(Anims.fadeOut(src, musicFadeOut, 0f, Anims.Modes.EaseIn, ()=>{
+					src.Pause();
 				}));
 			} else {
 				// Sets the volume to zero as well as pausing, so ResumeMusic must reapply the
@@ -446,7 +447,7 @@ public class AudioModel : MonoBehaviour {
 		}));
 	}
 	/// <summary>
-	/// Stops the active music (if any).
+	/// Stops the active music (if any), which is then no longer the active track.
 	/// </summary>
 	/// <param name="animated">If set to <c>true</c> fades the track out.</param>
 	public bool StopMusic(bool animated = false) {
@@ -456,6 +457,7 @@ public class AudioModel : MonoBehaviour {
 			} else {
 				activeMusic.Stop();
 			}
+			activeMusic = null;
 			return true;
 		}
 		return false;
