@@ -33,6 +33,7 @@ class EasyRequest
             // If the body is not a JSON object, dict is null and is still handed to loadFromJson
             // and onDone.
             Dictionary<string, object> dict = MiniJSON.Json.Deserialize(req.downloadHandler.text) as Dictionary<string, object>;
+            req.Dispose();
             AppModel.Instance.loadFromJson(dict);
             if (onDone != null)
             {
@@ -82,6 +83,7 @@ class EasyRequest
             {
                 onError(req.error, name);
             }
+            req.Dispose();
         }
         else
         {

@@ -29,6 +29,8 @@ namespace UnityEngine.Networking
         // Starts the request; the returned operation's isDone turns true when it has finished.
         public UnityWebRequestAsyncOperation SendWebRequest() { return new UnityWebRequestAsyncOperation(Task.Run(send)); }
 
+        public void Dispose() { content?.Dispose(); }
+
         async Task send()
         {
             try

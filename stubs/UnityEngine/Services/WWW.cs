@@ -18,6 +18,7 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return !operation.isDone; } }
         public string error { get { return operation.isDone ? request.error : null; } }
+        public void Dispose() { request.Dispose(); }
     }
 
     public class WWWForm
