@@ -255,6 +255,10 @@ public class HomeTests : EngineTest
             return new[] { MultiplayerModel.Random.SeededValue(), MultiplayerModel.Random.SeededRange(0f, 10f), MultiplayerModel.Random.SeededRange(0, 100) };
         };
         Assert.Equal(seeded(), seeded());
+        MultiplayerModel.Random.SetSeed(9);
+        float[] radii = Enumerable.Range(0, 400).Select(_ => MultiplayerModel.Random.InsideUnitCircle().magnitude).ToArray();
+        Assert.InRange(radii.Max(), 0.9f, 1.0001f);
+        Assert.InRange(radii.Count(r => r < 0.5f), 70, 130);   // uniform in the disc: a quarter within half the radius
     }
 
     [Fact]
@@ -314,5 +318,18 @@ public class HomeTests : EngineTest
         SpeedProbe probe = anim.AddComponent<SpeedProbe>();
         obstacle.AddComponent<ObstacleParent>().setDifficulty(difficulty);
         Assert.Equal(speed, probe.Speed, 4);
+    }
+
+    [Fact]
+    public void StoppedMusicPlaysAgainWhenAskedFor()
+    {
+        Home(Cfg.CubeCube);
+        HomeAudioModel audio = Find<HomeAudioModel>();
+        AudioSource track = audio.music;
+        Assert.True(audio.PlayMusic(track, false));
+        audio.StopMusic();
+        Assert.False(track.isPlaying);
+        Assert.True(audio.PlayMusic(track, false));
+        Assert.True(track.isPlaying);
     }
 }
