@@ -382,4 +382,14 @@ public class CubeCubeTests : EngineTest
         Assert.False(Game.isInputActive());
         Assert.Contains("text Times Up(Clone): Time's Up", Play.Commands.Screen());
     }
+
+    [Fact]
+    public void ATrayShapeWaitsForItsSlideInJustBelowItsPlace()
+    {
+        Load();
+        Tray.spawnShapes(Game, 0);
+        Vector3 waiting = Tray.shapes[2].transform.localPosition;   // its slide starts after 0.4 s
+        EngineHost.Run(1f);
+        Assert.Equal(Tray.shapes[2].transform.localPosition + Vector3.down * 50f, waiting);
+    }
 }

@@ -315,4 +315,16 @@ public class HomeTests : EngineTest
         obstacle.AddComponent<ObstacleParent>().setDifficulty(difficulty);
         Assert.Equal(speed, probe.Speed, 4);
     }
+
+    [Fact]
+    public void SlidingOutWaitsInPlaceAndEndsBackInPlace()
+    {
+        Home(Cfg.CubeCube);
+        Transform title = Play.Commands.Hierarchy().First(g => g.name == "Title").transform;
+        Vector3 place = title.localPosition;
+        Find<HomeScreenController>().StartCoroutine(Tether.Anim.slideOut(title, Tether.Anim.SlideDir.Down, 0.3f, 0.2f));
+        Assert.Equal(place, title.localPosition);   // during the delay
+        EngineHost.Run(1f);
+        Assert.Equal(place, title.localPosition);
+    }
 }

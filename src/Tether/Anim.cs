@@ -469,8 +469,7 @@ namespace Tether
         }
 
         /// <summary>
-        /// Fades the CanvasGroup only if one is present. Note that the begin step sets the world
-        /// position, while the update step sets the local position.
+        /// Fades the CanvasGroup only if one is present.
         /// </summary>
         public static IEnumerator slideIn(Transform xform, SlideDir dir, float animTime, float animDelay=0f, Modes mode=Modes.EaseInOut, Action onDone=null) {
             var end = xform.localPosition;
@@ -494,7 +493,7 @@ namespace Tether
                 }, // Update
                 pct => { 
                     if (xform != null) {
-                        xform.position = start;
+                        xform.localPosition = start;
                     }
                     if (grp != null) {
                         grp.alpha = 0f;
@@ -566,7 +565,7 @@ namespace Tether
                 }, // Update
                 pct => { 
                     if (xform != null) {
-                        xform.position = start;
+                        xform.localPosition = start;
                     }
                     if (grp != null) {
                         grp.alpha = 1f;
@@ -574,7 +573,7 @@ namespace Tether
                 }, // Begin
                 () => {
                     if (xform != null) {
-                        xform.position = start;
+                        xform.localPosition = start;
                     }
                     if (onDone != null) {
                         onDone();
