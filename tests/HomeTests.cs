@@ -299,6 +299,8 @@ public class HomeTests : EngineTest
     private class SpeedProbe : Tether.AnimAutoBase
     {
         public float Speed { get { return controlSpeed; } }
+        public float period = 1f, value;
+        void Update() { value = updateVector(period, Tether.Anim.Modes.Linear, false, Vector3.zero, Vector3.one).x; }
     }
 
     [Theory]
@@ -326,5 +328,14 @@ public class HomeTests : EngineTest
         Assert.Equal(place, title.localPosition);   // during the delay
         EngineHost.Run(1f);
         Assert.Equal(place, title.localPosition);
+    }
+
+    [Fact]
+    public void AnAutoAnimationRunsOverThePeriodItIsGiven()
+    {
+        SpeedProbe probe = new GameObject("anim").AddComponent<SpeedProbe>();
+        probe.period = 2f;   // not its own animPeriod of 1
+        EngineHost.Run(1.5f);
+        Assert.InRange(probe.value, 0.7f, 0.8f);
     }
 }

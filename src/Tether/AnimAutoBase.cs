@@ -159,15 +159,15 @@ public class AnimAutoBase : MonoBehaviour, ISpeedControl {
         var remainderTime = movingTime % period;
         
         if (reflected) {
-            if ((Mathf.FloorToInt(movingTime / animPeriod) & 1) == 1) {
-                pct = Anim.getPct(animPeriod - remainderTime, animPeriod, mode);
+            if ((Mathf.FloorToInt(movingTime / period) & 1) == 1) {
+                pct = Anim.getPct(period - remainderTime, period, mode);
             }
             else {
-                pct = Anim.getPct(remainderTime, animPeriod, mode);
+                pct = Anim.getPct(remainderTime, period, mode);
             }
         }
         else {
-            pct = Anim.getPct(remainderTime, animPeriod, mode);
+            pct = Anim.getPct(remainderTime, period, mode);
         }
 
         if (controlSpeed < 0f) {
