@@ -338,4 +338,16 @@ public class HomeTests : EngineTest
         EngineHost.Run(1.5f);
         Assert.InRange(probe.value, 0.7f, 0.8f);
     }
+
+    [Fact]
+    public void AnImageCycleShowsEachImageForItsShareOfThePeriod()
+    {
+        GameObject cycle = new GameObject("cycle");
+        cycle.SetActive(false);
+        GameObject[] images = Enumerable.Range(0, 4).Select(i => new GameObject("image " + i)).ToArray();
+        cycle.AddComponent<Tether.AnimAutoImageCycle>().images = images;
+        cycle.SetActive(true);
+        EngineHost.Run(0.45f);   // 4 images in 1.6 s: the second shows from 0.4 s to 0.8 s
+        Assert.Equal(new[] { false, true, false, false }, images.Select(i => i.activeSelf));
+    }
 }

@@ -30,9 +30,9 @@ public class AnimAutoImageCycle : AnimAutoBase {
 
     void updateAnim() {
         var timeNow = getOffsetTime();
-        // Time is multiplied by images.Length squared, so the index advances images.Length times
-        // per second and wraps around. An empty array would cause a modulo by zero.
-        int imageIndex = (int)Mathf.FloorToInt((timeNow * images.Length * images.Length)) % images.Length;
+        // The index steps through all images once per imageCyclePeriod and wraps around. An empty
+        // array would cause a modulo by zero.
+        int imageIndex = (int)Mathf.FloorToInt((timeNow * images.Length / imageCyclePeriod)) % images.Length;
         var newImage = images[imageIndex];
         if (newImage != activeImage) {
             if (activeImage != null) {
