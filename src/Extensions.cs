@@ -64,10 +64,9 @@ public static class Extensions {
 		if (rectT!=null){
 			return worldRect(rectT);
 		}else{
-			// For a plain Transform the width and height fields hold the world position of local
-			// point (1,1,1), not a size.
+			// For a plain Transform the rect runs from the position to local point (1,1,1).
 			Vector3 pt = xform.TransformPoint(Vector3.one);
-			return new Rect(xform.position.x,xform.position.y, pt.x,pt.y);
+			return new Rect(xform.position.x,xform.position.y, pt.x-xform.position.x,pt.y-xform.position.y);
 		}
 	}
 
@@ -102,8 +101,9 @@ public static class Extensions {
 		if (rectT!=null){
 			return screenRect(rectT,cam);
 		}else{
-			Vector3 pt = xform.TransformPoint(Vector3.one);
-			return new Rect(xform.position.x,xform.position.y,pt.x,pt.y);
+			Vector2 pos = RectTransformUtility.WorldToScreenPoint(cam, xform.position);
+			Vector2 pt = RectTransformUtility.WorldToScreenPoint(cam, xform.TransformPoint(Vector3.one));
+			return new Rect(pos.x,pos.y,pt.x-pos.x,pt.y-pos.y);
 		}
 	}
 

@@ -350,4 +350,14 @@ public class HomeTests : EngineTest
         EngineHost.Run(0.45f);   // 4 images in 1.6 s: the second shows from 0.4 s to 0.8 s
         Assert.Equal(new[] { false, true, false, false }, images.Select(i => i.activeSelf));
     }
+
+    [Fact]
+    public void AScreenRectOfAPlainTransformIsInScreenPixels()
+    {
+        Home(Cfg.Golf);   // the camera looks at the origin, 96 pixels to a unit
+        Transform marker = new GameObject("marker").transform;
+        marker.position = new Vector3(2f, 3f, 0f);
+        Rect r = marker.screenRect(Camera.main);
+        Assert.Equal(new[] { 732f, 1248f, 96f, 96f }, new[] { r.x, r.y, r.width, r.height }, (a, b) => Math.Abs(a - b) < 0.01f);
+    }
 }
