@@ -244,9 +244,8 @@ public static class Extensions {
 			float val;
 			string str = data[label];
 			try {
-				// float.TryParse uses the current culture, so the decimal separator depends on the
-				// device locale.
-				if (str!=null && float.TryParse(str, out val)) {
+				// Parsed with the invariant culture, so a dot is the decimal separator on any device.
+				if (str!=null && float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val)) {
 					return val;
 				}
 			}catch (Exception) {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -391,5 +392,15 @@ public class CubeCubeTests : EngineTest
         Vector3 waiting = Tray.shapes[2].transform.localPosition;   // its slide starts after 0.4 s
         EngineHost.Run(1f);
         Assert.Equal(Tray.shapes[2].transform.localPosition + Vector3.down * 50f, waiting);
+    }
+
+    [Fact]
+    public void MatchRulesReadADecimalPointOnAnyLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma locale
+        try { Load(rules: "RoundTime=20.5"); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(20.5f, Game.game.roundTime);
     }
 }
