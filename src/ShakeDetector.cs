@@ -18,7 +18,8 @@ public class ShakeDetector : MonoBehaviour {
 	public float shakeThreshold = 1f;
 	public float sampleRateMin = 0.5f;
 	/// <summary>
-	/// Named min and max the other way round: Mathf.Clamp receives 0.5 as its lower bound here.
+	/// Frame-time bounds of the filter step, named as rates: sampleRateMax (1/60 s) is the lower
+	/// bound and sampleRateMin (0.5 s) the upper.
 	/// </summary>
 	public float sampleRateMax = 0.0167f;
 
@@ -55,7 +56,7 @@ public class ShakeDetector : MonoBehaviour {
 		} else if( shakeDelegate != null ) {
 			// Dividing by the filter width makes the low-pass respond more slowly as the width
 			// grows.
-			float lambda = Mathf.Clamp( Time.deltaTime, sampleRateMin, sampleRateMax ) / inputFilterWidthInSeconds;
+			float lambda = Mathf.Clamp( Time.deltaTime, sampleRateMax, sampleRateMin ) / inputFilterWidthInSeconds;
 			Vector3 diffAccel = Input.acceleration - lastAccel;
 			// Only changes in acceleration are filtered, so a device held still at any tilt
 			// settles back toward zero.
