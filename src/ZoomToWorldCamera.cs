@@ -21,7 +21,7 @@ public class ZoomToWorldCamera : CameraBase
 		pos.z = -this.getDepthToFrameWidth(this.zoomToWidth);
 		// This uses real Update time instead of the TimeModel level time that the other cameras
 		// use.
-		this.mTransform.position = Vector3.SmoothDamp(this.mTransform.position, pos, ref this.smoothVel, this.smoothTime);
+		this.mTransform.position = Vector3.SmoothDamp(this.mTransform.position, pos, ref this.smoothVel, this.smoothTime, this.maxSpeed);
 		
 	}
 }
