@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -381,5 +382,25 @@ public class CubeCubeTests : EngineTest
         Assert.Equal(":00", Text("Time"));
         Assert.False(Game.isInputActive());
         Assert.Contains("text Times Up(Clone): Time's Up", Play.Commands.Screen());
+    }
+
+    [Fact]
+    public void ATrayShapeWaitsForItsSlideInJustBelowItsPlace()
+    {
+        Load();
+        Tray.spawnShapes(Game, 0);
+        Vector3 waiting = Tray.shapes[2].transform.localPosition;   // its slide starts after 0.4 s
+        EngineHost.Run(1f);
+        Assert.Equal(Tray.shapes[2].transform.localPosition + Vector3.down * 50f, waiting);
+    }
+
+    [Fact]
+    public void MatchRulesReadADecimalPointOnAnyLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma locale
+        try { Load(rules: "RoundTime=20.5"); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(20.5f, Game.game.roundTime);
     }
 }

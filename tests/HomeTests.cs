@@ -303,6 +303,8 @@ public class HomeTests : EngineTest
     private class SpeedProbe : Tether.AnimAutoBase
     {
         public float Speed { get { return controlSpeed; } }
+        public float period = 1f, value;
+        void Update() { value = updateVector(period, Tether.Anim.Modes.Linear, false, Vector3.zero, Vector3.one).x; }
     }
 
     [Theory]
@@ -331,5 +333,48 @@ public class HomeTests : EngineTest
         Assert.False(track.isPlaying);
         Assert.True(audio.PlayMusic(track, false));
         Assert.True(track.isPlaying);
+    }
+
+    [Fact]
+    public void SlidingOutWaitsInPlaceAndEndsBackInPlace()
+    {
+        Home(Cfg.CubeCube);
+        Transform title = Play.Commands.Hierarchy().First(g => g.name == "Title").transform;
+        Vector3 place = title.localPosition;
+        Find<HomeScreenController>().StartCoroutine(Tether.Anim.slideOut(title, Tether.Anim.SlideDir.Down, 0.3f, 0.2f));
+        Assert.Equal(place, title.localPosition);   // during the delay
+        EngineHost.Run(1f);
+        Assert.Equal(place, title.localPosition);
+    }
+
+    [Fact]
+    public void AnAutoAnimationRunsOverThePeriodItIsGiven()
+    {
+        SpeedProbe probe = new GameObject("anim").AddComponent<SpeedProbe>();
+        probe.period = 2f;   // not its own animPeriod of 1
+        EngineHost.Run(1.5f);
+        Assert.InRange(probe.value, 0.7f, 0.8f);
+    }
+
+    [Fact]
+    public void AnImageCycleShowsEachImageForItsShareOfThePeriod()
+    {
+        GameObject cycle = new GameObject("cycle");
+        cycle.SetActive(false);
+        GameObject[] images = Enumerable.Range(0, 4).Select(i => new GameObject("image " + i)).ToArray();
+        cycle.AddComponent<Tether.AnimAutoImageCycle>().images = images;
+        cycle.SetActive(true);
+        EngineHost.Run(0.45f);   // 4 images in 1.6 s: the second shows from 0.4 s to 0.8 s
+        Assert.Equal(new[] { false, true, false, false }, images.Select(i => i.activeSelf));
+    }
+
+    [Fact]
+    public void AScreenRectOfAPlainTransformIsInScreenPixels()
+    {
+        Home(Cfg.Golf);   // the camera looks at the origin, 96 pixels to a unit
+        Transform marker = new GameObject("marker").transform;
+        marker.position = new Vector3(2f, 3f, 0f);
+        Rect r = marker.screenRect(Camera.main);
+        Assert.Equal(new[] { 732f, 1248f, 96f, 96f }, new[] { r.x, r.y, r.width, r.height }, (a, b) => Math.Abs(a - b) < 0.01f);
     }
 }
