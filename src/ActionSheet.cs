@@ -17,6 +17,7 @@ public class ActionSheet : MonoBehaviour
 	public Text header;
 
 	private bool shown;
+	private Vector3? restPosition;
 	
 	//--------------------------------------------------------------------------
 
@@ -74,9 +75,11 @@ public class ActionSheet : MonoBehaviour
 		if (animated)
 		{
 			const float kOffset = -100f;
-			// Starts 100 units below the resting position and eases up into place.
-			Vector3 start = dialogTransform.position + new Vector3(0, kOffset, 0);
-			Vector3 end = dialogTransform.position;
+			// Stops a hide still running, whose end would deactivate the sheet just shown. Starts 100
+			// units below the resting position, kept from the first show, and eases up into place.
+			StopAllCoroutines();
+			Vector3 end = (restPosition ??= dialogTransform.position);
+			Vector3 start = end + new Vector3(0, kOffset, 0);
 			StartCoroutine(Anims.interp(animSpeedIn, 0f, Anims.Modes.EaseOut, (pct) =>
 				{
 					if (canvasGroup != null)
@@ -101,8 +104,10 @@ public class ActionSheet : MonoBehaviour
 		if (animated)
 		{
 			const float kOffset = -100f;
+			// Stops a show still running; the sheet slides down from where that show left it.
+			StopAllCoroutines();
 			Vector3 start = dialogTransform.position;
-			Vector3 end = dialogTransform.position + new Vector3(0, kOffset, 0);
+			Vector3 end = (restPosition ??= dialogTransform.position) + new Vector3(0, kOffset, 0);
 			StartCoroutine(Anims.interp(animSpeedOut, 0f, Anims.Modes.EaseIn, (pct) =>
 				{
 					if (canvasGroup != null)
@@ -114,9 +119,8 @@ public class ActionSheet : MonoBehaviour
 				null,
 				() =>
 				{
-					// Restores the resting position so the next show measures its offset from the
-					// right place.
-					dialogTransform.position = start;
+					// Restores the resting position, where the sheet waits until it is shown again.
+					dialogTransform.position = restPosition.Value;
 					gameObject.SetActive(false);
 				}));
 		}

@@ -65,6 +65,9 @@ public class AlertDialog : MonoBehaviour
 		}
 		shown = true;
 		
+		// Stops any running hide animation, which would otherwise deactivate the dialog after it
+		// was shown.
+		StopAllCoroutines();
 		if (animated)
 		{
 			StartCoroutine(Tether.Anim.interp(animSpeed, 0f, Tether.Anim.Modes.EaseOut, (pct) =>
@@ -83,9 +86,6 @@ public class AlertDialog : MonoBehaviour
 		}
 		else
 		{
-			// Stops any running hide animation, which would otherwise deactivate the dialog after
-			// it was shown instantly.
-			StopAllCoroutines();
 			canvasGroup.alpha = 1f;
 			dialogTransform.localScale = Vector3.one;
 			if (secondaryTransform != null)

@@ -315,4 +315,44 @@ public class HomeTests : EngineTest
         obstacle.AddComponent<ObstacleParent>().setDifficulty(difficulty);
         Assert.Equal(speed, probe.Speed, 4);
     }
+
+    // ---- the options sheet and dialogs shown again mid-animation ----
+
+    [Fact]
+    public void OptionsSheetShownAgainMidAnimationStaysUpAtRest()
+    {
+        Home(Cfg.CubeCube);
+        Transform dialog = Find<HomeScreenController>().actionSheet.dialogTransform;
+        Play.Commands.Click("Options");
+        EngineHost.Run(1f);
+        Vector3 rest = dialog.position;
+        Play.Commands.Click("Close Options");
+        Play.Commands.Tap(new Vector2(240, 110));   // Options' lower edge, below the sliding sheet
+        EngineHost.Run(1f);
+        Assert.Contains("button Close Options", Play.Commands.Screen());
+        Assert.Equal(rest, dialog.position);
+        Play.Commands.Click("Close Options");
+        EngineHost.Run(1f);
+        Play.Commands.Click("Options");
+        EngineHost.Run(0.2f);
+        Play.Commands.Click("Close Options");   // mid-entrance
+        EngineHost.Run(1f);
+        Play.Commands.Click("Options");
+        EngineHost.Run(1f);
+        Assert.Equal(rest, dialog.position);
+    }
+
+    [Fact]
+    public void PauseDialogShownAgainDuringItsHideStaysUp()
+    {
+        Play.Commands.Start(Cfg.CubeCube, false);
+        SceneManager.LoadScene(Play.GunswingerScene.SceneName);
+        EngineHost.Run(1f);
+        Play.Commands.Click("Pause");
+        EngineHost.Run(1f);
+        Play.Commands.Click("Resume");
+        Play.Commands.Click("Pause");
+        EngineHost.Run(1f);
+        Assert.Contains("button Resume", Play.Commands.Screen());
+    }
 }
