@@ -51,7 +51,7 @@ public class fpsMonitor : MonoBehaviour
         }
 
         // show samples? indicators?
-        if (showSamples)
+        if (!showSamples)
         {
             // parent and the indicator images are alternatives: only one set stays visible.
             parent.SetActive(false);
@@ -69,8 +69,9 @@ public class fpsMonitor : MonoBehaviour
         float dt = Time.deltaTime;
         // Instantaneous rate for this frame; a 0.02 s frame gives 50.
         float fravg = (float)(1.0d / dt);
-        // Keeps a rolling window of the last 30 frames.
-        if (fpsSamples.Count >= 30)
+        // Keeps a rolling window of the last 30 frames, or of one frame per bar when there are
+        // fewer bars.
+        if (fpsSamples.Count >= Mathf.Min(30, images.Length))
         {
             fpsSamples.Dequeue();
         }

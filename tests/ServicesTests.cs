@@ -220,4 +220,23 @@ public class ServicesTests : EngineTest
         Assert.Contains("text Average FPS: 120\n", Play.Commands.Screen());
         Assert.Contains("text FPS: 120\n", Play.Commands.Screen());
     }
+
+    [Fact]
+    public void PerfMonitorInSamplesModeShowsABarPerFrame()
+    {
+        Play.Commands.Start(Cfg.CubeCube, false);
+        SceneManager.LoadScene("Perf");
+        fpsMonitor monitor = EngineHost.SceneObjects.Select(g => g.GetComponent<fpsMonitor>()).First(m => m != null);
+        monitor.showSamples = true;   // before its Start, as the scene would have it: ten bars
+        monitor.images = Enumerable.Range(0, 10).Select(i => Play.Kit.Image("Bar " + i, monitor.parent.transform)).ToArray();
+        EngineHost.Run(1f);
+        Assert.True(monitor.parent.activeInHierarchy);
+        Assert.False(monitor.imgGood.gameObject.activeSelf);
+        Assert.All(monitor.images, bar => Assert.Equal(1f, ((RectTransform)bar.transform).anchorMax.y, 3));
+        Assert.Contains("text FPS: 60\n", Play.Commands.Screen());
+        Time.timeScale = 0.5f;   // twice the rate: ten frames later every bar shows it
+        for (int i = 0; i < 10; i++)
+            EngineHost.Step();
+        Assert.All(monitor.images, bar => Assert.Equal(2f, ((RectTransform)bar.transform).anchorMax.y, 3));
+    }
 }

@@ -28,6 +28,7 @@ namespace Play
 
             fpsMonitor monitor = Kit.Add<fpsMonitor>(Kit.Rect("FPS Monitor", canvas, new Vector2(0, 760), new Vector2(400, 80)).gameObject);
             monitor.fps = Kit.Text("FPS", monitor.transform);
+            monitor.parent = Kit.Stretch("Samples", monitor.transform).gameObject;   // the bars' holder, hidden in this mode
             monitor.imgGood = Kit.Image("Good", monitor.transform, new Vector2(-250, 0), new Vector2(60, 60));
             monitor.imgWarn = Kit.Image("Warn", monitor.transform, new Vector2(-250, 0), new Vector2(60, 60));
             monitor.imgDanger = Kit.Image("Danger", monitor.transform, new Vector2(-250, 0), new Vector2(60, 60));
