@@ -348,7 +348,7 @@ public class GameTimerView : MonoBehaviour {
             float   fadeOutDelay = 0.5f;
         
             StartCoroutine(Anims.fadeIn(go, fadeInTime, 0.0f, Anims.Modes.EaseInOut, () => {
-                StartCoroutine(Anims.fadeOut(go, fadeOutTime, fadeOutDelay, Anims.Modes.EaseInOut)); }));
+                StartCoroutine(Anims.fadeOut(go, fadeOutTime, fadeOutDelay, Anims.Modes.EaseInOut, () => { go.SetActive(false); })); }));
 
             // Scale
             float           scaleTime = 0.7f;
@@ -402,6 +402,7 @@ public class GameTimerView : MonoBehaviour {
     protected float currentScore;
     protected bool  collecting;
     protected float collectTarget;
+    protected int   scoreSnaps;     // non-animated setScore calls, which void pending bonus counts
 
     //-------------------------------------------------------------------------
     void Start ()
@@ -545,6 +546,7 @@ public class GameTimerView : MonoBehaviour {
           currentScore = newScore;
         }
         else {
+            scoreSnaps++;
             currentScore = newScore;
             displayScore = newScore;
             collectTarget = newScore;
@@ -885,15 +887,15 @@ public class GameTimerView : MonoBehaviour {
     {
         DeviceMonitor.highFPS();
 
-        // Unlike spawnDeltaEffect, lastInfoEffectTime is not advanced by the delay. Three info
-        // effects in one frame therefore all get about the same 1.333 s delay and overlap, instead
-        // of queuing.
+        // As in spawnDeltaEffect, lastInfoEffectTime is pushed forward by the added delay, so info
+        // effects close together queue at least 1.333 s apart instead of overlapping.
         float delay = 0.0f;
         float delta = Time.timeSinceLevelLoad - lastInfoEffectTime;
         lastInfoEffectTime = Time.timeSinceLevelLoad;
         if (minInfoEffectTime > delta)
         {
             delay = minInfoEffectTime - delta;
+            lastInfoEffectTime += delay;
         }
 
         GameObject go = prefabPool.getInstance(scoreAddPrefab);
@@ -947,6 +949,7 @@ public class GameTimerView : MonoBehaviour {
         if (minInfoEffectTime > delta)
         {
             delay = minInfoEffectTime - delta;
+            lastInfoEffectTime += delay;
         }
 
         GameObject go = prefabPool.getInstance(infoPrefab);
@@ -1001,8 +1004,12 @@ public class GameTimerView : MonoBehaviour {
 
         // The fly-in score effect and the count-up start only when the bonus pop-up reaches its
         // hold point. currentScore is set at once, so a second call in the meantime computes its
-        // delta from the new score.
+        // delta from the new score. A non-animated setScore in the meantime already holds this
+        // delta, so the callback then adds nothing.
+        int snaps = scoreSnaps;
         spawnBonusEffect(delta, bonusIndex, combo, extraScale, (pos) => {
+            if (snaps != scoreSnaps)
+                return;
             spawnScoreDeltaEffect(delta, pos, ScoreDeltaStyle.Default);
             startCollecting(delta);
         });
@@ -1033,6 +1040,7 @@ public class GameTimerView : MonoBehaviour {
         if (minInfoEffectTime > lastDelta)
         {
             delay = minInfoEffectTime - lastDelta;
+            lastInfoEffectTime += delay;
         }
 
         GameObject go = prefabPool.getInstance(bonusAddPrefab);
@@ -1135,6 +1143,7 @@ public class GameTimerView : MonoBehaviour {
         if (minInfoEffectTime > lastDelta)
         {
             delay = minInfoEffectTime - lastDelta;
+            lastInfoEffectTime += delay;
         }
 
         Transform xform = go.transform;
@@ -1241,8 +1250,7 @@ public class GameTimerView : MonoBehaviour {
         // never settles on an overshot number.
         float delta = collectionRate * Time.deltaTime;
         float diff = collectTarget - displayScore;
-        // When counting down, the red colour is applied even if colorScoreCounting is off. Only
-        // counting up honours that flag.
+        // The counting colours apply only when colorScoreCounting is on.
         if (diff < 0) {
             displayScore -= delta;
             if (displayScore < collectTarget)
@@ -1250,7 +1258,7 @@ public class GameTimerView : MonoBehaviour {
                 // collected - snap to final score
                 stopCollecting();
             }
-            else
+            else if (colorScoreCounting)
             {
                 score.color = Colors.redLt();
             }
