@@ -249,8 +249,9 @@ public class PagedScrollView :
 			transPosStart = content.position;
 			transPosTgt = content.parent.TransformPoint(tgtPos);
 			// The spring starts with the drag velocity so a flick carries its momentum into the
-			// settle.
+			// settle; it is used once, so later page changes start at rest.
 			transVel = dragVel;
+			dragVel = Vector3.zero;
 		}
 		else
 		{
