@@ -130,11 +130,10 @@ public class HomeScreenController : MonoBehaviour, IActionSheetDelegate, IAudioP
 			}
 			break;
 		case AppModel.GameConfig.TwoSQ:
-			// TwoSQ uses the ThreeSQ colours here, though PlayGame uses color2SQTransition for it.
-			Camera.main.backgroundColor = color3SQCamera;
+			Camera.main.backgroundColor = color2SQCamera;
 			if (bgImage != null)
 			{
-				bgImage.color = color3SQBG;
+				bgImage.color = color2SQBG;
 			}
 			break;
 		case AppModel.GameConfig.ThreeSQ:
