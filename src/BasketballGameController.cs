@@ -170,6 +170,8 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 	/// </summary>
 	private void beginNextShot()
 	{
+		// A ball that lands once the end has started leaves the game in PostGame.
+		if (gameEndStarted) return;
 		setState(State.PreShot);
 		game.resetMultiplier();
 
@@ -217,6 +219,7 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 	/// </summary>
 	private void resetShot()
 	{
+		if (gameEndStarted) return;
 		setState( State.PreShot );
 		game.resetMultiplier();
 

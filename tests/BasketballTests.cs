@@ -320,4 +320,18 @@ public class BasketballTests : EngineTest
         Assert.Equal(Formatter.asGameTime5(Mathf.FloorToInt(now)), scoreboard.gameClock.text);
         Assert.Equal(warns, scoreboard.audioModel.timeWarn10s.isPlaying);
     }
+
+    [Theory]
+    [InlineData(40, -280, 117.9f)]    // a bank drops in as the clock runs out
+    [InlineData(-200, -300, 118.2f)]  // a miss falls into the kill zone after it
+    public void ABallLandingAfterTheClockRunsOutLeavesTheRoundOver(float x, float y, float wait)
+    {
+        Load();
+        Drag(Swish);
+        EngineHost.Run(wait);
+        Drag(new Vector2(x, y));
+        EngineHost.Run(3f);
+        Assert.Equal(BasketballGameController.State.PostGame, game.state);
+        Assert.Equal(2, game.game.stage);
+    }
 }
