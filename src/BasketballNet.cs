@@ -97,7 +97,7 @@ public class BasketballNet : MonoBehaviour {
 		this.mMesh.vertices = this.verts;
 
 		var normals = new Vector3[count+2];
-		for (int i = 0; i < count; ++i) {
+		for (int i = 0; i < count + 2; ++i) {
 			normals[i] = Vector3.forward;
 		}
 		this.mMesh.normals = normals;
@@ -250,7 +250,7 @@ public class BasketballNet : MonoBehaviour {
 			this.bones[i].localEulerAngles = this.angStart[i];
 			if (this.boneRBs[i] != null) {
 				this.boneRBs[i].velocity = Vector2.zero;
-				this.boneRBs[i].angularDrag = 0;
+				this.boneRBs[i].angularVelocity = 0;
 			}
 		}
 	}

@@ -334,4 +334,21 @@ public class BasketballTests : EngineTest
         Assert.Equal(BasketballGameController.State.PostGame, game.state);
         Assert.Equal(2, game.game.stage);
     }
+
+    [Fact]
+    public void ANetTakenBackFromThePoolComesBackStill()
+    {
+        Load();
+        BasketballNet prefab = game.activeBasket.GetComponentInChildren<BasketballNet>();
+        prefab.bones[4].gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        BasketballNet net = UnityEngine.Object.Instantiate(prefab.gameObject).GetComponent<BasketballNet>();
+        Rigidbody2D bone = net.bones[4].GetComponent<Rigidbody2D>();
+        bone.angularVelocity = 180f;   // still swinging from a shot
+        EngineHost.Run(0.5f);
+        net.gameObject.SetActive(false);
+        net.gameObject.SetActive(true);
+        EngineHost.Run(0.5f);
+        Assert.Equal(0f, net.bones[4].localEulerAngles.z, 3);
+        Assert.Equal(0.05f, bone.angularDrag);
+    }
 }
