@@ -25,10 +25,10 @@ public class BonusTrigger : MonoBehaviour {
 	public int bonusTier;
 
 	/// <summary>
-	/// Starts true and is only ever set to true, so colliderEntered always activates on the first
-	/// child hit.
+	/// Set true in OnEnable unless both side colliders are assigned; with both, colliderEntered
+	/// activates only once the ball has entered both sides.
 	/// </summary>
-	private bool singleTrigger = true;
+	private bool singleTrigger = false;
 
 	public bool scaleFast;
 

@@ -351,4 +351,28 @@ public class BasketballTests : EngineTest
         Assert.Equal(0f, net.bones[4].localEulerAngles.z, 3);
         Assert.Equal(0.05f, bone.angularDrag);
     }
+
+    [Theory]
+    [InlineData(-8f, 0f, 3)]   // the swish passes one side only: no bonus
+    [InlineData(1f, 3f, 6)]    // both sides: 3 more
+    public void ABonusWithTwoSidesPaysOnlyOnceTheBallHasPassedBoth(float rightX, float rightY, int score)
+    {
+        Load();
+        GameObject prefab = Play.Kit.Prefab("Two-sided Bonus");
+        BonusTrigger trigger = Play.Kit.Add<BonusTrigger>(prefab);
+        trigger.bonusTier = 3;
+        BonusTriggerCollider Side(float x, float y)
+        {
+            BonusTriggerCollider side = Play.Kit.Add<BonusTriggerCollider>("Side", prefab.transform, new Vector3(x, y));
+            Play.Kit.Add<BoxCollider2D>(side.gameObject).isTrigger = true;
+            side.parent = trigger;
+            return side;
+        }
+        trigger.childL = Side(0f, 0f);
+        trigger.childR = Side(rightX, rightY);
+        UnityEngine.Object.Instantiate(prefab).transform.position = game.activeBall.mTransform.position;
+        Drag(Swish);
+        EngineHost.Run(3f);
+        Assert.Contains("text Score: " + score + "\n", Screen());
+    }
 }
