@@ -368,9 +368,8 @@ public class Basketball : MonoBehaviour {
     }
 
     void shootBall() {
-        // This compares a direction component with a world position. The result decides which way
-        // the ball spins.
-        if (shootDir.x < mRB.position.x) {
+        // The side the ball is shot toward decides which way it spins.
+        if (shootDir.x < 0) {
             mRB.angularVelocity = -shotSpin;
         } else {
             mRB.angularVelocity = shotSpin;

@@ -13,8 +13,7 @@ public class BasketballGameSession : GameSession {
 	public float pointsPerSwishDefault = 1;
 
 	/// <summary>
-	/// Live values that setDefaultParams copies the *Default fields into; the money ball shot value
-	/// has no default copy and keeps its own value.
+	/// Live values that setDefaultParams copies the *Default fields into.
 	/// </summary>
 	public float pointsPerShot = 2;
 	public float pointsPerShotMB = 3;
@@ -92,6 +91,7 @@ public class BasketballGameSession : GameSession {
 
 	public void setDefaultParams() {
 		pointsPerShot = pointsPerShotDefault;
+		pointsPerShotMB = pointsPerShotMBDefault;
 		pointsPerSwish = pointsPerSwishDefault;
 		pointsPerBank = pointsPerBankDefault;
 		pointsPerStreak = pointsPerStreakDefault;
