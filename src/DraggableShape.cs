@@ -147,12 +147,12 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
 
         // have to scale several axis according to drag areas
         float scaleX = r.anchorMax.x - r.anchorMin.x;
-        if (scaleX >= 0.0f)
+        if (scaleX > 0.0f)
         {
             xyScale.x /= scaleX;
         }
         float scaleY = r.anchorMax.y - r.anchorMin.y;
-        if (scaleY >= 0.0f)
+        if (scaleY > 0.0f)
         {
             xyScale.y /= scaleY;
         }
@@ -420,6 +420,7 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
         }
         else
         {
+            transform.position = dropTarget;
             if (onDone != null)
             {
                 onDone();

@@ -56,12 +56,12 @@ public class CubeCubeTests : EngineTest
 
     /// <summary>
     /// Drags the shape by its top-left cube so that cube lands on cell (col, row): a held shape
-    /// follows the finger 1.2x across and 1.5x up, lifted 150.
+    /// follows the finger 1.2x across and 1.5x up, lifted 150; nudge moves the aim off the cell centre.
     /// </summary>
-    private static void Drop(DraggableShape shape, int col, int row)
+    private static void Drop(DraggableShape shape, int col, int row, float nudge = 0f)
     {
         Vector2 from = Centre(shape.transform);
-        Vector2 cell = Centre(Grid.slots[row * 10 + col].transform);
+        Vector2 cell = Centre(Grid.slots[row * 10 + col].transform) + Vector2.one * nudge;
         Play.Commands.Drag(from, from + new Vector2((cell.x - from.x) / 1.2f, (cell.y - from.y - 150f) / 1.5f), 0.3f);
         EngineHost.Run(1f);
     }
@@ -119,7 +119,9 @@ public class CubeCubeTests : EngineTest
     public void DraggedShapePlacesWhereItFitsSpringsBackElseAndTheEmptyTrayRefills()
     {
         Load();
-        Drop(Shape(0, 3), 0, 0);
+        DraggableShape placed = Shape(0, 3);
+        Drop(placed, 0, 0, 15f);
+        Assert.Equal(Grid.getWorldPos(Vector2.zero), placed.transform.position);   // snapped onto the cell
         Assert.Equal(20f, Game.game.score);
         Assert.Equal(2, Cubes());
 
@@ -137,6 +139,18 @@ public class CubeCubeTests : EngineTest
         Assert.Equal(3, Tray.shapes.Count);
         Drop(Shape(0, 1), 2, 2);
         Assert.Equal(50f, Game.game.score);
+    }
+
+    [Fact]
+    public void AHeldShapeMovesAlikeInAPanelWithPointAnchors()
+    {
+        Load();
+        RectTransform panel = (RectTransform)Game.inPlayPanel;
+        panel.anchorMin = panel.anchorMax = new Vector2(0.5f, 0.5f);
+        panel.sizeDelta = new Vector2(Screen.width, Screen.height);
+        Drop(Shape(0, 3), 0, 0);
+        Assert.Equal(2, Cubes());
+        Assert.Equal(20f, Game.game.score);
     }
 
     [Fact]
