@@ -35,8 +35,9 @@ public class BackgroundLayerSelector : MonoBehaviour
 		}
 
 		// The seed, expected in 0..1, is scaled onto the int range, e.g. 0.5 gives about
-		// 1073741823.
-		MultiplayerModel.Random.SetSeed((Int32)Mathf.Lerp (0, Int32.MaxValue, seed));
+		// 1073741823. Seed 1 gives 2^31, which passes through uint so it wraps to Int32.MinValue
+		// on every platform.
+		MultiplayerModel.Random.SetSeed((Int32)(uint)Mathf.Lerp (0, Int32.MaxValue, seed));
 		// Upper bound is exclusive, so rand stays a valid index while activeSets is not empty.
 		int rand = MultiplayerModel.Random.SeededRange(0, activeSets.Length);
 		if(activeSets[rand] != null)

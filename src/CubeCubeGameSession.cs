@@ -24,10 +24,7 @@ public class CubeCubeGameSession : GameSession {
     private float scorePtsClearStreakDefault = 100;
 
     private float scorePtsGameDone = 200;
-    /// <summary>
-    /// Differs from scorePtsStageClearDefault until addParams or setDefaultParams runs.
-    /// </summary>
-    private float scorePtsStageClear = 4;
+    private float scorePtsStageClear = 30;
     private float scorePtsPlace = 10;
     private float scorePtsClear = 100;
     private float scorePtsClearCombo = 50;
