@@ -45,8 +45,8 @@ public class FootballField : MonoBehaviour
     /// line whose flag is false moves without fading.
     /// </summary>
     public void setLines(float scrim, float togain, bool animateScrim, bool animateGain) {
-        Vector3 scrimPos = new Vector3(0f, 0f, scrim);
-        Vector3 gainPos = new Vector3(0f, 0f, togain);
+        Vector3 scrimPos = new Vector3(0f, 0f, getPosForYard(scrim));
+        Vector3 gainPos = new Vector3(0f, 0f, getPosForYard(togain));
         if (animateScrim || animateGain) {
             StartCoroutine(Anims.interp(.5f, 0f, Anims.Modes.Linear, (float pct) => {
                 float alp = (1-pct) * lineAlpha;

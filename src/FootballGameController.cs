@@ -322,7 +322,7 @@ public class FootballGameController : MonoBehaviour, IDragDropGameController, IF
 		field.setLines(game.lineOfScrim, game.lineToMake, false, false);
 
 		Vector3 pos = activeAimer.mTransform.position;
-		pos.z = lineOfScrimmage;
+		pos.z = field.getPosForYard(lineOfScrimmage);
 
 		activeAimer.setLineOfScrimmage(pos);
 		throwCam.advanceField(pos, animated);
@@ -334,7 +334,7 @@ public class FootballGameController : MonoBehaviour, IDragDropGameController, IF
 		// the line gives a negative value.
 		lineOfScrimmage = Mathf.Clamp(field.getYardForPos(newPos), 0.0f, 100.0f);
 		Vector3 pos = activeAimer.mTransform.position;
-		pos.z = lineOfScrimmage;
+		pos.z = field.getPosForYard(lineOfScrimmage);
 		activeAimer.setLineOfScrimmage(pos);
 		throwCam.advanceField(pos, true);
 

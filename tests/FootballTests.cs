@@ -173,6 +173,19 @@ public class FootballTests : EngineTest
     }
 
     [Fact]
+    public void OnAFieldTwiceAsDeepTheLinesAndTheQBStandAtTheYardsInWorldUnits()
+    {
+        Load();
+        FootballField.instance.fieldDepthScale = 2f;
+        Catch(22f);   // 11 yards: a first down
+        EngineHost.Run(1.1f);
+        Assert.Equal(new[] { 1, 11, 21 }, new[] { game.game.down, game.game.lineOfScrim, game.game.lineToMake });
+        Assert.Equal(22f, game.activeAimer.transform.position.z, 3);
+        Assert.Equal(22f, FootballField.instance.lineOfScrimmage.transform.position.z, 3);
+        Assert.Equal(42f, FootballField.instance.lineToGain.transform.position.z, 3);
+    }
+
+    [Fact]
     public void AfterFourthDownANewDriveStarts()
     {
         Load();
