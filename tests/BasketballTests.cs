@@ -320,4 +320,59 @@ public class BasketballTests : EngineTest
         Assert.Equal(Formatter.asGameTime5(Mathf.FloorToInt(now)), scoreboard.gameClock.text);
         Assert.Equal(warns, scoreboard.audioModel.timeWarn10s.isPlaying);
     }
+
+    [Theory]
+    [InlineData(40, -280, 117.9f)]    // a bank drops in as the clock runs out
+    [InlineData(-200, -300, 118.2f)]  // a miss falls into the kill zone after it
+    public void ABallLandingAfterTheClockRunsOutLeavesTheRoundOver(float x, float y, float wait)
+    {
+        Load();
+        Drag(Swish);
+        EngineHost.Run(wait);
+        Drag(new Vector2(x, y));
+        EngineHost.Run(3f);
+        Assert.Equal(BasketballGameController.State.PostGame, game.state);
+        Assert.Equal(2, game.game.stage);
+    }
+
+    [Fact]
+    public void ANetTakenBackFromThePoolComesBackStill()
+    {
+        Load();
+        BasketballNet prefab = game.activeBasket.GetComponentInChildren<BasketballNet>();
+        prefab.bones[4].gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        BasketballNet net = UnityEngine.Object.Instantiate(prefab.gameObject).GetComponent<BasketballNet>();
+        Rigidbody2D bone = net.bones[4].GetComponent<Rigidbody2D>();
+        bone.angularVelocity = 180f;   // still swinging from a shot
+        EngineHost.Run(0.5f);
+        net.gameObject.SetActive(false);
+        net.gameObject.SetActive(true);
+        EngineHost.Run(0.5f);
+        Assert.Equal(0f, net.bones[4].localEulerAngles.z, 3);
+        Assert.Equal(0.05f, bone.angularDrag);
+    }
+
+    [Theory]
+    [InlineData(-8f, 0f, 3)]   // the swish passes one side only: no bonus
+    [InlineData(1f, 3f, 6)]    // both sides: 3 more
+    public void ABonusWithTwoSidesPaysOnlyOnceTheBallHasPassedBoth(float rightX, float rightY, int score)
+    {
+        Load();
+        GameObject prefab = Play.Kit.Prefab("Two-sided Bonus");
+        BonusTrigger trigger = Play.Kit.Add<BonusTrigger>(prefab);
+        trigger.bonusTier = 3;
+        BonusTriggerCollider Side(float x, float y)
+        {
+            BonusTriggerCollider side = Play.Kit.Add<BonusTriggerCollider>("Side", prefab.transform, new Vector3(x, y));
+            Play.Kit.Add<BoxCollider2D>(side.gameObject).isTrigger = true;
+            side.parent = trigger;
+            return side;
+        }
+        trigger.childL = Side(0f, 0f);
+        trigger.childR = Side(rightX, rightY);
+        UnityEngine.Object.Instantiate(prefab).transform.position = game.activeBall.mTransform.position;
+        Drag(Swish);
+        EngineHost.Run(3f);
+        Assert.Contains("text Score: " + score + "\n", Screen());
+    }
 }
