@@ -636,8 +636,9 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		shotMeter.setStrokes (game.allStrokes, game.stageStrokes);
 
 		// Same ordering as scoreShot: stage advanced first, then time-out, last hole, or next
-		// hole.
+		// hole. The dialog paused the clock, so it restarts for the pending timeout to fire.
 		if (timeNow <= 0.0f) {
+			timerStart ();
 			inputStart ();
 		} else if (game.stage >= game.stageMax) {
 			confirmEndGame (3);

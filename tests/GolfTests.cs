@@ -184,6 +184,17 @@ public class GolfTests : EngineTest
         Assert.Equal(0, Session.score);
     }
 
+    [Fact]
+    public void SkippingAHoleAfterTheClockRanOutInFlightEndsTheRound()
+    {
+        Load(new Dictionary<string, string> { { "RoundTime", "1" } });
+        Run("drag 540 960 500 360", "wait 3");             // a high lob still in the air at 0:00
+        Assert.True(Game.shotStarted);
+        Assert.Equal(":00", Text("Clock"));
+        Run("click End", "click Skip Hole", "wait 3");
+        Assert.Equal("Time's Up", Text("Title"));
+    }
+
     [Theory]
     [InlineData("click Pause", "click Resume")]
     [InlineData("pause", "resume")]
