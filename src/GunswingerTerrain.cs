@@ -152,6 +152,9 @@ public class GunswingerTerrain : MonoBehaviour
         // The last column is pinned to x = 0.5 at the tail height, whatever x the earlier features
         // reached.
         startPos = addFeaturePoint(new Vector2(0.5f, tailHeight));
+        // The top runs flat at the head height, then straight to the tail, so those two bound it.
+        vertMin = new Vector3(-0.5f, Mathf.Min(headHeight, tailHeight), 0);
+        vertMax = new Vector3(0.5f, Mathf.Max(headHeight, tailHeight), 0);
 
         // render!
         mMesh.Clear();

@@ -178,6 +178,12 @@ public class GunswingerTests : EngineTest
             Vector3 spawn = b.GetComponentInChildren<HeroSpawnPoint>().transform.localPosition;
             Assert.Equal(-0.45f, spawn.x, 5);
             Assert.Equal(vb[0].y, spawn.y, 5);
+            spawner.getTerrainLimits(i + 1, out Vector3 min, out Vector3 max);   // the piece's surface, in the world
+            Vector3 end = b.TransformPoint(vb[vb.Length - 3]);
+            Assert.Equal(head.x, min.x, 3);
+            Assert.Equal(end.x, max.x, 3);
+            Assert.Equal(Mathf.Min(head.y, end.y), min.y, 3);
+            Assert.Equal(Mathf.Max(head.y, end.y), max.y, 3);
         }
     }
 
