@@ -992,8 +992,8 @@ public class GunswingerTerrain : MonoBehaviour
 
             // params
             pos.x = seedX + t * widthCurve;
-            // Half a cosine period starting at seedY, eased at both ends.
-            pos.y = seedY + -0.5f * height + 0.5f*height * Mathf.Cos(t * Mathf.PI*1f);
+            // Half a cosine period starting at seedY, eased at both ends; a positive height rises.
+            pos.y = seedY + 0.5f * height - 0.5f*height * Mathf.Cos(t * Mathf.PI*1f);
             
             // mantain crust
             Vector2 dirPer = (pos - vertSeed);
