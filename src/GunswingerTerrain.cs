@@ -511,7 +511,7 @@ public class GunswingerTerrain : MonoBehaviour
 
     private Vector2 addFeaturePointMid( Vector2 startPos, Vector2 limMin, Vector2 limMax )
     {
-        startPos.x += getFeatureLead(TerrainFeatures.GapSM);
+        startPos.x += getFeatureLead(TerrainFeatures.PointMid);
         float height = Random.SeededRange( limMin.x, limMax.x );
 
         startPos.x += height * 0.5f;
