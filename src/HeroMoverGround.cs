@@ -5,8 +5,7 @@ public class HeroMoverGround : HeroMoverBase
     public float jumpForce = 100;
 
     /// <summary>
-    /// These overrides are empty, so entering Ground keeps the drag and gravity left by the
-    /// previous state.
+    /// Leaving Ground changes nothing; entering it applies its own drag and gravity scale.
     /// </summary>
     public override void deactivate()
     {
@@ -14,6 +13,7 @@ public class HeroMoverGround : HeroMoverBase
 
     public override void activate()
     {
+        base.activate();
     }
 
     public override void updateMover()
