@@ -42,11 +42,12 @@ public class HeroMoverSwing : HeroMoverBase
 
         Vector3 tetherDir = worldVec.normalized;
         // forward is the z axis for a 2D transform, so the cross product gives the in-plane
-        // perpendicular to the tether. Both force terms push along that tangent.
+        // perpendicular to the tether. The tangent term pushes along it and the normal term pulls
+        // toward the anchor.
         Vector3 cross = Vector3.Cross(mTransform.forward, tetherDir);
         Vector3 tangent = cross.normalized;
 
-        Vector3 swingForce = (tangent * swingForceTangent) + (tangent * swingForceNormal);
+        Vector3 swingForce = (tangent * swingForceTangent) + (tetherDir * swingForceNormal);
 
         hero.mRB.AddForce(swingForce);
     }
