@@ -203,7 +203,7 @@ public class GolfClub : MonoBehaviour
 			aimForce = Mathf.Clamp01 ((deltaPct - aimDeltaMin) / (aimDeltaMax - aimDeltaMin));
 		} else if (deltaPct > aimDeltaMax) {
 			aimForce = 1.0f;
-		} else if (aimForce < aimDeltaMax) {
+		} else if (deltaPct < aimDeltaMin) {
 			aimForce = 0.0f;
 		}
 
