@@ -69,7 +69,8 @@ public class GolfDifficultyView : MonoBehaviour
 		introPanel.Activate ();
 
 		// Fades the intro panel in, then fades it out after fadeOutDelay; the animated flag is not
-		// used.
+		// used. A fade still running from an earlier show is stopped first.
+		StopAllCoroutines ();
 		StartCoroutine (Anims.fadeIn (introPanel, fadeInTime, 0.0f, Anims.Modes.EaseInOut, delegate {
 			StartCoroutine (Anims.fadeOut (introPanel, fadeOutTime, fadeOutDelay, Anims.Modes.EaseInOut, delegate {
 			}));
