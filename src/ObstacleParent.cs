@@ -115,14 +115,17 @@ public class ObstacleParent : MonoBehaviour {
             if (renderers[i].sprite != null) {
                 hasValidSprite = true;
 
-                // Sprite bounds are in the sprite's local space and are combined with no transform
-                // applied.
+                // Sprite bounds are in the sprite's local space, so each corner is taken through
+                // the renderer's transform to world space, where the pivot is.
                 Bounds bounds = renderers[i].sprite.bounds;
-                xMin = Mathf.Min(xMin, bounds.min.x);
-                yMin = Mathf.Min(yMin, bounds.min.y);
+                for (int c = 0; c < 4; c++) {
+                    Vector3 corner = renderers[i].transform.TransformPoint(new Vector3(c < 2 ? bounds.min.x : bounds.max.x, c % 2 == 0 ? bounds.min.y : bounds.max.y, 0));
+                    xMin = Mathf.Min(xMin, corner.x);
+                    yMin = Mathf.Min(yMin, corner.y);
 
-                xMax = Mathf.Max(xMax, bounds.max.x);
-                yMax = Mathf.Max(yMax, bounds.max.y);
+                    xMax = Mathf.Max(xMax, corner.x);
+                    yMax = Mathf.Max(yMax, corner.y);
+                }
 
             }
         }
