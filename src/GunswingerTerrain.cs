@@ -152,6 +152,9 @@ public class GunswingerTerrain : MonoBehaviour
         // The last column is pinned to x = 0.5 at the tail height, whatever x the earlier features
         // reached.
         startPos = addFeaturePoint(new Vector2(0.5f, tailHeight));
+        // The top runs flat at the head height, then straight to the tail, so those two bound it.
+        vertMin = new Vector3(-0.5f, Mathf.Min(headHeight, tailHeight), 0);
+        vertMax = new Vector3(0.5f, Mathf.Max(headHeight, tailHeight), 0);
 
         // render!
         mMesh.Clear();
@@ -508,7 +511,7 @@ public class GunswingerTerrain : MonoBehaviour
 
     private Vector2 addFeaturePointMid( Vector2 startPos, Vector2 limMin, Vector2 limMax )
     {
-        startPos.x += getFeatureLead(TerrainFeatures.GapSM);
+        startPos.x += getFeatureLead(TerrainFeatures.PointMid);
         float height = Random.SeededRange( limMin.x, limMax.x );
 
         startPos.x += height * 0.5f;
@@ -989,8 +992,8 @@ public class GunswingerTerrain : MonoBehaviour
 
             // params
             pos.x = seedX + t * widthCurve;
-            // Half a cosine period starting at seedY, eased at both ends.
-            pos.y = seedY + -0.5f * height + 0.5f*height * Mathf.Cos(t * Mathf.PI*1f);
+            // Half a cosine period starting at seedY, eased at both ends; a positive height rises.
+            pos.y = seedY + 0.5f * height - 0.5f*height * Mathf.Cos(t * Mathf.PI*1f);
             
             // mantain crust
             Vector2 dirPer = (pos - vertSeed);
