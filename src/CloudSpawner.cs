@@ -58,7 +58,7 @@ public class CloudSpawner : MonoBehaviour
     /// </summary>
     public void SpawnClouds(float weatherSeed, float maxDist)
     {
-        MultiplayerModel.Random.SetSeed((Int32)Mathf.Lerp (0, Int32.MaxValue, weatherSeed));
+        MultiplayerModel.Random.SetSeed((Int32)(uint)Mathf.Lerp (0, Int32.MaxValue, weatherSeed));
         float cloudT = MultiplayerModel.Random.SeededValue();
         // One value t blends both layers between their sparse and dense gap ranges, e.g. t=0.5
         // gives background gaps of 750..5500.

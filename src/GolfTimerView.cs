@@ -20,8 +20,13 @@ public class GolfTimerView : GameTimerView
 			return;
 
 		float delta = newScore - currentScore;
+		// A non-animated setScore before the callback already holds this delta, so it then adds
+		// nothing.
+		int snaps = scoreSnaps;
 		spawnShotBonusEffect(delta, startPos, bonusIndex, combo, extraScale, 
 			(pos)=>{ 
+				if (snaps != scoreSnaps)
+					return;
 				spawnScoreDeltaEffect(delta, pos, ScoreDeltaStyle.Default);
 				startCollecting(delta);				
 			});
@@ -40,11 +45,13 @@ public class GolfTimerView : GameTimerView
 		// this one waits the rest. For example, min 0.5 and lapse 0.2 gives a delay of 0.25 + 0.3
 		// = 0.55 s.
 		float lapse = Time.timeSinceLevelLoad - lastInfoEffectTime;
-		// Written before the delay is known, so the gap is measured between calls and not between
-		// visible pop-ups.
+		// Pushed forward by the added wait, so pop-ups close together queue instead of overlapping.
 		lastInfoEffectTime = Time.timeSinceLevelLoad;
 		if (minInfoEffectTime > lapse)
+		{
 			setupDelay = setupDelay + minInfoEffectTime - lapse;
+			lastInfoEffectTime += minInfoEffectTime - lapse;
+		}
 
 		// Spawn element
 		GameObject go = prefabPool.getInstance(bonusAddPrefab);

@@ -293,8 +293,8 @@ public class RollingTerrainMesh : MonoBehaviour {
             seed = GolfGameSession.ActiveGame.clutterSeed;
         }
         // Maps a 0..1 seed onto the int range; Lerp clamps, so seeds outside 0..1 all give the
-        // ends of the range.
-        int randSeed = (int)Mathf.Lerp(0, int.MaxValue, seed);
+        // ends of the range. Seed 1 gives 2^31, which wraps through uint alike on every platform.
+        int randSeed = (int)(uint)Mathf.Lerp(0, int.MaxValue, seed);
         // All clients seed the same value before spawning so clutter comes out identical for
         // everyone.
         MultiplayerModel.Random.SetSeed(randSeed);
