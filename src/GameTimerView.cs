@@ -294,16 +294,16 @@ public class GameTimerView : MonoBehaviour {
         if (m > 0.0f)
         {
             if (s >= 10)
-                timer.text = (Mathf.FloorToInt((float)m)).ToString() + ":" + (Mathf.FloorToInt((float)s)).ToString();
+                timer.text = (Mathf.FloorToInt(m)).ToString() + ":" + (Mathf.FloorToInt(s)).ToString();
             else
-                timer.text = (Mathf.FloorToInt((float)m)).ToString() + ":0" + (Mathf.FloorToInt((float)s)).ToString();
+                timer.text = (Mathf.FloorToInt(m)).ToString() + ":0" + (Mathf.FloorToInt(s)).ToString();
         }
         else
         {
             if (s >= 10)
-                timer.text = ":" + (Mathf.FloorToInt((float)s)).ToString();
+                timer.text = ":" + (Mathf.FloorToInt(s)).ToString();
             else
-                timer.text = ":0" + (Mathf.FloorToInt((float)s)).ToString();
+                timer.text = ":0" + (Mathf.FloorToInt(s)).ToString();
         }
 
         if (colorTimer)
