@@ -226,9 +226,9 @@ public class GameTimerView : MonoBehaviour {
                 int lastMin = Mathf.FloorToInt(lastTime / 60.0f);
                 int min = Mathf.FloorToInt(time / 60.0f);
 
-                // si defaults to 60 so that the audio branch below treats minute warnings as ">=
+                // sec defaults to 60 so that the audio branch below treats minute warnings as ">=
                 // 30" when it is not set from the seconds path.
-                int si = 60;
+                int sec = 60;
                 // Crossing a minute boundary. The message uses min+1, so dropping from 2:xx to
                 // 1:xx reads "2 minutes left", and to 0:xx reads "1 minute left".
                 if (lastMin > min) {
@@ -241,16 +241,16 @@ public class GameTimerView : MonoBehaviour {
                 else if (min < 1) {
                     // less than one minute - show seconds
                     int lastSec = Mathf.FloorToInt(lastTime);
-                    si = Mathf.FloorToInt(time);
-                    if (si != lastSec) {
-                        if (si == 30 || si == 10) {
+                    sec = Mathf.FloorToInt(time);
+                    if (sec != lastSec) {
+                        if (sec == 30 || sec == 10) {
                             animate = true;
-                            message = Formatter.commaSep(si, 0) + " seconds left";
+                            message = Formatter.commaSep(sec, 0) + " seconds left";
                         }
                         // Countdown numbers appear only for 3, 2 and 1, each once per whole-second
                         // change.
-                        if (showSecondWarnings && si < 4 && si > 0)
-                            spawnSecondWarnings(si);
+                        if (showSecondWarnings && sec < 4 && sec > 0)
+                            spawnSecondWarnings(sec);
                     }
                 }
 
@@ -267,9 +267,9 @@ public class GameTimerView : MonoBehaviour {
                         }
                         else if (lastMin == 1)
                             audioModel.Play(audioModel.timeWarnMinute1);
-                        else if (si >= 30)
+                        else if (sec >= 30)
                             audioModel.Play(audioModel.timeWarn30s);
-                        else if (si <= 10)
+                        else if (sec <= 10)
                             audioModel.Play(audioModel.timeWarn10s);
                     }
 
@@ -440,17 +440,13 @@ public class GameTimerView : MonoBehaviour {
             // them.
             if (newStage < 0)
             {
-                GameObject go = stageBG.gameObject;
-                go.Deactivate();
-                go = stageLabel.gameObject;
-                go.Deactivate();
+                stageBG.gameObject.Deactivate();
+                stageLabel.gameObject.Deactivate();
             }
             else
             {
-                GameObject go = stageBG.gameObject;
-                go.Activate();
-                go = stageLabel.gameObject;
-                go.Activate();
+                stageBG.gameObject.Activate();
+                stageLabel.gameObject.Activate();
 
                 stageLabel.text = stagesDone.ToString();
             }
