@@ -784,11 +784,11 @@ public class GameTimerView : MonoBehaviour {
         Vector3 screenPos   = camera3D.WorldToScreenPoint(fromPos3D);
 
         Ray ray = cameraUI.ScreenPointToRay(screenPos);
-        Plane p0 = new Plane(Vector3.back, score.transform.position);
+        Plane scorePlane = new Plane(Vector3.back, score.transform.position);
 
         Vector3 fromScreen;
         float distance;
-        if (p0.Raycast(ray, out distance)) {
+        if (scorePlane.Raycast(ray, out distance)) {
             fromScreen = ray.GetPoint(distance);
         } else {
             fromScreen = cameraUI.ScreenToWorldPoint(screenPos);
@@ -1047,8 +1047,7 @@ public class GameTimerView : MonoBehaviour {
 
         Text got = go.GetComponentInChildren<Text>();
         if (got != null) {
-            string s = "+" + Mathf.RoundToInt(delta);
-            got.text = s;
+            got.text = "+" + Mathf.RoundToInt(delta);
             got.color = ColorController.textPrimary();
         }
 
