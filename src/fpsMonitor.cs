@@ -68,20 +68,19 @@ public class fpsMonitor : MonoBehaviour
     {
         float dt = Time.deltaTime;
         // Instantaneous rate for this frame; a 0.02 s frame gives 50.
-        float fravg = (float)(1.0d / dt);
+        float frameRate = (float)(1.0d / dt);
         // Keeps a rolling window of the last 30 frames, or of one frame per bar when there are
         // fewer bars.
         if (fpsSamples.Count >= Mathf.Min(30, images.Length))
         {
             fpsSamples.Dequeue();
         }
-        fpsSamples.Enqueue(fravg);
+        fpsSamples.Enqueue(frameRate);
 
         float avgAll = 0.0f;
         foreach (double d in fpsSamples)
         {
-            float z = (float)d;
-            avgAll += z;
+            avgAll += (float)d;
         }
         avgAll /= fpsSamples.Count;
 
@@ -90,12 +89,12 @@ public class fpsMonitor : MonoBehaviour
         Color red = Colors.red();
 
         // The text colour follows this frame's rate, while the number shown is the window average.
-        int fpsA = (int)Mathf.RoundToInt(fravg);
-        if (fpsA >= 59)
+        int roundedRate = Mathf.RoundToInt(frameRate);
+        if (roundedRate >= 59)
         {
             fps.color = green;
         }
-        else if (fpsA >= 30)
+        else if (roundedRate >= 30)
         {
             fps.color = orange;
         }
@@ -104,19 +103,19 @@ public class fpsMonitor : MonoBehaviour
             fps.color = red;
         }
 
-        fps.text = Formatter.commaSep((int)Mathf.RoundToInt(avgAll));
+        fps.text = Formatter.commaSep(Mathf.RoundToInt(avgAll));
 
         // update bars
         int i = 0;
         foreach (double d in fpsSamples)
         {
-            float z = (float)d;
+            float sample = (float)d;
             RectTransform r = (RectTransform)images[i].transform;
-            if (z >= 59)
+            if (sample >= 59)
             {
                 images[i].color = green;
             }
-            else if (z >= 30)
+            else if (sample >= 30)
             {
                 images[i].color = orange;
             }
@@ -127,7 +126,7 @@ public class fpsMonitor : MonoBehaviour
 
             // Height is the rate over 60, so 60 fps fills the bar and 30 fps fills half; rates
             // above 60 overshoot.
-            r.anchorMax = new Vector2(r.anchorMax.x, z / 60.0f);
+            r.anchorMax = new Vector2(r.anchorMax.x, sample / 60.0f);
 
             i += 1;
         }
@@ -177,19 +176,19 @@ public class fpsMonitor : MonoBehaviour
     {
         int target = Application.targetFrameRate;
         float dt = Time.deltaTime;
-        float fravg = (1.0f / dt);
+        float frameRate = (1.0f / dt);
         // Within 2 frames of the target is Good and within 5 is Warn; with a target of 60, 58 is
         // Good, 55 Warn and 54 Danger.
-        float fraInt = Mathf.RoundToInt(fravg);
-        fps.text = fraInt.ToString();
+        float roundedRate = Mathf.RoundToInt(frameRate);
+        fps.text = roundedRate.ToString();
 
         // Compares against Application.targetFrameRate; a negative or unset target makes almost
         // any rate Good.
-        if (fraInt >= target - 2)
+        if (roundedRate >= target - 2)
         {
             setIndicator(IndicatorLevel.Good);
         }
-        else if (fraInt >= target - 5)
+        else if (roundedRate >= target - 5)
         {
             setIndicator(IndicatorLevel.Warn);
         }
