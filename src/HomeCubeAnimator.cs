@@ -50,11 +50,11 @@ public class HomeCubeAnimator : MonoBehaviour
 		if (cubePrefabList.Length > 0)
 		{
 			int index = UnityEngine.Random.Range(0, cubePrefabList.Length);
-			go = GameObject.Instantiate(cubePrefabList[index]) as GameObject;
+			go = GameObject.Instantiate(cubePrefabList[index]);
 		}
 		else
 		{
-			go = GameObject.Instantiate(cubePrefab) as GameObject;
+			go = GameObject.Instantiate(cubePrefab);
 		}
 
 		Image[] images = go.GetComponentsInChildren<Image>();
