@@ -81,18 +81,18 @@ public class HomeBubbleSpinner : MonoBehaviour
 		if (imageFG != null)
 		{
 			imageFG.gameObject.Activate();
-			Vector3 c = imageFG.localPosition;
-			Vector3 t = c;
+			Vector3 restPos = imageFG.localPosition;
+			Vector3 offsetPos = restPos;
 			switch(moveDir)
 			{
-			case Anims.SlideDir.Left : t = c + (Vector3.left * animMove); break;
-			case Anims.SlideDir.Right : t = c + (Vector3.right * animMove); break;
-			case Anims.SlideDir.Down : t = c + (Vector3.down * animMove); break;
-			default : t = c + (Vector3.up * animMove); break;
+			case Anims.SlideDir.Left : offsetPos = restPos + (Vector3.left * animMove); break;
+			case Anims.SlideDir.Right : offsetPos = restPos + (Vector3.right * animMove); break;
+			case Anims.SlideDir.Down : offsetPos = restPos + (Vector3.down * animMove); break;
+			default : offsetPos = restPos + (Vector3.up * animMove); break;
 			}
 			audioModel.Play(audioModel.bubbleReveal, animDelayFG);
 			// Moves from the offset position back to the original one, so the image slides in.
-			StartCoroutine(Anims.localMove(imageFG, t, c, animTimeFG, animDelayFG, animModeFG));
+			StartCoroutine(Anims.localMove(imageFG, offsetPos, restPos, animTimeFG, animDelayFG, animModeFG));
 		}
 	}
 }
