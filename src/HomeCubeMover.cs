@@ -61,14 +61,14 @@ public class HomeCubeMover : MonoBehaviour
 
 	void flip()
 	{
-		Vector3 t;
+		Vector3 angles;
 
 		// Flips about one axis only, chosen at random.
 		if (UnityEngine.Random.value > 0.5f) 
-			t = new Vector3(flipAngle.x, 0, 0);
+			angles = new Vector3(flipAngle.x, 0, 0);
 		else 
-			t = new Vector3(0, flipAngle.y, 0);
+			angles = new Vector3(0, flipAngle.y, 0);
 
-		StartCoroutine(Anim.rotate(transform, transform.eulerAngles, t, flipSpeed, 0, Anim.Modes.Spring));
+		StartCoroutine(Anim.rotate(transform, transform.eulerAngles, angles, flipSpeed, 0, Anim.Modes.Spring));
 	}
 }
