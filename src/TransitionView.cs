@@ -25,8 +25,8 @@ public class TransitionView : MonoBehaviour
     }
 
     private void setColor(Color color) {
-        foreach (var i in images) {
-            i.color = color;
+        foreach (var image in images) {
+            image.color = color;
         }
     }
 
@@ -42,8 +42,8 @@ public class TransitionView : MonoBehaviour
         // Slides from one screen width to the right into place at the local origin, covering the
         // screen.
         var prePosition = new Vector3(Screen.width, 0f);
-        var offPosition = new Vector3(0f, 0f);
-        StartCoroutine(Anims.localMove(transform, prePosition, offPosition, animTime, 0f, Anims.Modes.EaseInOut, () => {
+        var coverPosition = new Vector3(0f, 0f);
+        StartCoroutine(Anims.localMove(transform, prePosition, coverPosition, animTime, 0f, Anims.Modes.EaseInOut, () => {
             // The scene loads only after the panel covers the screen, so the change is hidden.
             SceneManager.LoadScene(sceneName);
         }));
@@ -73,12 +73,12 @@ public class TransitionView : MonoBehaviour
         this.setColor(color);
 
         var prePosition = new Vector3(Screen.width, 0f);
-        var offPosition = new Vector3(0f, 0f);
+        var coverPosition = new Vector3(0f, 0f);
         transform.position = prePosition;
 
         if (animated)
         {
-            StartCoroutine(Anims.localMove(transform, prePosition, offPosition, blockTime, 0f, Anims.Modes.EaseInOut, () => {
+            StartCoroutine(Anims.localMove(transform, prePosition, coverPosition, blockTime, 0f, Anims.Modes.EaseInOut, () => {
                 if (onDone != null) { onDone(); }
             }));
             return;
@@ -86,7 +86,7 @@ public class TransitionView : MonoBehaviour
 
         // When not animated, it jumps straight to the covering position and calls onDone within
         // this call.
-        transform.localPosition = offPosition;
+        transform.localPosition = coverPosition;
         if (onDone != null) { onDone(); }
     }
 
@@ -114,11 +114,11 @@ public class TransitionView : MonoBehaviour
         this.setColor(Colors.black(1f));
         
         var prePosition = new Vector3(Screen.width, 0f);
-        var offPosition = new Vector3(0f, 0f);
+        var coverPosition = new Vector3(0f, 0f);
         transform.position = prePosition;
         // Slides the reverse way, back off to the right. Only then does it become transparent,
         // stop blocking input and deactivate.
-        StartCoroutine(Anims.localMove(transform, offPosition, prePosition, blockTime, 0f, Anims.Modes.EaseInOut, () => {
+        StartCoroutine(Anims.localMove(transform, coverPosition, prePosition, blockTime, 0f, Anims.Modes.EaseInOut, () => {
             canvasGroup.alpha = 0f;
             canvasGroup.blocksRaycasts = false;
             gameObject.SetActive(false);
