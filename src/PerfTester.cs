@@ -24,8 +24,8 @@ public class PerfTester : MonoBehaviour {
 	void Update () {
 		// A 16-frame moving average shown to one decimal: 59.87 becomes 598.7, rounds to 599,
 		// shows "59.9".
-		float fps = 1.0f/Time.deltaTime;
-		lastFrames[lastFrameIndex]=fps;
+		float frameRate = 1.0f/Time.deltaTime;
+		lastFrames[lastFrameIndex]=frameRate;
 		lastFrameIndex++;
 		if (lastFrameIndex>=16){
 			lastFrameIndex=0;
@@ -35,6 +35,6 @@ public class PerfTester : MonoBehaviour {
 			total += lastFrames[n];
 		}
 		float ave = total/16;
-		this.fps.text = (Mathf.RoundToInt(ave*10)/10.0f).ToString();
+		fps.text = (Mathf.RoundToInt(ave*10)/10.0f).ToString();
 	}
 }
