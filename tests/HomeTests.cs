@@ -9,7 +9,7 @@ using Xunit;
 using Cfg = AppModel.GameConfig;
 
 /// <summary>
-/// The home screen and the way into the games (issue 5), driven through play's builder as the program
+/// The home screen and the way into the games, driven through play's builder as the program
 /// does; then the shell rules the jobs rest on.
 /// </summary>
 public class HomeTests : EngineTest
