@@ -15,8 +15,8 @@ public class PerfTester : MonoBehaviour {
 		}
 		transform.DestroyChildren();
 		for(int n=0;n<prefabTarget;n++){
-			GameObject obj = Object.Instantiate(prefab);
-			obj.transform.SetParent(transform);
+			GameObject copy = Object.Instantiate(prefab);
+			copy.transform.SetParent(transform);
 		}
 	}
 
