@@ -187,7 +187,7 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 
 		// Show floating labels for these events
 		if ( game.stage == 1 ) {
-			Color c = layoutModel.getStartColorStart();
+			Color c = layoutModel.getStripeColorStart();
 			Vector2 labelPos = layoutModel.getStripePosStart();
 			scoreboard.spawnStageIndicator( 1, c, labelPos );
 		}

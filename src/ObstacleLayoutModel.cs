@@ -138,7 +138,7 @@ public class ObstacleLayoutModel : MonoBehaviour {
         GameObject spawnItem = catalog.getRandomObstacle(targetCol, ballCol, spawnedItems);
         // Difficulty comes from the count before this spawn, so the first obstacle is at 0.
         float diffPct = getDifficulty(spawnedItems);
-        float difficulty = getDifficultyOffset(diffPct);
+        float heightOffset = getDifficultyOffset(diffPct);
         // When no obstacle fits, spawnedItems and currentPos stay as they were, so the next call
         // retries at the same difficulty.
         if (spawnItem == null) {
@@ -151,7 +151,7 @@ public class ObstacleLayoutModel : MonoBehaviour {
             if (!Mathf.Approximately(lastItem.sizeOverride, 0.0f)) {
                 currentPos = Vector3.up * (ballPos.y + lastItem.sizeOverride);
             } else {
-                currentPos = Vector3.up * (ballPos.y + difficulty);
+                currentPos = Vector3.up * (ballPos.y + heightOffset);
             }
 
             placeItem(lastItem, targetCol);
@@ -165,7 +165,7 @@ public class ObstacleLayoutModel : MonoBehaviour {
         }
     }
 
-    public Color getStartColorStart() {
+    public Color getStripeColorStart() {
         return stripeColors[0];
     }
 
