@@ -53,7 +53,7 @@ public class BasketballFX : MonoBehaviour {
 
     }
 
-    public GameObject getPrefabForBonus(BonusTrigger.BonusType type, int tier) {
+    public GameObject getInstanceForBonus(BonusTrigger.BonusType type, int tier) {
         // Tiers start at 1, and tier 0 or below maps to the first prefab. A tier past the end of
         // the array returns null.
         int index = Mathf.Max(0, tier - 1);

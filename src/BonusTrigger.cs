@@ -38,7 +38,7 @@ public class BonusTrigger : MonoBehaviour {
 
 	public bool replaceItemWithPrefab = true;
 	public GameObject collectItem;
-	private GameObject collectItemPrefab;
+	private GameObject collectItemInstance;
 
 	public enum BonusType {
 		Constant,
@@ -67,20 +67,20 @@ public class BonusTrigger : MonoBehaviour {
 			if (this.replaceItemWithPrefab) {
 				// Pooled visual for this type and tier is parented under collectItem and returned
 				// to the pool in OnDisable.
-				collectItemPrefab = BasketballFX.instance.getPrefabForBonus(
+				collectItemInstance = BasketballFX.instance.getInstanceForBonus(
 					this.bonusType,
 					this.bonusTier
 				);
-				if (collectItemPrefab != null) {
+				if (collectItemInstance != null) {
 					var rends = this.collectItem.GetComponentsInChildren<SpriteRenderer>(true);
 					if (rends != null) {
 						for (int i = 0; i < rends.Length; ++i) {
 							rends[i].enabled = false;
 						}
 					}
-					collectItemPrefab.transform.SetParent(collectItem.transform, false);
-					collectItemPrefab.transform.localPosition = Vector3.zero;
-					collectItemPrefab.transform.localEulerAngles = Vector3.zero;
+					collectItemInstance.transform.SetParent(collectItem.transform, false);
+					collectItemInstance.transform.localPosition = Vector3.zero;
+					collectItemInstance.transform.localEulerAngles = Vector3.zero;
 				}
 				// Starts at zero scale so animateStart can grow it in.
 				this.collectItem.transform.localScale = Vector3.zero;
@@ -94,9 +94,9 @@ public class BonusTrigger : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		if (collectItemPrefab != null) {
-			collectItemPrefab.transform.SetParent(null);
-			collectItemPrefab.Deactivate();
+		if (collectItemInstance != null) {
+			collectItemInstance.transform.SetParent(null);
+			collectItemInstance.Deactivate();
 		}
 		ActiveTriggers.Remove(this);
 	}
