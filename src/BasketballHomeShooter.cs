@@ -92,14 +92,14 @@ public class BasketballHomeShooter : MonoBehaviour {
 				)
 			);
 
-			var localAngleBefore = iBall.transform.eulerAngles;
-			var localAngleTo = localAngleBefore;
-			localAngleTo.z += this.ballRollAngle;
+			var angleBefore = iBall.transform.eulerAngles;
+			var angleTo = angleBefore;
+			angleTo.z += this.ballRollAngle;
 			StartCoroutine(
 				Tether.Anim.rotate(
 					iBall.transform,
-					localAngleBefore,
-					localAngleTo,
+					angleBefore,
+					angleTo,
 					this.ballRollTime,
 					0,
 					this.ballRollMode,
@@ -111,7 +111,7 @@ public class BasketballHomeShooter : MonoBehaviour {
 
 
 	void shootBall(GameObject ball) {
-		Vector3 shotPos = new Vector3(
+		Vector3 shotVel = new Vector3(
 			Mathf.Lerp(this.shotMin.x, this.shotMax.x, Random.value),
 			Mathf.Lerp(this.shotMin.y, this.shotMax.y, Random.value),
 			0
@@ -122,7 +122,7 @@ public class BasketballHomeShooter : MonoBehaviour {
 		var rigid = ball.GetComponent<Rigidbody2D>();
 		rigid.bodyType = RigidbodyType2D.Dynamic;
 		rigid.isKinematic = false;
-		rigid.velocity = shotPos;
+		rigid.velocity = shotVel;
 		rigid.angularVelocity = shotAng;
 
 		StartCoroutine(this.reclaimBall(ball, this.reclaimDelay));
