@@ -466,7 +466,7 @@ public class Basketball : MonoBehaviour {
         float radius = mCol.radius * mTransform.localScale.x;
 
         float speed = Mathf.Lerp(shotSpeedMinMax.x, shotSpeedMinMax.y, aimPower);
-        Vector2 vel = (Vector2)(aimDir * speed);
+        Vector2 vel = aimDir * speed;
 
         float displayTime = 0;
         // This is a float so that i / lastSpriteIndex is real division. With a single dot it is 0,

@@ -283,7 +283,6 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 
 	public bool setState( State newState )
 	{
-		State oldState = state;
 		state = newState;
 		stateTime = 0.0f;
 		
@@ -928,7 +927,7 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 				if (TetherSkillzDelegateCommon.lastMatchInfo.EntryCash.HasValue) {
 					// Entry is scaled by 100 and then truncated to an int. For example, 1.5
 					// becomes "150".
-					entry = 100f * (float)TetherSkillzDelegateCommon.lastMatchInfo.EntryCash.Value;
+					entry = 100f * TetherSkillzDelegateCommon.lastMatchInfo.EntryCash.Value;
 				}
 			} else {
 				if (TetherSkillzDelegateCommon.lastMatchInfo.EntryPoints.HasValue) {

@@ -194,10 +194,9 @@ public class BasketballPregameView : MonoBehaviour {
 			} else {
 				dir = dragDir.normalized;
 			}
-            Vector2 v2 = dir;
 			// Rotation is measured from straight up, so a hand straight below the start gives 0
 			// degrees.
-			float degZ = Vector2.SignedAngle( Vector2.up, v2 );
+			float degZ = Vector2.SignedAngle( Vector2.up, dir );
 			aimDotParent.eulerAngles = new Vector3( 0, 0, degZ );
 			yield return null;
 		}

@@ -220,9 +220,9 @@ public class ObstacleLayoutModel : MonoBehaviour {
         if (items < difficultyRanges.y) {
             // Both halves map linearly into 0..0.5 and 0.5..1; Clamp01 caps difficulty at 1 past
             // difficultyRanges.z.
-            return 0.5f * Mathf.Clamp01((float)(items - difficultyRanges.x) / (float)(difficultyRanges.y - difficultyRanges.x));
+            return 0.5f * Mathf.Clamp01((items - difficultyRanges.x) / (difficultyRanges.y - difficultyRanges.x));
         } else {
-            return 0.5f + 0.5f * Mathf.Clamp01((float)(items - difficultyRanges.y) / (float)(difficultyRanges.z - difficultyRanges.y));
+            return 0.5f + 0.5f * Mathf.Clamp01((items - difficultyRanges.y) / (difficultyRanges.z - difficultyRanges.y));
         }
     }
 
