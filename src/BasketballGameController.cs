@@ -191,14 +191,14 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 			Vector2 labelPos = layoutModel.getStripePosStart();
 			scoreboard.spawnStageIndicator( 1, c, labelPos );
 		}
-		else if ( game.stage > 0 && game.stage % 5 == 0 )
+		else if ( game.stage > 0 && game.stage % game.shotsPerStage == 0 )
 		{
 			Color c = layoutModel.getStripeColor();
 			Vector2 labelPos = layoutModel.getCurrentPos();
-			scoreboard.spawnStageIndicator( 1 + game.stage / 5, c, labelPos );
+			scoreboard.spawnStageIndicator( 1 + game.stage / game.shotsPerStage, c, labelPos );
 			scoreboard.spawnStageScoreIndicator( game.score, c, labelPos );
 			
-			if ( game.stage > 5 )
+			if ( game.stage > game.shotsPerStage )
 			{
 				audioModel.Play(audioModel.crowdCheer);
 			}
