@@ -187,18 +187,18 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 
 		// Show floating labels for these events
 		if ( game.stage == 1 ) {
-			Color c = layoutModel.getStartColorStart();
+			Color c = layoutModel.getStripeColorStart();
 			Vector2 labelPos = layoutModel.getStripePosStart();
 			scoreboard.spawnStageIndicator( 1, c, labelPos );
 		}
-		else if ( game.stage > 0 && game.stage % 5 == 0 )
+		else if ( game.stage > 0 && game.stage % game.shotsPerStage == 0 )
 		{
 			Color c = layoutModel.getStripeColor();
 			Vector2 labelPos = layoutModel.getCurrentPos();
-			scoreboard.spawnStageIndicator( 1 + game.stage / 5, c, labelPos );
+			scoreboard.spawnStageIndicator( 1 + game.stage / game.shotsPerStage, c, labelPos );
 			scoreboard.spawnStageScoreIndicator( game.score, c, labelPos );
 			
-			if ( game.stage > 5 )
+			if ( game.stage > game.shotsPerStage )
 			{
 				audioModel.Play(audioModel.crowdCheer);
 			}
@@ -283,7 +283,6 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 
 	public bool setState( State newState )
 	{
-		State oldState = state;
 		state = newState;
 		stateTime = 0.0f;
 		
@@ -928,7 +927,7 @@ public class BasketballGameController : TimedGameController, IGameControllerDele
 				if (TetherSkillzDelegateCommon.lastMatchInfo.EntryCash.HasValue) {
 					// Entry is scaled by 100 and then truncated to an int. For example, 1.5
 					// becomes "150".
-					entry = 100f * (float)TetherSkillzDelegateCommon.lastMatchInfo.EntryCash.Value;
+					entry = 100f * TetherSkillzDelegateCommon.lastMatchInfo.EntryCash.Value;
 				}
 			} else {
 				if (TetherSkillzDelegateCommon.lastMatchInfo.EntryPoints.HasValue) {
