@@ -73,8 +73,7 @@ public class DragDropInputController : MonoBehaviour
 			{
 				if (Input.touchCount > 0)
 				{
-					Vector2 pos = Input.GetTouch(0).position;
-					startDrag(pos);
+					startDrag(Input.GetTouch(0).position);
 				}
 				else if (Input.GetMouseButton(0))
 				{
@@ -111,12 +110,12 @@ public class DragDropInputController : MonoBehaviour
 			int layerMask = LayerModel.All;
 			// A circle of radius raycastSize around the touch point counts as a hit, so thin
 			// colliders are still picked.
-			Collider2D col2 = Physics2D.OverlapCircle(curPos, raycastSize, layerMask);
+			Collider2D hit = Physics2D.OverlapCircle(curPos, raycastSize, layerMask);
 	
-			if (col2 != null)
+			if (hit != null)
 			{
 				dragActive = true;
-				focusObject = col2.gameObject;
+				focusObject = hit.gameObject;
 			}
 			else if (!focusObjectRequired)
 			{
@@ -165,7 +164,7 @@ public class DragDropInputController : MonoBehaviour
 
 	Vector3 convertToWorld(Vector2 inputPos)
 	{
-		Vector3 dragPos = Vector3.zero;
+		Vector3 worldPos = Vector3.zero;
 		Ray touchRay = mainCam.ScreenPointToRay(inputPos);
 
 		Plane pickPlane;
@@ -182,16 +181,16 @@ public class DragDropInputController : MonoBehaviour
 		float rayDistance;
 		if (pickPlane.Raycast(touchRay, out rayDistance))
 		{
-			dragPos = touchRay.GetPoint(rayDistance);
+			worldPos = touchRay.GetPoint(rayDistance);
 		}
 		else
 		{
 			// When the ray runs parallel to the plane, the point is placed at this object's
 			// distance from the camera.
-			dragPos = touchRay.GetPoint((transform.position - mainCam.transform.position).magnitude);
+			worldPos = touchRay.GetPoint((transform.position - mainCam.transform.position).magnitude);
 		}
 
-		return dragPos;
+		return worldPos;
 	}
 
 	void updateDrag(Vector2 inputPos)
