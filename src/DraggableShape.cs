@@ -54,9 +54,9 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
     private Vector2 baseSize;
     private Vector2 targetSize;
 
-    public static DraggableShape randomShape(GameObject obj, int difficulty, Vector2 size, Vector2 spacing)
+    public static DraggableShape randomShape(GameObject shapeObject, int difficulty, Vector2 size, Vector2 spacing)
     {
-        DraggableShape result = obj.GetComponent<DraggableShape>();
+        DraggableShape result = shapeObject.GetComponent<DraggableShape>();
 
         int shapePreset = randomShapePreset(difficulty);
         result.setShapeMasks(getShapeMasks(shapePreset), size, spacing);
@@ -171,7 +171,7 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
 
     Vector2 getDragInputPos()
     {
-        Vector2 localPosition = Input.mousePosition;
+        Vector2 mousePos = Input.mousePosition;
 
 #if UNITY_EDITOR || UNITY_STANDALONE || UNITY_WEBGL
         // assume mouse
@@ -192,7 +192,7 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
         }
 #endif
 
-        return localPosition;
+        return mousePos;
     }
 
     void allowRaycasts(bool enabled)
@@ -456,8 +456,8 @@ public class DraggableShape : GameShape, IBeginDragHandler, IDragHandler, IEndDr
 
         // springs
         Vector3 springAccel = (dropTarget - transform.position) * springStiffness / Time.deltaTime;
-        Vector3 damingAccel = (dropVel * springDamping) / Time.deltaTime;
-        Vector3 totalAccel = springAccel + damingAccel;
+        Vector3 dampingAccel = (dropVel * springDamping) / Time.deltaTime;
+        Vector3 totalAccel = springAccel + dampingAccel;
 
         dropVel += totalAccel * Time.deltaTime;
         transform.position += dropVel * Time.deltaTime;
