@@ -59,12 +59,12 @@ public class DragSlot : MonoBehaviour
         Vector3 ray = endPos - startPos;
         float raySqrMag = ray.sqrMagnitude;
 
-        foreach (DragSlot o in AllSlots)
+        foreach (DragSlot other in AllSlots)
         {
             // if this is open and not the one we are leaving
-            if (o != null && o != skip)
+            if (other != null && other != skip)
             {
-                Rect otherRect = ((RectTransform)o.transform).worldRect();
+                Rect otherRect = ((RectTransform)other.transform).worldRect();
 
                 // first, see if the collider intersects the offset ray and
                 // save the closest slot
@@ -72,7 +72,7 @@ public class DragSlot : MonoBehaviour
                 {
                     // ray is the arrow end - arrow start, compute distance to other slot center
                     // sqrMag of toOtherSlot is also possible...
-                    Vector3 toOtherSlot = o.transform.position - startPos;
+                    Vector3 toOtherSlot = other.transform.position - startPos;
 
                     // Fraction of the ray where the slot centre projects: 0 is the shape, 1 the
                     // offset end. An offset of (0,100) and a slot 50 up gives 0.5.
@@ -94,7 +94,7 @@ public class DragSlot : MonoBehaviour
                             (minDist < 0.0f || minDist > projectedDist))
                         {
                             minDist = projectedDist;
-                            result = o;
+                            result = other;
                         }
                     }
                 }
@@ -109,7 +109,7 @@ public class DragSlot : MonoBehaviour
                         if (minDist < 0.0f || minDist > distance)
                         {
                             minDist = distance;
-                            result = o;
+                            result = other;
                         }
                     }
                 }
