@@ -54,14 +54,14 @@ public class ShapeSpawnerView : MonoBehaviour
 	/// Resets parent, pose and scale before deactivating so the next getInstance gets a cell in a
 	/// neutral state.
 	/// </summary>
-	public void releaseImageObject (GameObject obj)
+	public void releaseImageObject (GameObject imageObject)
 	{
-		Transform objT = obj.transform;
-		objT.SetParent (poolParent, false);
-		objT.localPosition = Vector3.zero;
-		objT.eulerAngles = Vector3.zero;
-		objT.localScale = Vector3.one;
-		obj.SetActive (false);
+		Transform imageTransform = imageObject.transform;
+		imageTransform.SetParent (poolParent, false);
+		imageTransform.localPosition = Vector3.zero;
+		imageTransform.eulerAngles = Vector3.zero;
+		imageTransform.localScale = Vector3.one;
+		imageObject.SetActive (false);
 	}
 
 	public void dropShape (GameShape shape)
@@ -71,7 +71,6 @@ public class ShapeSpawnerView : MonoBehaviour
 	public void placeShape (GameShape shape)
 	{
 		shapes.Remove (shape);
-		int n = shapes.Count;
 	}
 
 	public void clearShapes ()
