@@ -14,14 +14,14 @@ public class GameGrid3D : GameGrid
         int at = 0;
         // Starts half the grid back so the grid is centred on the origin; 4 columns start at -100,
         // giving -100, -50, 0, 50.
-        float width = slotWidth * -0.5f * cols;
-        float height = slotHeight * -0.5f * rows;
+        float startX = slotWidth * -0.5f * cols;
+        float startY = slotHeight * -0.5f * rows;
         for (int i = 0; i < rows; i++)
         {
             for (int j = 0; j < cols; j++)
             {
                 // Fills row by row from the bottom, so slots is indexed as row * cols + column.
-                slots[at].transform.localPosition = new Vector3(width + j * slotWidth, height + i * slotHeight, 0.0f);
+                slots[at].transform.localPosition = new Vector3(startX + j * slotWidth, startY + i * slotHeight, 0.0f);
                 at++;
             }
         }
