@@ -28,14 +28,14 @@ public class GameScreenController : TimedGameController {
 		RectTransform dragRt = (RectTransform)dragPanel.transform;
 		// Cell size from panel width less two spacings, floored, minus 4; e.g. width 300, spacing
 		// 10, 10 columns gives 24.
-		float dragHstride = Mathf.Floor((dragRt.rect.width - (dragLayout.spacing.x * 2)) / (float)gridCols) - 4;
-		float dragWstride = Mathf.Floor((dragRt.rect.width - (dragLayout.spacing.y * 2)) / (float)gridRows) - 4;
-		dragLayout.cellSize = new Vector2(dragHstride, dragWstride);
+		float cellWidth = Mathf.Floor((dragRt.rect.width - (dragLayout.spacing.x * 2)) / gridCols) - 4;
+		float cellHeight = Mathf.Floor((dragRt.rect.width - (dragLayout.spacing.y * 2)) / gridRows) - 4;
+		dragLayout.cellSize = new Vector2(cellWidth, cellHeight);
 
-		float dragMinSpacing = dragHstride * 3.0f; // block size, 3x3
+		float blockWidth = cellWidth * 3.0f; // block size, 3x3
 		// Spacing centres a 3-cell block; with cell 24 and width 300 each gap is (300 - 72) / 2 =
 		// 114.
-		float dragSpacing = (dragRt.rect.width - dragMinSpacing) / 2.0f;
+		float dragSpacing = (dragRt.rect.width - blockWidth) / 2.0f;
 		dragLayout.spacing = new Vector2(dragSpacing, dragSpacing);
 	}
 
