@@ -314,18 +314,18 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 				w = Mathf.Clamp01(gridWidthPctWide / 100) * r.width;
 			}
 			
-			float _w = Mathf.Clamp01(gridWidthPct / 100) * container.width;
+			float fitWidth = Mathf.Clamp01(gridWidthPct / 100) * container.width;
 			// Cube size comes from the container width, then is capped by the grid's smaller side;
 			// e.g. width 450 at 95% over 10 cubes gives 42.75, and a 400 by 380 grid caps it at
 			// Floor(38) = 38.
-			cubeW = cubeH = _w / fitCubeStackCount;
-			float _s = Mathf.Min(w, h) / fitCubeStackCount;
-			if(cubeW > _s) {
-				cubeW = cubeH = Mathf.Floor(_s);
+			cubeW = cubeH = fitWidth / fitCubeStackCount;
+			float maxCubeSize = Mathf.Min(w, h) / fitCubeStackCount;
+			if(cubeW > maxCubeSize) {
+				cubeW = cubeH = Mathf.Floor(maxCubeSize);
 			}
 			cubeSize = new Vector2(cubeW, cubeH);
-			float _spacing = 2.5f;
-			cubeSpacing = new Vector2(_spacing, _spacing);
+			float spacing = 2.5f;
+			cubeSpacing = new Vector2(spacing, spacing);
 
 			gridLayout.cellSize = cubeSize;
 			gridLayout.spacing = cubeSpacing;
@@ -589,10 +589,10 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 	private int recordHiScore() {
 		topScore = PlayerPrefs.GetInt("HIGHSCORE_cubecube", 0);
 		// Scores are floats in the session; the stored best is the rounded value.
-		int s = Mathf.RoundToInt(game.score);
-		if(topScore < s) {
-			topScore = s;
-			PlayerPrefs.SetInt("HIGHSCORE_cubecube", s);
+		int finalScore = Mathf.RoundToInt(game.score);
+		if(topScore < finalScore) {
+			topScore = finalScore;
+			PlayerPrefs.SetInt("HIGHSCORE_cubecube", finalScore);
 		}
 		
 		DateTime now = DateTime.Now;
@@ -609,8 +609,8 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 		}
 
 		// record score for today
-		if(topScoreToday < s) {
-			topScoreToday = s;
+		if(topScoreToday < finalScore) {
+			topScoreToday = finalScore;
 			PlayerPrefs.SetInt("CUBECUBE_TopScoreToday", topScoreToday);
 			PlayerPrefs.SetInt("CUBECUBE_TopScoreTodayDay", now.DayOfYear);
 			PlayerPrefs.SetInt("CUBECUBE_TopScoreTodayYear", now.Year);
