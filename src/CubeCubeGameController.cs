@@ -14,7 +14,7 @@ using UnityEngine.UI;
 public class CubeCubeGameController : TimedGameController, IGameControllerDelegate, IInstructionViewDelegate, IAdDisplayDelegate, IDragGameDelegate, IAudioPanelDelegate {
 	// Class setup
 	public static CubeCubeGameController instance;
-	public int forceShape = - 1;
+	public int forceShape = -1;
 
 	// Game setup
 	public CubeCubeGameSession game;
@@ -620,7 +620,7 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 	}
 
 	// delegate: end the game
-	public void confirmEndGame(int reasonCode = - 1) {
+	public void confirmEndGame(int reasonCode = -1) {
 		// begin this once
 		if(gameEnded) { return; }
 		gameEnded = true;
@@ -708,16 +708,16 @@ public class CubeCubeGameController : TimedGameController, IGameControllerDelega
 			Dictionary<string, string> rules = MultiplayerModel.GetMatchRules();
 			if(null != rules) {
 				// -1 marks a rule not present; addParams receives the whole set for every value.
-				float roundTime = Tools.getFloat("RoundTime", rules, - 1.0f);
+				float roundTime = Tools.getFloat("RoundTime", rules, -1.0f);
 				
-				float scorePlaceCube = Tools.getFloat("ScorePlaceCube", rules, - 1.0f);
-				float scoreClearRow = Tools.getFloat("ScoreClearRow", rules, - 1.0f);
-				float scoreClearRowCombo = Tools.getFloat("ScoreClearRowCombo", rules, - 1.0f);
-				float scoreClearRowStreak = Tools.getFloat("ScoreClearRowStreak", rules, - 1.0f);
-				float scoreGameDone = Tools.getFloat("ScoreGameDone", rules, - 1.0f);
-				float scoreStageClear = Tools.getFloat("ScoreStageClear", rules, - 1.0f);
+				float scorePlaceCube = Tools.getFloat("ScorePlaceCube", rules, -1.0f);
+				float scoreClearRow = Tools.getFloat("ScoreClearRow", rules, -1.0f);
+				float scoreClearRowCombo = Tools.getFloat("ScoreClearRowCombo", rules, -1.0f);
+				float scoreClearRowStreak = Tools.getFloat("ScoreClearRowStreak", rules, -1.0f);
+				float scoreGameDone = Tools.getFloat("ScoreGameDone", rules, -1.0f);
+				float scoreStageClear = Tools.getFloat("ScoreStageClear", rules, -1.0f);
 				
-				int timeoutMax = Tools.getInt("TimeoutMax", rules, - 1);
+				int timeoutMax = Tools.getInt("TimeoutMax", rules, -1);
 				
 				game.addParams(roundTime, scorePlaceCube, scoreClearRow, 
 					scoreClearRowCombo, scoreClearRowStreak, 
