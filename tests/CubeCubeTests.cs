@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The block puzzle (issue 7) through play's scene builder, as the program runs it: one test per
+/// The block puzzle through play's scene builder, as the program runs it: one test per
 /// job, then the rules the jobs rest on (grid, solver, session scoring, timer).
 /// </summary>
 public class CubeCubeTests : EngineTest
