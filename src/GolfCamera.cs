@@ -42,9 +42,9 @@ public class GolfCamera : MonoBehaviour
 		Vector3 finalPos = fromPos;
 		finalPos.x = dest.x;
 		
-		float viewWidth = this.getDepthToFrameHole(GolfTerrainSpawner.instance.spawnSize);
+		float depth = this.getDepthToFrameHole(GolfTerrainSpawner.instance.spawnSize);
 		
-		finalPos.z = -viewWidth;
+		finalPos.z = -depth;
 		
 		if (animated)
 		{
@@ -60,21 +60,21 @@ public class GolfCamera : MonoBehaviour
 	{
 		Vector3 fromPos = this.transform.position;
 
-		Vector3 t = tee.position;
-		Vector3 h = hole.position;
-		Vector3 center = (t + h) * 0.5f;
+		Vector3 teePos = tee.position;
+		Vector3 holePos = hole.position;
+		Vector3 center = (teePos + holePos) * 0.5f;
 
 		Vector3 finalPos = fromPos;
 		finalPos.x = center.x;
 		// Height is taken from the lower of the hole-area minimum and the tee, plus the offset.
 		// holeMax is not read.
-		finalPos.y = Mathf.Min(holeMin.y, t.y) + this.heightOffset;
+		finalPos.y = Mathf.Min(holeMin.y, teePos.y) + this.heightOffset;
 
 		// The border is added to the tee-to-hole x span. For example, a span of 100 with a border
 		// of 50 frames 150 units.
-		float viewWidth = this.getDepthToFrameHole(this.holeObjectBorder + Mathf.Abs(h.x - t.x));
+		float depth = this.getDepthToFrameHole(this.holeObjectBorder + Mathf.Abs(holePos.x - teePos.x));
 		
-		finalPos.z = -viewWidth;
+		finalPos.z = -depth;
 		
 		if (animated)
 		{
@@ -91,16 +91,16 @@ public class GolfCamera : MonoBehaviour
 	{
 		Vector3 fromPos = this.transform.position;
 
-		Vector3 t = tee.position;
-		Vector3 h = hole.position;
-		Vector3 center = (t + h) * 0.5f;
+		Vector3 teePos = tee.position;
+		Vector3 holePos = hole.position;
+		Vector3 center = (teePos + holePos) * 0.5f;
 
 		Vector3 finalPos = fromPos;
 		finalPos.x = center.x;
 		finalPos.y = center.y + this.heightOffset;
 		
-		float viewWidth = this.getDepthToFrameHole(this.holeObjectBorder + Mathf.Abs(h.x - t.x));
-		finalPos.z = -viewWidth;
+		float depth = this.getDepthToFrameHole(this.holeObjectBorder + Mathf.Abs(holePos.x - teePos.x));
+		finalPos.z = -depth;
 		
 		if (animated)
 		{
@@ -118,13 +118,11 @@ public class GolfCamera : MonoBehaviour
 	/// </summary>
 	public float getDepthToFrameHole(float holeWidth)
 	{
-		// half the vertical field of view (midway between top and bottom)
-		float halfFOV = Mathf.Tan((this.mCam.fieldOfView * 0.5f) * Mathf.Deg2Rad);
+		// tangent of half the vertical field of view (midway between top and bottom)
+		float tanHalfFOV = Mathf.Tan((this.mCam.fieldOfView * 0.5f) * Mathf.Deg2Rad);
 		
 		// derivation from original height to FOV height formula (multipled by 0.5 for half width)
-		float viewWidth = holeWidth * 0.5f / this.mCam.aspect / halfFOV;
-		
-		return viewWidth;
+		return holeWidth * 0.5f / this.mCam.aspect / tanHalfFOV;
 	}
 	
 	// get position relative to our camera view
