@@ -102,9 +102,9 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		BackgroundLayerSelector.instance.selectLayers(game.clutterSeed);
 		updateGolfTee ();
 
-		Vector3 termLeft, termRight;
-		GolfTerrainSpawner.instance.getTerrainLimits(0, out termLeft, out termRight);
-		GolfCamera.instance.showHoleObjects (currentTee, currentFlag.transform, false, termLeft, termRight);
+		Vector3 terrainMin, terrainMax;
+		GolfTerrainSpawner.instance.getTerrainLimits(0, out terrainMin, out terrainMax);
+		GolfCamera.instance.showHoleObjects (currentTee, currentFlag.transform, false, terrainMin, terrainMax);
 
 		golfTimerView.warmup ();
 
@@ -323,9 +323,9 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		setupTerrain ();
 		updateGolfTee ();
 
-		Vector3 termLeft, termRight;
-		GolfTerrainSpawner.instance.getTerrainLimits(game.stage, out termLeft, out termRight);
-		GolfCamera.instance.showHoleObjects (currentTee, currentFlag.transform, false, termLeft, termRight);
+		Vector3 terrainMin, terrainMax;
+		GolfTerrainSpawner.instance.getTerrainLimits(game.stage, out terrainMin, out terrainMax);
+		GolfCamera.instance.showHoleObjects (currentTee, currentFlag.transform, false, terrainMin, terrainMax);
 		GolfBallSpawner.instance.init ();
 
 
@@ -367,9 +367,9 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 
 		updateDistanceToHole ();
 
-		Vector3 termLeft, termRight;
-		GolfTerrainSpawner.instance.getTerrainLimits(game.stage, out termLeft, out termRight);
-		GolfCamera.instance.showHoleObjects (currentTee, currentFlag.transform, false, termLeft, termRight);
+		Vector3 terrainMin, terrainMax;
+		GolfTerrainSpawner.instance.getTerrainLimits(game.stage, out terrainMin, out terrainMax);
+		GolfCamera.instance.showHoleObjects (currentTee, currentFlag.transform, false, terrainMin, terrainMax);
 
 
 		inputStart ();
@@ -678,9 +678,9 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 			float delay0 = 1.0f;
 			yield return new WaitForSeconds (delay0);
 
-			Vector3 termLeft, termRight;
-			GolfTerrainSpawner.instance.getTerrainLimits (game.stage, out termLeft, out termRight);
-			GolfCamera.instance.showHoleObjects (currentHoleTee.transform, currentFlag.transform, true, termLeft, termRight);
+			Vector3 terrainMin, terrainMax;
+			GolfTerrainSpawner.instance.getTerrainLimits (game.stage, out terrainMin, out terrainMax);
+			GolfCamera.instance.showHoleObjects (currentHoleTee.transform, currentFlag.transform, true, terrainMin, terrainMax);
 
 			if (game.streak > 0) {
 				audioModel.Play (audioModel.levelTransitionStreak);
@@ -871,27 +871,27 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		game.scoreGameDone ();
 		golfTimerView.setScore (game.score, true, GameTimerView.ScoreDeltaStyle.Default);
 
-		GameSession.EndGameReason erc;
+		GameSession.EndGameReason endReason;
 		switch (reasonCode) {
 			case 0:
 				audioModel.Play (audioModel.gameDoneTimeout);
-				erc = GameSession.EndGameReason.Timeout;
+				endReason = GameSession.EndGameReason.Timeout;
 				break;
 			case 1:
 				audioModel.Play (audioModel.gameDoneNoMoves);
-				erc = GameSession.EndGameReason.NoMoves;
+				endReason = GameSession.EndGameReason.NoMoves;
 				break;
 			case 2:
 				audioModel.Play (audioModel.gameDoneManual);
-				erc = GameSession.EndGameReason.Manual;
+				endReason = GameSession.EndGameReason.Manual;
 				break;
 			case 3:
 				audioModel.Play (audioModel.gameDoneComplete);
-				erc = GameSession.EndGameReason.Complete;
+				endReason = GameSession.EndGameReason.Complete;
 				break;
 			default:
 				audioModel.Play (audioModel.gameDoneManual);
-				erc = GameSession.EndGameReason.Unknown;
+				endReason = GameSession.EndGameReason.Unknown;
 				break;
 		}
 
@@ -904,7 +904,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		}
 
 		scoreSummaryView.gameObject.SetActive(true);
-		scoreSummaryView.show(this, erc,
+		scoreSummaryView.show(this, endReason,
 			Mathf.RoundToInt(game.score), Mathf.RoundToInt(game.scoreFromTime), game.stage, recordHiScore(), topScoreToday);
 
 		Analytics.track ("game Done", "multiplayer", game.multiplayer ? 1 : 0, "score",  Mathf.RoundToInt(game.score));
@@ -965,12 +965,12 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 				int stageMax = Tools.getInt ("StageMax", rule);
 				int strokeMax = Tools.getInt ("StrokeMax", rule);
 				int ballMax = Tools.getInt ("BallMax", rule);
-				int skillz_difficulty = Tools.getInt ("skillz_difficulty", rule);
+				int skillzDifficulty = Tools.getInt ("skillz_difficulty", rule);
 				int difficultyOverride = Tools.getInt ("CourseDifficulty", rule);
 
 				game.addParams (roundTime, scoreBonusTime, scoreStreak, scoreGameDone, scoreStageClear,
 								scoreStroke1, scoreStroke2, scoreStroke3, scoreStroke4, scoreStroke5, scoreStroke6, scoreStroke7,
-								stageMax, strokeMax, ballMax, skillz_difficulty, difficultyOverride);
+								stageMax, strokeMax, ballMax, skillzDifficulty, difficultyOverride);
 			}
 		}
 
