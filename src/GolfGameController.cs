@@ -656,8 +656,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		// After a sunk putt the extra pause lets the hole effects play; a skip moves on right away
 		// and teleports the ball instead.
 		if (moveBall == false) {
-			float delay0 = 1.5f;
-			yield return new WaitForSeconds (delay0);
+			yield return new WaitForSeconds (1.5f);
 		}
 
 		// From stage 1 on the tee lives in the previous terrain piece, so its flag is lowered and
@@ -675,8 +674,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 			audioModel.Play(audioModel.lowerFlag);
 			audioModel.Play(audioModel.raiseTee);
 
-			float delay0 = 1.0f;
-			yield return new WaitForSeconds (delay0);
+			yield return new WaitForSeconds (1.0f);
 
 			Vector3 terrainMin, terrainMax;
 			GolfTerrainSpawner.instance.getTerrainLimits (game.stage, out terrainMin, out terrainMax);
@@ -693,8 +691,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 			golfBall.teleport (currentTee.position);
 		}
 
-		float delay1 = 0.5f;
-		yield return new WaitForSeconds (delay1);
+		yield return new WaitForSeconds (0.5f);
 
 		// Kill limits depend on the camera, so they are recomputed after the camera has moved to
 		// the new hole.
@@ -703,8 +700,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		shotEnded = false;
 		inputStart ();
 
-		float delay2 = 0.667f;
-		yield return new WaitForSeconds (delay2);
+		yield return new WaitForSeconds (0.667f);
 
 		GolfFX.instance.spawnHoleEffect (currentFlag.transform, game.stage+1);
 
