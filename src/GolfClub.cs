@@ -135,34 +135,34 @@ public class GolfClub : MonoBehaviour
 
 			// Arrow rotation is measured from up; its sign is flipped for rightward deltas so the
 			// sprite turns the right way.
-			float degAngle = Mathf.Acos (normDelta.y);
+			float arrowAngle = Mathf.Acos (normDelta.y);
 			if (drawDelta.x > 0) {
-				degAngle = -degAngle;
+				arrowAngle = -arrowAngle;
 			}
 
-			aimArrow.transform.eulerAngles = new Vector3 (0, 0, Mathf.Rad2Deg * (degAngle));
+			aimArrow.transform.eulerAngles = new Vector3 (0, 0, Mathf.Rad2Deg * (arrowAngle));
 
 			aimPowerValue.text = Formatter.commaSep (aimForce * 100.0f);
 
 			// Readout angle is measured from +x, in the range -180 to 180 degrees.
-			float v = Mathf.Rad2Deg * Mathf.Acos (normDelta.x);
+			float readoutAngle = Mathf.Rad2Deg * Mathf.Acos (normDelta.x);
 			if (normDelta.y < 0) {
-				v = -v;
+				readoutAngle = -readoutAngle;
 			}
 
 			// The tick callback is rate limited both by time and by a minimum change in angle, so
 			// small jitter makes no sound.
 			if (Time.timeSinceLevelLoad - aimAngleTickTime > aimAngleTickTimeLimit) {
-				float delta = Mathf.Abs (aimAngleTickAngle - v);
+				float delta = Mathf.Abs (aimAngleTickAngle - readoutAngle);
 				if (delta > aimAngleTickLimit) {
 					aimAngleTickTime = Time.timeSinceLevelLoad;
-					aimAngleTickAngle = v;
+					aimAngleTickAngle = readoutAngle;
 
 					gameDelegate.clubAimUpdate (Mathf.RoundToInt (delta));
 				}
 			}
 
-			aimAngleValue.text = Formatter.commaSep (v);
+			aimAngleValue.text = Formatter.commaSep (readoutAngle);
 
 			aimPowerLabel.color = Colors.white (1.0f);
 			aimAngleLabel.color = Colors.white (1.0f);
