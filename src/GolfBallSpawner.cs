@@ -66,10 +66,10 @@ public class GolfBallSpawner : MonoBehaviour
 	/// </summary>
 	public GolfBall spawnBall (IGolfGameDelegate del, GolfAudioModel audioModel)
 	{
-		GameObject prefab = prefabPool.getInstance (golfBallPrefab);
+		GameObject go = prefabPool.getInstance (golfBallPrefab);
 
-		if (prefab != null) {
-			GolfBall ball = GolfBall.prepareBall (prefab, ballSize, selectedBall);
+		if (go != null) {
+			GolfBall ball = GolfBall.prepareBall (go, ballSize, selectedBall);
 			if (ball != null) {
 				ball.gameDelegate = del;
 				ball.audioModel = audioModel;
@@ -82,7 +82,7 @@ public class GolfBallSpawner : MonoBehaviour
 
 	public void spawnGrassBounceFX (Vector3 pos, Vector3 norm, int which)
 	{
-		GameObject prefab;
+		GameObject fx;
 		int index = 0;
 
 		// An out-of-range which is clamped to the last prefab; an empty array makes the index -1
@@ -98,9 +98,9 @@ public class GolfBallSpawner : MonoBehaviour
 			return;
 		}
 
-		prefab = prefabPool.getInstance (grassBouncePrefabs [index]);
-		if (prefab != null) {
-			Transform xform = prefab.transform;
+		fx = prefabPool.getInstance (grassBouncePrefabs [index]);
+		if (fx != null) {
+			Transform xform = fx.transform;
 			xform.position = pos;
 			// Points the effect's local up along the surface normal while keeping forward on the z
 			// axis.
@@ -114,16 +114,16 @@ public class GolfBallSpawner : MonoBehaviour
 	/// </summary>
 	public void spawnDirtBounceFX (Vector3 pos, Vector3 norm, int which)
 	{
-		GameObject prefab;
+		GameObject fx;
 
 		if (dirtBouncePrefabs.Length > which) {
-			prefab = prefabPool.getInstance (dirtBouncePrefabs [which]);
+			fx = prefabPool.getInstance (dirtBouncePrefabs [which]);
 		} else {
-			prefab = prefabPool.getInstance (dirtBouncePrefabs [dirtBouncePrefabs.Length - 1]);
+			fx = prefabPool.getInstance (dirtBouncePrefabs [dirtBouncePrefabs.Length - 1]);
 		}
 
-		if (prefab != null) {
-			Transform xform = prefab.transform;
+		if (fx != null) {
+			Transform xform = fx.transform;
 			xform.position = pos;
 			xform.rotation = Quaternion.LookRotation (Vector3.forward, norm);
 			return;
