@@ -42,14 +42,14 @@ public class GolfHomeShooter : MonoBehaviour
 		// pick randoms for a bunch of things...
 		nextShotTime = Time.timeSinceLevelLoad + Mathf.Lerp (shotDelay.x, shotDelay.y, Random.value);
 		// Range is exclusive at the top, so every prefab can be chosen; an empty list would throw.
-		int birdType = Random.Range (0, ballPrefabList.Length);
+		int ballIndex = Random.Range (0, ballPrefabList.Length);
 
 		// get ball prefab
-		GameObject prefab = prefabPool.getInstance (ballPrefabList [birdType]);
-		prefab.transform.SetParent (ballParent);
-		prefab.transform.position = ballTee.position;
+		GameObject ball = prefabPool.getInstance (ballPrefabList [ballIndex]);
+		ball.transform.SetParent (ballParent);
+		ball.transform.position = ballTee.position;
 
-		Rigidbody2D rb = prefab.GetComponent<Rigidbody2D> ();
+		Rigidbody2D rb = ball.GetComponent<Rigidbody2D> ();
 
 		// into the air!
 		float power = Mathf.Lerp (shotPower.x, shotPower.y, Random.value);
@@ -62,7 +62,7 @@ public class GolfHomeShooter : MonoBehaviour
 		rb.AddTorque (torque);
 
 		// color
-		GolfBallDecoy ballDecoy = prefab.GetComponentInChildren<GolfBallDecoy> ();
+		GolfBallDecoy ballDecoy = ball.GetComponentInChildren<GolfBallDecoy> ();
 		if (ballDecoy != null) {
 			ballDecoy.setColorIndex (selectedBall);
 		}
