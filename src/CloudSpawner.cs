@@ -62,32 +62,32 @@ public class CloudSpawner : MonoBehaviour
         float cloudT = MultiplayerModel.Random.SeededValue();
         // One value t blends both layers between their sparse and dense gap ranges, e.g. t=0.5
         // gives background gaps of 750..5500.
-        Vector2 cloudBGToSpawn = Vector2.Lerp(densityMinBGClouds, densityMaxBGClouds, cloudT);
-        Vector2 cloudFGToSpawn = Vector2.Lerp(densityMinFGClouds, densityMaxFGClouds, cloudT);
+        Vector2 gapRangeBG = Vector2.Lerp(densityMinBGClouds, densityMaxBGClouds, cloudT);
+        Vector2 gapRangeFG = Vector2.Lerp(densityMinFGClouds, densityMaxFGClouds, cloudT);
 
 		// Each layer starts at the left edge of the view at its own far depth, so columns begin
 		// just off the visible area.
-		Vector2 backgroundForegroundBounds = getCameraBoundary(spawnPosMaxBG.z);
-		Vector2 bounds = getCameraBoundary(spawnPosMaxFG.z);
+		Vector2 boundsBG = getCameraBoundary(spawnPosMaxBG.z);
+		Vector2 boundsFG = getCameraBoundary(spawnPosMaxFG.z);
 
-		float xBG = backgroundForegroundBounds.x;
+		float xBG = boundsBG.x;
 		// The background loop consumes its seeded values before the foreground loop starts;
 		// reordering these loops changes every position that follows.
 		while(xBG < maxDist)
 		{
 			float rand = MultiplayerModel.Random.SeededValue();
-			float nextColumnGap = Mathf.Lerp(cloudBGToSpawn.x, cloudBGToSpawn.y,rand);
+			float nextColumnGap = Mathf.Lerp(gapRangeBG.x, gapRangeBG.y,rand);
 			// The gap is added before spawning, so the first column lies one gap right of the
 			// start and the last may lie past maxDist.
 			xBG += nextColumnGap;
 			spawnBackground(xBG);
 		}
 
-		float xFG = bounds.x;
+		float xFG = boundsFG.x;
 		while(xFG < maxDist)
 		{
 			float rand = MultiplayerModel.Random.SeededValue();
-			float nextColumnGap = Mathf.Lerp(cloudFGToSpawn.x, cloudFGToSpawn.y,rand);
+			float nextColumnGap = Mathf.Lerp(gapRangeFG.x, gapRangeFG.y,rand);
 			xFG += nextColumnGap;
 			spawnForeground(xFG );
 		}
