@@ -26,10 +26,10 @@ public class BackgroundTerrainSpawner : MonoBehaviour
 		{
 			// Depth from camera to this layer; viewport corners must be projected at this depth to
 			// get the visible x span here.
-			float yDist = this.transform.position.z - gameCamera.transform.position.z;
+			float depth = this.transform.position.z - gameCamera.transform.position.z;
 
-			Vector3 minBounds = new Vector3(0, 0, yDist);
-			Vector3 maxBounds = new Vector3(1, 1, yDist);
+			Vector3 minBounds = new Vector3(0, 0, depth);
+			Vector3 maxBounds = new Vector3(1, 1, depth);
 
 			Vector3 screenMinWorld = gameCamera.ViewportToWorldPoint(minBounds);
 			Vector3 screenMaxWorld = gameCamera.ViewportToWorldPoint(maxBounds);
