@@ -158,20 +158,20 @@ public class ClutterSpawner : MonoBehaviour
 
         // Consumes one seeded value per quad, so it must stay in step with the other seeded calls
         // to keep layouts in sync.
-        int whichIndex = MultiplayerModel.Random.SeededRange(0, clutterGroups.Length);
-        TextureGroup grp = clutterGroups[whichIndex];
+        int groupIndex = MultiplayerModel.Random.SeededRange(0, clutterGroups.Length);
+        TextureGroup grp = clutterGroups[groupIndex];
 
         int index = assignedQuads * 4;
         // The quad size follows the UV rectangle of the group, e.g. a uv span of 0.25 by 0.5 at
         // scale 100 gives a 25 by 50 quad.
-        Vector2 modSize = grp.uvMax -grp.uvMin;
+        Vector2 uvSize = grp.uvMax -grp.uvMin;
         // Converted to local space because mesh vertices are stored relative to this transform.
         Vector3 localPos = transform.InverseTransformPoint(worldPos);
 
-        verts[index + 0] = localPos + new Vector3(scale.x * modSize.x * -0.5f, scale.y * modSize.y * 0.5f, 0);
-        verts[index + 1] = localPos + new Vector3(scale.x * modSize.x * 0.5f	, scale.y * modSize.y * 0.5f, 0);
-        verts[index + 2] = localPos + new Vector3(scale.x * modSize.x * -0.5f	, scale.y * modSize.y * -0.5f, 0);
-        verts[index + 3] = localPos + new Vector3(scale.x * modSize.x * 0.5f	, scale.y * modSize.y * -0.5f, 0);
+        verts[index + 0] = localPos + new Vector3(scale.x * uvSize.x * -0.5f, scale.y * uvSize.y * 0.5f, 0);
+        verts[index + 1] = localPos + new Vector3(scale.x * uvSize.x * 0.5f	, scale.y * uvSize.y * 0.5f, 0);
+        verts[index + 2] = localPos + new Vector3(scale.x * uvSize.x * -0.5f	, scale.y * uvSize.y * -0.5f, 0);
+        verts[index + 3] = localPos + new Vector3(scale.x * uvSize.x * 0.5f	, scale.y * uvSize.y * -0.5f, 0);
 
         uvs[index + 0] = new Vector2(grp.uvMin.x, grp.uvMax.y);
         uvs[index + 1] = new Vector2(grp.uvMax.x, grp.uvMax.y);
@@ -203,16 +203,16 @@ public class ClutterSpawner : MonoBehaviour
             return false;
         }
 
-        int whichIndex = MultiplayerModel.Random.SeededRange(0, clutterGroups.Length);
-        TextureGroup grp = clutterGroups[whichIndex];
+        int groupIndex = MultiplayerModel.Random.SeededRange(0, clutterGroups.Length);
+        TextureGroup grp = clutterGroups[groupIndex];
 
         int index = assignedQuads * 4;
-        Vector2 modSize = grp.uvMax -grp.uvMin;
+        Vector2 uvSize = grp.uvMax -grp.uvMin;
 
-        verts[index + 0] = localPos + new Vector3(scale.x * modSize.x * -0.5f, scale.y * modSize.y * 0.5f, 0);
-        verts[index + 1] = localPos + new Vector3(scale.x * modSize.x * 0.5f	, scale.y * modSize.y * 0.5f, 0);
-        verts[index + 2] = localPos + new Vector3(scale.x * modSize.x * -0.5f	, scale.y * modSize.y * -0.5f, 0);
-        verts[index + 3] = localPos + new Vector3(scale.x * modSize.x * 0.5f	, scale.y * modSize.y * -0.5f, 0);
+        verts[index + 0] = localPos + new Vector3(scale.x * uvSize.x * -0.5f, scale.y * uvSize.y * 0.5f, 0);
+        verts[index + 1] = localPos + new Vector3(scale.x * uvSize.x * 0.5f	, scale.y * uvSize.y * 0.5f, 0);
+        verts[index + 2] = localPos + new Vector3(scale.x * uvSize.x * -0.5f	, scale.y * uvSize.y * -0.5f, 0);
+        verts[index + 3] = localPos + new Vector3(scale.x * uvSize.x * 0.5f	, scale.y * uvSize.y * -0.5f, 0);
 
         uvs[index + 0] = new Vector2(grp.uvMin.x, grp.uvMax.y);
         uvs[index + 1] = new Vector2(grp.uvMax.x, grp.uvMax.y);
