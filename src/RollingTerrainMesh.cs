@@ -138,13 +138,13 @@ public class RollingTerrainMesh : MonoBehaviour {
         float curveX = param.curveStart;
         // Phase advance per vertex; curveCycles 2 over 36 steps is about 0.056 cycles, so the
         // whole strip holds two full hills.
-        float curveStep = (float)param.curveCycles / (float)param.steps;
+        float curveStep = param.curveCycles / param.steps;
 
         // local x stuff
         float vertX = -0.5f;                           // where to put it in x space
         // The strip spans local x from -0.5 upward by 1/steps per column, so with steps 36 the
         // last column sits at about 0.47, not at 0.5.
-        float vertStep = 1f / (float)param.steps;   // spacing between x's
+        float vertStep = 1f / param.steps;   // spacing between x's
 
         // first vertices
         float curveY = 0.5f + Mathf.Sin(curveX * Mathf.PI * 2) * param.vertScale;
@@ -182,7 +182,7 @@ public class RollingTerrainMesh : MonoBehaviour {
             vertices.Add(new Vector3(vertX, -0.5f, 0));  // inner point
 
             // color
-            float colorProgress = ((float)i) / ((float)param.steps);
+            float colorProgress = (float)i / param.steps;
 
             // Blends between neighbouring list entries; with 3 colors at progress 0.5, colorFloat
             // is 1.0 and the result is entry 1. Progress stays below 1, so colorInd+1 never passes
