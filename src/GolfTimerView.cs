@@ -65,8 +65,7 @@ public class GolfTimerView : GameTimerView
 		Text text = go.GetComponentInChildren<Text>();
 		if (text != null)
 		{
-			string str = "+" + Mathf.RoundToInt(delta);
-			text.text = str;
+			text.text = "+" + Mathf.RoundToInt(delta);
 			text.color = ColorController.textPrimary();
 		}
 
@@ -85,15 +84,15 @@ public class GolfTimerView : GameTimerView
 
 
 		// Calc 3D Score Vec
-		Vector3 score3D = camera3D.WorldToScreenPoint(startPos);
-		Ray screenRay = cameraUI.ScreenPointToRay(score3D);
+		Vector3 screenPoint = camera3D.WorldToScreenPoint(startPos);
+		Ray screenRay = cameraUI.ScreenPointToRay(screenPoint);
 		Plane plane = new Plane(Vector3.back, score.transform.position);
 		float enter = 0.0f;
 		Vector3 scorePos;
 		if (plane.Raycast(screenRay, out enter))
 			scorePos = screenRay.GetPoint(enter);
 		else
-			scorePos = cameraUI.ScreenToWorldPoint(score3D);
+			scorePos = cameraUI.ScreenToWorldPoint(screenPoint);
 
 		// Calc paths
 		Vector3 startVec = scorePos + (Vector3.up * showBonusMoveMin);
