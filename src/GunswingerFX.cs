@@ -56,12 +56,10 @@ public class GunswingerFX : MonoBehaviour
      * to orient well.
      */
     public void spawnReadyEffect(Transform parent) {
-        // The local name hides the static instance field; inside this method instance means the
-        // pooled object.
-        GameObject instance = prefabPool.getInstance(readyPrefab);
+        GameObject effect = prefabPool.getInstance(readyPrefab);
 
-        if(instance != null) {
-            SpriteRenderer sprite = instance.GetComponent<SpriteRenderer>();
+        if(effect != null) {
+            SpriteRenderer sprite = effect.GetComponent<SpriteRenderer>();
             if(sprite != null) {
                 // Fades in over 0.2s, then after a 0.5s delay fades out over 0.3s, about 1.0s
                 // visible in all.
@@ -87,7 +85,7 @@ public class GunswingerFX : MonoBehaviour
                 ));
             }
 
-            Transform fxTransform = instance.transform;
+            Transform fxTransform = effect.transform;
             fxTransform.position = parent.position;
             Vector3 moveMin = fxTransform.position + readyMoveMin;
             Vector3 moveMax = fxTransform.position + readyMoveMax;
@@ -122,10 +120,10 @@ public class GunswingerFX : MonoBehaviour
      * to orient well.
      */
     public void spawnBombEffect(Vector3 position) {
-        GameObject instance = prefabPool.getInstance(bombPrefab);
+        GameObject effect = prefabPool.getInstance(bombPrefab);
 
-        if(instance != null) {
-            instance.transform.position = position;
+        if(effect != null) {
+            effect.transform.position = position;
         }
     }
 }
