@@ -371,14 +371,14 @@ public class GunswingerGameController : TimedGameController, IGameControllerDele
 		}
 
 		// todays top score, reset at midnight
-		System.DateTime timeNow = System.DateTime.Now;
+		System.DateTime now = System.DateTime.Now;
 
 		int topScoreTodayYear = PlayerPrefs.GetInt("GUNSWINGER_TopScoreTodayYear", -1);
 		int topScoreTodayDay = PlayerPrefs.GetInt("GUNSWINGER_TopScoreTodayDay", -1);
 
 		// A day counts as new when either the day of year or the year differs; -1 defaults never
 		// match, so the first game starts from 0.
-		if (timeNow.DayOfYear != topScoreTodayDay || timeNow.Year != topScoreTodayYear)
+		if (now.DayOfYear != topScoreTodayDay || now.Year != topScoreTodayYear)
 		{
 			// reset today top score to zero
 			topScoreToday = 0;
@@ -394,8 +394,8 @@ public class GunswingerGameController : TimedGameController, IGameControllerDele
 			// Day and year are saved only when the daily best improves, so a stored best from an
 			// earlier day is ignored on the next read.
 			PlayerPrefs.SetInt("GUNSWINGER_TopScoreToday", topScoreToday);
-			PlayerPrefs.SetInt("GUNSWINGER_TopScoreTodayDay", timeNow.DayOfYear);
-			PlayerPrefs.SetInt("GUNSWINGER_TopScoreTodayYear", timeNow.Year);
+			PlayerPrefs.SetInt("GUNSWINGER_TopScoreTodayDay", now.DayOfYear);
+			PlayerPrefs.SetInt("GUNSWINGER_TopScoreTodayYear", now.Year);
 		}
 
 		return topScore;
