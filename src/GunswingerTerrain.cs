@@ -491,20 +491,20 @@ public class GunswingerTerrain : MonoBehaviour
 
     private Vector2 addFeaturePointL( Vector2 startPos, Vector2 limMin, Vector2 limMax )
     {
-        float height = Random.SeededRange( limMin.x, limMax.x );
+        float width = Random.SeededRange( limMin.x, limMax.x );
         
         startPos.y = getDeadzoneHeight( startPos.y, limMin.y, limMax.y );
         startPos = addFeaturePoint( startPos );
 
-        startPos.x += height;
+        startPos.x += width;
         return startPos;
     }
 
     private Vector2 addFeaturePointR( Vector2 startPos, Vector2 limMin, Vector2 limMax )
     {
-        float height = Random.SeededRange( limMin.x, limMax.x );
+        float width = Random.SeededRange( limMin.x, limMax.x );
 
-        startPos.x += height;
+        startPos.x += width;
         startPos.y = getDeadzoneHeight( startPos.y, limMin.y, limMax.y );
         return addFeaturePoint( startPos );
     }
@@ -512,12 +512,12 @@ public class GunswingerTerrain : MonoBehaviour
     private Vector2 addFeaturePointMid( Vector2 startPos, Vector2 limMin, Vector2 limMax )
     {
         startPos.x += getFeatureLead(TerrainFeatures.PointMid);
-        float height = Random.SeededRange( limMin.x, limMax.x );
+        float width = Random.SeededRange( limMin.x, limMax.x );
 
-        startPos.x += height * 0.5f;
+        startPos.x += width * 0.5f;
         startPos.y = getDeadzoneHeight( startPos.y, limMin.y, limMax.y );
         startPos = addFeaturePoint( startPos );
-        startPos.x += height * 0.5f;
+        startPos.x += width * 0.5f;
         return startPos;
     }
 
