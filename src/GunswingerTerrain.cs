@@ -705,21 +705,21 @@ public class GunswingerTerrain : MonoBehaviour
 
             // start perpendicular direction
             Vector3 dirPer = vert - vertSeed;
-            Vector3 delta2;
+            Vector3 crustOffset;
 
             // The first vertex has no direction from the seed, so its crust hangs straight down.
             if (dirPer.sqrMagnitude <= Mathf.Epsilon) {
-                delta2 = new Vector3(0f, -crustHeight, 0f);
+                crustOffset = new Vector3(0f, -crustHeight, 0f);
             } else {
                 Vector3 dirPerN = dirPer.normalized;
                 // The offset is the perpendicular of the direction from the start vertex, scaled
                 // to crustHeight. Crust vertices on steeper parts are pushed back in z by
                 // crustDepth times the horizontal share of the offset.
-                delta2 = -(new Vector3(-dirPerN.y, dirPerN.x, 0f)) * crustHeight;
-                vert.z = crustDepth * Mathf.Abs(delta2.x);
+                crustOffset = -(new Vector3(-dirPerN.y, dirPerN.x, 0f)) * crustHeight;
+                vert.z = crustDepth * Mathf.Abs(crustOffset.x);
             }
             
-            verts.Add(vert + delta2);
+            verts.Add(vert + crustOffset);
             uvs.Add(new Vector2(vert.x, uvCrust));
         }
 
@@ -854,21 +854,21 @@ public class GunswingerTerrain : MonoBehaviour
 
             // start perpendicular direction
             Vector3 dirPer = vert - vertSeed;
-            Vector3 delta2;
+            Vector3 crustOffset;
 
             if (dirPer.sqrMagnitude <= Mathf.Epsilon) {
-                delta2 = new Vector3(0f, -crustHeight, 0f);
+                crustOffset = new Vector3(0f, -crustHeight, 0f);
             } else {
                 // The perpendicular is added to straight up before normalizing, so the crust
                 // offset points between the surface normal and straight down. This keeps the crust
                 // from tilting as far on steep parts.
                 Vector3 dirPerN = new Vector3(-dirPer.y, dirPer.x, 0f);
                 dirPerN = dirPerN.normalized + Vector3.up;
-                delta2 = dirPerN.normalized * -crustHeight;
-                vert.z = crustDepth * Mathf.Abs(delta2.x);
+                crustOffset = dirPerN.normalized * -crustHeight;
+                vert.z = crustDepth * Mathf.Abs(crustOffset.x);
             }
             
-            verts.Add(vert + delta2);
+            verts.Add(vert + crustOffset);
             uvs.Add(new Vector2(vert.x, uvCrust));
         }
 
