@@ -97,10 +97,10 @@ public class GunswingerTerrainSpawner : MonoBehaviour
 
     public bool getTerrainLimits(int stageIndex, out Vector3 worldMin, out Vector3 worldMax)
     {
-        GameObject obj = getTerrainObject(stageIndex);
-        if (obj != null)
+        GameObject terrainObject = getTerrainObject(stageIndex);
+        if (terrainObject != null)
         {
-            GunswingerTerrain terrain = obj.GetComponent<GunswingerTerrain>();
+            GunswingerTerrain terrain = terrainObject.GetComponent<GunswingerTerrain>();
             if (terrain != null)
             {
                 return terrain.getWorldLimits(out worldMin, out worldMax);
@@ -143,7 +143,7 @@ public class GunswingerTerrainSpawner : MonoBehaviour
         }
     }
 
-    private void resetTerrainPrefab(GameObject obj)
+    private void resetTerrainPrefab(GameObject terrainObject)
     {
 
     }

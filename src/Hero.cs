@@ -60,15 +60,15 @@ public class Hero : MonoBehaviour
 
     }
 
-    public static Hero prepareHero(GameObject obj)
+    public static Hero prepareHero(GameObject heroObject)
     {
         // A null pool result gives null, which spawnHero passes on to its caller.
-        if (obj == null)
+        if (heroObject == null)
         {
             return null;
         }
 
-        Hero newHero = obj.GetComponent<Hero>();
+        Hero newHero = heroObject.GetComponent<Hero>();
         newHero.reset();
         return newHero;
     }
