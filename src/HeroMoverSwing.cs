@@ -61,14 +61,14 @@ public class HeroMoverSwing : HeroMoverBase
     {
         Vector3 tetherPos = tetherParent.TransformPoint(tetherPoint);
         Vector3 tetherWorldVec = tetherPos - mTransform.position;
-        float tetherDist = tetherWorldVec.magnitude;
+        float currentDist = tetherWorldVec.magnitude;
 
         // Acts like a rope: nothing happens while the hero is closer than attachDist, and the hero
         // is pulled back only at or beyond it.
-        if (tetherDist >= attachDist)
+        if (currentDist >= attachDist)
         {
             // move hero to attach point, should be close
-            Vector3 tetherDir = tetherWorldVec / tetherDist;
+            Vector3 tetherDir = tetherWorldVec / currentDist;
             // Puts the hero exactly attachDist from the anchor, along the current direction.
             Vector3 heroPos = tetherPos - (tetherDir * attachDist);
             hero.mRB.MovePosition(heroPos);
