@@ -134,18 +134,18 @@ public class HeroMoverSwing : HeroMoverBase
 
         // Below doubleTetherDampAngleMin there is no damping. With the defaults, 157.5° is
         // halfway, giving Lerp(1, 0.1, 0.5) = 0.55, and 180° gives 0.1.
-        float scale3 = 1.0f;
+        float dampScale = 1.0f;
         if (angle >= doubleTetherDampAngleMax)
         {
-            scale3 = doubleTetherDampScaleMax;
+            dampScale = doubleTetherDampScaleMax;
         }
         else if (angle >= doubleTetherDampAngleMin)
         {
             float angleT = Mathf.Clamp01((angle - doubleTetherDampAngleMin) / (doubleTetherDampAngleMax - doubleTetherDampAngleMin));
-            scale3 = Mathf.Lerp(doubleTetherDampScaleMin, doubleTetherDampScaleMax, angleT);
+            dampScale = Mathf.Lerp(doubleTetherDampScaleMin, doubleTetherDampScaleMax, angleT);
         }
 
-        hero.mRB.velocity = hero.mRB.velocity * scale3;
+        hero.mRB.velocity = hero.mRB.velocity * dampScale;
     }
 
     /// <summary>
