@@ -61,14 +61,14 @@ public class HeroMoverSwing : HeroMoverBase
     {
         Vector3 tetherPos = tetherParent.TransformPoint(tetherPoint);
         Vector3 tetherWorldVec = tetherPos - mTransform.position;
-        float tetherDist = tetherWorldVec.magnitude;
+        float currentDist = tetherWorldVec.magnitude;
 
         // Acts like a rope: nothing happens while the hero is closer than attachDist, and the hero
         // is pulled back only at or beyond it.
-        if (tetherDist >= attachDist)
+        if (currentDist >= attachDist)
         {
             // move hero to attach point, should be close
-            Vector3 tetherDir = tetherWorldVec / tetherDist;
+            Vector3 tetherDir = tetherWorldVec / currentDist;
             // Puts the hero exactly attachDist from the anchor, along the current direction.
             Vector3 heroPos = tetherPos - (tetherDir * attachDist);
             hero.mRB.MovePosition(heroPos);
@@ -134,18 +134,18 @@ public class HeroMoverSwing : HeroMoverBase
 
         // Below doubleTetherDampAngleMin there is no damping. With the defaults, 157.5° is
         // halfway, giving Lerp(1, 0.1, 0.5) = 0.55, and 180° gives 0.1.
-        float scale3 = 1.0f;
+        float dampScale = 1.0f;
         if (angle >= doubleTetherDampAngleMax)
         {
-            scale3 = doubleTetherDampScaleMax;
+            dampScale = doubleTetherDampScaleMax;
         }
         else if (angle >= doubleTetherDampAngleMin)
         {
             float angleT = Mathf.Clamp01((angle - doubleTetherDampAngleMin) / (doubleTetherDampAngleMax - doubleTetherDampAngleMin));
-            scale3 = Mathf.Lerp(doubleTetherDampScaleMin, doubleTetherDampScaleMax, angleT);
+            dampScale = Mathf.Lerp(doubleTetherDampScaleMin, doubleTetherDampScaleMax, angleT);
         }
 
-        hero.mRB.velocity = hero.mRB.velocity * scale3;
+        hero.mRB.velocity = hero.mRB.velocity * dampScale;
     }
 
     /// <summary>
