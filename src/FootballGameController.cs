@@ -212,8 +212,7 @@ public class FootballGameController : MonoBehaviour, IDragDropGameController, IF
 
 
 	public bool isDragInputActive() {
-		bool active = true; // true
-		return active;
+		return true;
 	}
 
 	public bool allowInputResume() {
@@ -318,7 +317,7 @@ public class FootballGameController : MonoBehaviour, IDragDropGameController, IF
 	}
 
 	private void resetField(int toYard, bool animated) {
-		lineOfScrimmage = (float)toYard;
+		lineOfScrimmage = toYard;
 		field.setLines(game.lineOfScrim, game.lineToMake, false, false);
 
 		Vector3 pos = activeAimer.mTransform.position;
