@@ -58,7 +58,6 @@ public class FootballDefender : MonoBehaviour
         ActiveItems.Remove(this);
     }
     public bool setState(State newState) {
-        State oldState = state;
         state = newState;
         return true;
     }
@@ -83,7 +82,6 @@ public class FootballDefender : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        State oldState = state;
         stateTime += TimeModel.Instance.deltaTime(TimeModel.Channel.Level);
     }
 
@@ -92,7 +90,6 @@ public class FootballDefender : MonoBehaviour
     /// physics step.
     /// </summary>
     void FixedUpdate() {
-        State oldState = state;
         switch(state) {
             case State.Covering: {
                 updateCoverage();

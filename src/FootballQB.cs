@@ -43,7 +43,6 @@ public class FootballQB : MonoBehaviour
     /// Aim visuals are shown only while Aiming, so any other state hides them.
     /// </summary>
     bool setState(State newState) {
-        State oldState = state;
         switch(newState) {
             case State.Aiming: {
                 aimLineTip.gameObject.Activate();
@@ -76,7 +75,6 @@ public class FootballQB : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        State oldState = state;
         stateTime += TimeModel.Instance.deltaTime(TimeModel.Channel.Player);
     }
 

@@ -58,7 +58,6 @@ public class FootballReceiver : MonoBehaviour
         ActiveItems.Remove(this);
     }
     public bool setState(State newState) {
-        State oldState = state;
         switch(newState) {
             case State.Running: {
                 routeLineAhead.enabled = true;
@@ -107,12 +106,10 @@ public class FootballReceiver : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        State oldState = state;
         stateTime += TimeModel.Instance.deltaTime(TimeModel.Channel.Level);
     }
 
     void FixedUpdate() {
-        State oldState = state;
         switch(state) {
             case State.Running: {
                 updateRun();

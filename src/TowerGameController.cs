@@ -90,8 +90,6 @@ public class TowerGameController : MonoBehaviour, IDragDropGameController
     /// </summary>
     public bool setState(TowerGameController.State newState)
     {
-        TowerGameController.State oldState = state;
-
         scoreboard.setState(newState.ToString());
 
         state = newState;
