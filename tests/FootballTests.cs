@@ -7,7 +7,7 @@ using Route = FootballRoute.RouteID;
 using State = FootballGameController.State;
 
 /// <summary>
-/// Football (issue 10) through play's scene builder and typed-style input: the play cycle, the
+/// Football through play's scene builder and typed-style input: the play cycle, the
 /// throw, the catch, drop and interception, save and exit; then the rules of yards and downs, of
 /// the aim from the drag and of the route plotting.
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using State = TowerGameController.State;
 
-/// <summary>Tower (issue 11) through play's scene builder: the round's setup, drags, save and exit.</summary>
+/// <summary>Tower through play's scene builder: the round's setup, drags, save and exit.</summary>
 public class TowerTests : EngineTest
 {
     private TowerGameController game;
