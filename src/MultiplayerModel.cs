@@ -93,21 +93,21 @@ public class MultiplayerModel
             }
             else
             {
-                Vector3 vector = new Vector3();
-                float num;
-                // Draws a point inside the unit disk, retrying while it falls outside. z = 2·num−1
+                Vector3 point = new Vector3();
+                float sqrLength;
+                // Draws a point inside the unit disk, retrying while it falls outside. z = 2·sqrLength−1
                 // and the x,y scale make the length exactly 1: x=0.6, y=0 gives (0.96, 0, -0.28).
                 do
                 {
-                    vector.x = 2f * (float)Value() - 1f;
-                    vector.y = 2f * (float)Value() - 1f;
-                    num = (float)(Mathf.Pow(vector.x, 2f) + Mathf.Pow(vector.y, 2f));
-                } while (num > 1f);
-                float num2 = 2f * Mathf.Sqrt(1f - num);
-                vector.x *= num2;
-                vector.y *= num2;
-                vector.z = 2f * num - 1f;
-                return vector;
+                    point.x = 2f * Value() - 1f;
+                    point.y = 2f * Value() - 1f;
+                    sqrLength = Mathf.Pow(point.x, 2f) + Mathf.Pow(point.y, 2f);
+                } while (sqrLength > 1f);
+                float scale = 2f * Mathf.Sqrt(1f - sqrLength);
+                point.x *= scale;
+                point.y *= scale;
+                point.z = 2f * sqrLength - 1f;
+                return point;
             }
         }
 
