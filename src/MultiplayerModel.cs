@@ -234,13 +234,13 @@ public class MultiplayerModel
 
         if (AppModel.SkillzEnabled)
         {
-            Hashtable hashTable = SkillzCrossPlatform.GetMatchRules();
+            Hashtable skillzRules = SkillzCrossPlatform.GetMatchRules();
 
-            if (hashTable != null)
+            if (skillzRules != null)
             {
-                foreach (string key in hashTable.Keys)
+                foreach (string key in skillzRules.Keys)
                 {
-                    rules[key] = hashTable[key].ToString();
+                    rules[key] = skillzRules[key].ToString();
                 }
             }
         }
