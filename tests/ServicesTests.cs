@@ -17,7 +17,7 @@ using Xunit;
 using Cfg = AppModel.GameConfig;
 
 /// <summary>
-/// Services and tools (issue 12): web requests through a local stand-in server, ads, analytics,
+/// Services and tools: web requests through a local stand-in server, ads, analytics,
 /// haptics and the performance scene.
 /// </summary>
 public class ServicesTests : EngineTest
