@@ -34,7 +34,7 @@ public class FX : MonoBehaviour
         }
         List<GameObject> list = new List<GameObject>(poolSize);
         for (int i=0; i<poolSize; i++) {
-            GameObject clone = Instantiate(prefab) as GameObject;
+            GameObject clone = Instantiate(prefab);
             clone.transform.SetParent(transform, false);
             clone.SetActive(false);
             list.Add(clone);
@@ -49,9 +49,9 @@ public class FX : MonoBehaviour
 	protected GameObject getPrefabFromPool(GameObject prefab) {
         if (!poolDic.ContainsKey(prefab)) {
             Debug.LogFormat("ERROR with pool - prefab not in pool: {0}", prefab);
-            return Instantiate(prefab) as GameObject;
+            return Instantiate(prefab);
         }
-        List<GameObject> list = poolDic[prefab] as List<GameObject>;
+        List<GameObject> list = poolDic[prefab];
         foreach(GameObject item in list) {
             // An inactive clone counts as free; effects return themselves to the pool by
             // deactivating.
@@ -62,7 +62,7 @@ public class FX : MonoBehaviour
         }
         // When the pool is exhausted it grows by one. The new clone is not parented to this
         // object.
-        GameObject newAnim = Instantiate(prefab) as GameObject;
+        GameObject newAnim = Instantiate(prefab);
         list.Add(newAnim);
         return newAnim;
     }

@@ -32,7 +32,7 @@ public class AnimAutoImageCycle : AnimAutoBase {
         var timeNow = getOffsetTime();
         // The index steps through all images once per imageCyclePeriod and wraps around. An empty
         // array would cause a modulo by zero.
-        int imageIndex = (int)Mathf.FloorToInt((timeNow * images.Length / imageCyclePeriod)) % images.Length;
+        int imageIndex = Mathf.FloorToInt((timeNow * images.Length / imageCyclePeriod)) % images.Length;
         var newImage = images[imageIndex];
         if (newImage != activeImage) {
             if (activeImage != null) {
