@@ -45,13 +45,12 @@ public class CameraColliderAligner : MonoBehaviour
 
 	public void enableBoundary()
 	{
-		int boundary = 9;
 		this.boundaryEnabled = true;
 
 		for (int i = 0; i < boundaries.Length; ++i)
 		{
 			boundaries[i].gameObject.Activate();
-			boundaries[i].gameObject.layer = boundary;
+			boundaries[i].gameObject.layer = (int)LayerModel.Presets.Boundary;
 		}
 	}
 
