@@ -41,9 +41,7 @@ public class CameraBase : MonoBehaviour
 		float halfFOV = Mathf.Tan((this.mCam.fieldOfView * 0.5f) * Mathf.Deg2Rad);
 		
 		// derivation from original height to FOV height formula (multipled by 0.5 for half width)
-		float viewWidth = width * 0.5f / this.mCam.aspect / halfFOV;
-		
-		return viewWidth;
+		return width * 0.5f / this.mCam.aspect / halfFOV;
 	}
 	
 	/// <summary>
@@ -56,20 +54,18 @@ public class CameraBase : MonoBehaviour
 		float halfFOV = Mathf.Tan((this.mCam.fieldOfView * 0.5f) * Mathf.Deg2Rad);
 
 		// derivation from original height to FOV height formula (multipled by 0.5 for half height)
-		float viewHeight = height * 0.5f / halfFOV;
-		
-		return viewHeight;
+		return height * 0.5f / halfFOV;
 	}
 	
 	private float getWidthAtDepth()
 	{
-		float width = this.transform.position.z;
+		float depth = this.transform.position.z;
 		
 		// half the vertical field of view (midway between top and bottom)
 		float halfFOV = Mathf.Tan((this.mCam.fieldOfView * 0.5f) * Mathf.Deg2Rad);
 
 		// half the height at room depth
-		float halfHeight = width * halfFOV;
+		float halfHeight = depth * halfFOV;
 
 		// full width
 		return 2f * halfHeight * this.mCam.aspect;

@@ -30,10 +30,10 @@ public class CanvasFramer : MonoBehaviour
 		float halfFOV = Mathf.Tan((this.cam.fieldOfView * 0.5f) * Mathf.Deg2Rad);
 		
 		// derivation from original height to FOV height formula (multipled by 0.5 for half height)
-		float viewHeight = screenRect.height * 0.5f / halfFOV;
+		float depth = screenRect.height * 0.5f / halfFOV;
 		
 		// set position
-		transform.position = new Vector3(canvas.transform.position.x, canvas.transform.position.y, -viewHeight);	
+		transform.position = new Vector3(canvas.transform.position.x, canvas.transform.position.y, -depth);	
 	}
 
 	public void shake()
