@@ -26,7 +26,7 @@ public class SkyVertical : MonoBehaviour {
     /// 0 updates every frame; N updates once every N+1 frames.
     /// </summary>
     public int framesBetweenUpdates;
-    private int framesUnilUpdate = 0;
+    private int framesUntilUpdate = 0;
 
     void Awake() {
         instance = this;
@@ -80,9 +80,9 @@ public class SkyVertical : MonoBehaviour {
     }
 
     void Update() {
-        framesUnilUpdate--;
-        if (framesUnilUpdate < 0) {
-            framesUnilUpdate = framesBetweenUpdates;
+        framesUntilUpdate--;
+        if (framesUntilUpdate < 0) {
+            framesUntilUpdate = framesBetweenUpdates;
             resize();
             updateForHeight();
         }
@@ -96,24 +96,24 @@ public class SkyVertical : MonoBehaviour {
 
         // The view corners at depth -camPos.z give the visible world size; sceneSizeScale pads it
         // by 10% by default.
-        Vector3 pos = mCam.getWorldPosFromView(new Vector3(1, 1, -camPos.z));
-        Vector3 pos2 = mCam.getWorldPosFromView(new Vector3(0, 0, -camPos.z));
-        float sizeX = Mathf.Abs(pos.x - pos2.x);
-        float sizeY = Mathf.Abs(pos.y - pos2.y);
+        Vector3 topRight = mCam.getWorldPosFromView(new Vector3(1, 1, -camPos.z));
+        Vector3 bottomLeft = mCam.getWorldPosFromView(new Vector3(0, 0, -camPos.z));
+        float sizeX = Mathf.Abs(topRight.x - bottomLeft.x);
+        float sizeY = Mathf.Abs(topRight.y - bottomLeft.y);
         mTransform.localScale = new Vector3(sizeX * sceneSizeScale.x, sizeY * sceneSizeScale.y, 1);
     }
 
     private void updateForHeight() {
         Vector3 camPos = mCam.transform.position;
 
-        Vector3 pos = mCam.getWorldPosFromView(new Vector3(0.5f, 1f, -camPos.z));
-        Vector3 pos2 = mCam.getWorldPosFromView(new Vector3(0.5f, 0.5f, -camPos.z));
-        Vector3 pos3 = mCam.getWorldPosFromView(new Vector3(0.5f, 0.0f, -camPos.z));
-        Color c1 = getColorForHeight(pos.y);
-        Color c2 = getColorForHeight(pos2.y);
-        Color c3 = getColorForHeight(pos3.y);
+        Vector3 top = mCam.getWorldPosFromView(new Vector3(0.5f, 1f, -camPos.z));
+        Vector3 mid = mCam.getWorldPosFromView(new Vector3(0.5f, 0.5f, -camPos.z));
+        Vector3 bottom = mCam.getWorldPosFromView(new Vector3(0.5f, 0.0f, -camPos.z));
+        Color topColor = getColorForHeight(top.y);
+        Color midColor = getColorForHeight(mid.y);
+        Color bottomColor = getColorForHeight(bottom.y);
 
-        setGradient(c1, c2, c3);
+        setGradient(topColor, midColor, bottomColor);
     }
 
     private Color getColorForHeight(float height) {
@@ -122,7 +122,7 @@ public class SkyVertical : MonoBehaviour {
         return Color.HSVToRGB((Mathf.Abs(height) / skyHueSize + skyHueOffset) % 1, skySat, skyValue);
     }
 
-    private Color getColorForHeight2(float height) {
+    private Color getColorFromHeights(float height) {
         // Below the first height, or with fewer than two heights, returns the first colour; above
         // the last it returns the last colour.
         if (colorHeights.Length < 2 || height < colorHeights[0])
