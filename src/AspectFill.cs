@@ -27,9 +27,9 @@ public class AspectFill : MonoBehaviour
 
         if (rectSelf.height * aspect < rectParent.width)
         {
-            AspectRatioFitter ratio = this.gameObject.GetComponent<AspectRatioFitter>();
+            AspectRatioFitter fitter = this.gameObject.GetComponent<AspectRatioFitter>();
             // Disabled so the fitter does not resize the rect again over the offsets set below.
-            if (ratio) ratio.enabled = false;
+            if (fitter) fitter.enabled = false;
 
             Rect rectParentLocal = ((RectTransform)transform.parent).rect;
             float diff = rectParentLocal.width / aspect - rectParentLocal.height;

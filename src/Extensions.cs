@@ -18,8 +18,8 @@ public static class Extensions {
 	 * An extension method that will checks if the index is able to be accessed from a list.
 	 * @return True if list not empty && index greater than or equal to 0 && index less than the count of the list.
 	 */
-	public static bool isValidIndex<T> (this List<T> arr, int index) {
-		return (arr != null && index >= 0 && index < arr.Count);
+	public static bool isValidIndex<T> (this List<T> list, int index) {
+		return (list != null && index >= 0 && index < list.Count);
 	}
 
 	/**

@@ -62,10 +62,10 @@ public class ImageSorter : MonoBehaviour {
 		}
 
 		// The original sort order
-		int lV = lhs.transform.GetSiblingIndex();
-		int rV = rhs.transform.GetSiblingIndex();
+		int lhsIndex = lhs.transform.GetSiblingIndex();
+		int rhsIndex = rhs.transform.GetSiblingIndex();
 
-		if(lV < rV) {
+		if(lhsIndex < rhsIndex) {
 			return -1;
 		}
 

@@ -26,7 +26,7 @@ public class SlideAcross : UIEffectBase {
 
 	public override void play( float delay ) {
 		Transform xform = transform;
-		Text got = gameObject.GetComponentInChildren<Text>();
+		Text caption = gameObject.GetComponentInChildren<Text>();
 		Rect rectParent = xform.parent.worldRect();
 		Rect rectCamera = xform.screenRect( Camera.main );
 		// Unlike RoundIntroEffect, the vertical offset goes into the slide positions rather than
@@ -35,8 +35,8 @@ public class SlideAcross : UIEffectBase {
 		Vector3 mid = new Vector3( 0, start.y, 0 );
 		Vector3 end = new Vector3( -start.x, start.y, 0 );
 
-		if( got != null ) {
-			StartCoroutine( Anims.fadeIn( got, 0.25f, delay, Anims.Modes.EaseInOut ) );
+		if( caption != null ) {
+			StartCoroutine( Anims.fadeIn( caption, 0.25f, delay, Anims.Modes.EaseInOut ) );
 		}
 		StartCoroutine( Anims.scale( xform, scaleMin, scaleMax, 0.25f, delay, Anims.Modes.EaseOut ) );
 		// The whole exit is scheduled from this completion callback, so it is timed from the
@@ -46,8 +46,8 @@ public class SlideAcross : UIEffectBase {
 			// The fade and shrink start halfway through the exit move, so they finish together
 			// with it.
 			float delayOut = animDelay + animTimeOut * .5f;
-			if( got != null ) {
-				StartCoroutine( Anims.fadeOut( got, animTimeOut * .5f, delayOut, Anims.Modes.EaseIn ) );
+			if( caption != null ) {
+				StartCoroutine( Anims.fadeOut( caption, animTimeOut * .5f, delayOut, Anims.Modes.EaseIn ) );
 			}
 			StartCoroutine( Anims.scale( xform, scaleMax, scaleMin, animTimeOut * .5f, delayOut, Anims.Modes.EaseIn ) );
 			// The move uses animDelay as its own delay, giving a hold at the centre before
