@@ -139,8 +139,8 @@ public class AnimAutoBase : MonoBehaviour, ISpeedControl {
     protected virtual bool updateTime(float period, bool reflected) {
         if (playing && !looping) {
             var timeDelta = getTimeDelta();
-            var doublePeriod = period * (reflected ? 2f : 1f);
-            if (timeDelta >= doublePeriod) {
+            var totalTime = period * (reflected ? 2f : 1f);
+            if (timeDelta >= totalTime) {
                 stop();
             }
             return true;

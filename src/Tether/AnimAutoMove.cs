@@ -10,14 +10,14 @@ public class AnimAutoMove : AnimAutoBase {
     void Update() {
         if (playing) {
             updateLocalTime();
-            updateRotate();
+            updateMove();
         }
     }
 
     /// <summary>
     /// Writes localPosition directly, so any Rigidbody on this object is bypassed.
     /// </summary>
-    void updateRotate() {
+    void updateMove() {
         //only works for non-physics objects.
 
         var pct = Anim.getPct(getOffsetTime(), animPeriod, animMode, animCurve);

@@ -77,13 +77,13 @@ public interface IDragGameDelegate {
     /// <summary>
     /// forced lets a pickup proceed when the normal checks would refuse it.
     /// </summary>
-    bool    pickupShape(DraggableShape card, bool forced = false);
+    bool    pickupShape(DraggableShape shape, bool forced = false);
     /// <summary>
     /// onlyToParent limits the drop to returning the shape to its parent.
     /// </summary>
-    void    dropShape(DraggableShape card, bool onlyToParent = false);
-    void    dragShape(DraggableShape card);
-    bool    tapShape(DraggableShape card);
+    void    dropShape(DraggableShape shape, bool onlyToParent = false);
+    void    dragShape(DraggableShape shape);
+    bool    tapShape(DraggableShape shape);
 }
 
 public interface IFootballGameDelegate {
