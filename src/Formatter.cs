@@ -48,10 +48,10 @@ public static class Formatter {
 				if (v<10){//only 10 and above drop the '0.'
 					// Truncates to one decimal rather than rounding: 1250 gives "1.2 k", 1000
 					// gives "1 k", while 15500 (10 or more) rounds to "16 k".
-					float v2 = Mathf.Floor(fVal*10/fMin)/10.0f;
-					float v1 = Mathf.Floor(v);
-					if (v2 > v1){
-						return v2.ToString("0.0"+labels[n]);
+					float oneDecimal = Mathf.Floor(fVal*10/fMin)/10.0f;
+					float whole = Mathf.Floor(v);
+					if (oneDecimal > whole){
+						return oneDecimal.ToString("0.0"+labels[n]);
 					}else{
 						return v.ToString("0"+labels[n]);
 					}
@@ -76,10 +76,10 @@ public static class Formatter {
 			if (valf>=min){
 				float v = valf/min;
 				if (v<10){//only 10 and above drop the '0.'
-					float v2 = Mathf.Floor(valf*10.0f/min)/10.0f;
-					float v1 = Mathf.Floor(v);
-					if (v2 > v1){
-						return v2.ToString("F1")+labels[n];
+					float oneDecimal = Mathf.Floor(valf*10.0f/min)/10.0f;
+					float whole = Mathf.Floor(v);
+					if (oneDecimal > whole){
+						return oneDecimal.ToString("F1")+labels[n];
 					}else{
 						return v.ToString("#")+labels[n];
 					}
@@ -146,12 +146,12 @@ public static class Formatter {
 		int minutes  = Mathf.FloorToInt(seconds / 60.0f);
 		seconds -= minutes*60;
   
-		string parseStr;
+		string secondsFormat;
 		if (secondsPlaces>0){
-			parseStr = "{0:n"+secondsPlaces+"}";
+			secondsFormat = "{0:n"+secondsPlaces+"}";
 		}else{
 			// With no places the seconds are rounded, so 59.6 shows as "60".
-			parseStr = "{0:n0}";
+			secondsFormat = "{0:n0}";
 		}
 		StringBuilder sb = stringBuilder;
 		sb.Remove(0,sb.Length);
@@ -185,7 +185,7 @@ public static class Formatter {
 
 			if (seconds>0){
 				if(hadContent)sb.Append(", ");
-				sb.AppendFormat(parseStr,seconds);
+				sb.AppendFormat(secondsFormat,seconds);
 				sb.Append(" second");
 				// The plural test uses the raw value, so 1.5 seconds prints "seconds".
 				if(seconds>1){
@@ -201,24 +201,24 @@ public static class Formatter {
 				if (minutes<10) sb.Append("0");
 				sb.AppendFormat("{0}:",minutes);
 				if (seconds<10) sb.Append("0");
-				sb.AppendFormat(parseStr,seconds);
+				sb.AppendFormat(secondsFormat,seconds);
 			}else if (hours>0){
 				sb.AppendFormat("{0}:",hours);
 				if (minutes<10) sb.Append("0");
 				sb.AppendFormat("{0}:",minutes);
 				if (seconds<10) sb.Append("0");
-				sb.AppendFormat(parseStr,seconds);
+				sb.AppendFormat(secondsFormat,seconds);
 			}else if (minutes>0){
 				sb.AppendFormat("{0}:",minutes);
 				if (seconds<10) sb.Append("0");
-				sb.AppendFormat(parseStr,seconds);
+				sb.AppendFormat(secondsFormat,seconds);
 			}else{
 				// forceMins gives "0:05" instead of "05".
 				if (forceMins){
 					sb.Append("0:");
 				}
 				if (seconds<10) sb.Append("0");
-				sb.AppendFormat(parseStr,seconds);
+				sb.AppendFormat(secondsFormat,seconds);
 			}
 		}
 
