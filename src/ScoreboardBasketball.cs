@@ -95,7 +95,7 @@ public class ScoreboardBasketball : MonoBehaviour {
 		// The clock text is rewritten only when the whole second changes, e.g. 12.9 and 12.1 both
 		// show 12.
 		if (timeInt != lastTime) {
-			gameClock.text = Formatter.asGameTime5(timeInt);
+			gameClock.text = Formatter.asGameTimeLookup(timeInt);
 		}
 		// The 10-second warning plays once, when the time crosses from above 10 to 10 or less;
 		// resetting to 0 with canWarn false avoids a false trigger.

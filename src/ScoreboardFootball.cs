@@ -57,7 +57,7 @@ public class ScoreboardFootball : MonoBehaviour
 		int timeInt = Mathf.Max(0, Mathf.FloorToInt(gameTime));
 		if (timeInt != lastTime)
 		{
-			gameClock.text = Formatter.asGameTime5(timeInt);
+			gameClock.text = Formatter.asGameTimeLookup(timeInt);
 			lastTime = timeInt;
 		}
 	}

@@ -30,7 +30,7 @@ public class TowerScoreboard : MonoBehaviour
         int timeInt = Mathf.Max(0, Mathf.FloorToInt(gameTime));
         if (timeInt != lastTime)
         {
-            gameClock.text = Formatter.asGameTime5(timeInt);
+            gameClock.text = Formatter.asGameTimeLookup(timeInt);
             lastTime = timeInt;
         }
     }

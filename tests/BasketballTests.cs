@@ -317,7 +317,7 @@ public class BasketballTests : EngineTest
         scoreboard.setTime(last);
         scoreboard.audioModel.timeWarn10s.Stop();
         scoreboard.setTime(now);
-        Assert.Equal(Formatter.asGameTime5(Mathf.FloorToInt(now)), scoreboard.gameClock.text);
+        Assert.Equal(Formatter.asGameTimeLookup(Mathf.FloorToInt(now)), scoreboard.gameClock.text);
         Assert.Equal(warns, scoreboard.audioModel.timeWarn10s.isPlaying);
     }
 

@@ -28,8 +28,8 @@ public class FormatterTests
         Assert.Equal("1 hour, 2 minutes, 5 seconds", Formatter.asTime(3725f, false, true));
         for (int t = 0; t < 200; t += 7)
         {
-            Assert.Equal(Formatter.asGameTime(t), Formatter.asGameTime2(t));
-            Assert.Equal(Formatter.asGameTime(t), Formatter.asGameTime5(t));
+            Assert.Equal(Formatter.asGameTime(t), Formatter.asGameTimeAppend(t));
+            Assert.Equal(Formatter.asGameTime(t), Formatter.asGameTimeLookup(t));
         }
         Assert.Equal("1:05", Formatter.asGameTime(65));
     }
