@@ -111,8 +111,8 @@ public static class Extensions {
 	public static Rect screenBounds(this RectTransform xform) {
 		// TransformVector applies rotation and lossy scale but not position, so this is the world
 		// size; x and y are the pivot position, not a corner.
-		Vector3 lossyScale = xform.TransformVector(new Vector3(xform.rect.width,xform.rect.height, 0));
-		return new Rect(xform.position.x, xform.position.y, lossyScale.x, lossyScale.y);
+		Vector3 worldSize = xform.TransformVector(new Vector3(xform.rect.width,xform.rect.height, 0));
+		return new Rect(xform.position.x, xform.position.y, worldSize.x, worldSize.y);
 	}
 
 	public static GameObject Deactivate(this GameObject obj) {

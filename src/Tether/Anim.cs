@@ -200,8 +200,8 @@ namespace Tether
             case Modes.Clamp:		 	pct = (pct >= 1f - Mathf.Epsilon) ? 1f : 0f; break;
             // Scales pct onto the curve's last key time, so curves of any length fit the tween. A
             // null curve, or a curve with no keys, throws here.
-            case Modes.CustomCurve:     float anim_t = pct * animationCurve.keys[animationCurve.keys.Length - 1].time;
-                                        pct = animationCurve.Evaluate(anim_t);
+            case Modes.CustomCurve:     float curveTime = pct * animationCurve.keys[animationCurve.keys.Length - 1].time;
+                                        pct = animationCurve.Evaluate(curveTime);
                                         break;
             }
 
