@@ -18,8 +18,8 @@ public static class Extensions {
 	 * An extension method that will checks if the index is able to be accessed from a list.
 	 * @return True if list not empty && index greater than or equal to 0 && index less than the count of the list.
 	 */
-	public static bool isValidIndex<T> (this List<T> arr, int index) {
-		return (arr != null && index >= 0 && index < arr.Count);
+	public static bool isValidIndex<T> (this List<T> list, int index) {
+		return (list != null && index >= 0 && index < list.Count);
 	}
 
 	/**
@@ -111,8 +111,8 @@ public static class Extensions {
 	public static Rect screenBounds(this RectTransform xform) {
 		// TransformVector applies rotation and lossy scale but not position, so this is the world
 		// size; x and y are the pivot position, not a corner.
-		Vector3 lossyScale = xform.TransformVector(new Vector3(xform.rect.width,xform.rect.height, 0));
-		return new Rect(xform.position.x, xform.position.y, lossyScale.x, lossyScale.y);
+		Vector3 worldSize = xform.TransformVector(new Vector3(xform.rect.width,xform.rect.height, 0));
+		return new Rect(xform.position.x, xform.position.y, worldSize.x, worldSize.y);
 	}
 
 	public static GameObject Deactivate(this GameObject obj) {
