@@ -477,23 +477,23 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		return false;
 	}
 
-	// called by GolfBall via IGolfBallDelegate
+	// called by GolfBall via IGolfGameDelegate
 	public bool ballAudioActive(GolfBall ball)
 	{
 		return shotStarted;
 	}
 
-	// called by GolfBall via IGolfBallDelegate
+	// called by GolfBall via IGolfGameDelegate
 	public void ballCollided(GolfBall ball, Vector3 moveDelta)
 	{
 	}
 
-	// called by GolfBall via IGolfBallDelegate
+	// called by GolfBall via IGolfGameDelegate
 	public void ballBounced(GolfBall ball, int size)
 	{
 	}
 
-	// called by GolfBall via IGolfBallDelegate
+	// called by GolfBall via IGolfGameDelegate
 	public void ballStopped(GolfBall ball)
 	{
 		// shotEnded guards against running stop handling twice for one shot, or after the ball has
@@ -520,7 +520,7 @@ public class GolfGameController : TimedGameController, IGameControllerDelegate, 
 		updateDistanceToHole ();
 	}
 
-	// called by GolfBall via IGolfBallDelegate
+	// called by GolfBall via IGolfGameDelegate
 	public void ballEnteredHole(GolfBall ball)
 	{
 		if (!shotEnded) {
